@@ -1,0 +1,29 @@
+#if UNITY_5_5_OR_NEWER
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+public class DoRotation : GameTweenBase
+{
+
+    protected override void InitTweener()
+    {
+        var rect = GetComponent<RectTransform>();
+        if (!rect)
+            return;
+        if (!itsLocation)
+        {
+            //使用前记录startvalue，放在start回调里
+            onStart.AddListener(() =>
+            {
+                rect.rotation = Quaternion.Euler(startValue);
+            });
+        }
+        if (space == Space.Local)
+            anim = rect.DORotate(endValue, time, RotateMode.LocalAxisAdd);
+        else if (space == Space.World)
+            anim = rect.DORotate(endValue, time, RotateMode.Fast);
+    }
+}
+
+#endif

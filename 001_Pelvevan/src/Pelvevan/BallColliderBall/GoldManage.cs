@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Pelvevan.BallColliderBall
+{
+    public class GoldManage : MonoBehaviour
+    {
+        [SerializeField]
+        private Text goldText;
+
+        public Image goldImage;
+
+        private BallGameManage ballGameManage => Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+
+        private void OnEnable()
+        {
+            UndataGoldText(ballGameManage.playerPrefsManage.Gold);
+
+            ballGameManage.playerPrefsManage.GoldChangeAction += UndataGoldText;
+        }
+
+        private void OnDestroy()
+        {
+            ballGameManage.playerPrefsManage.GoldChangeAction -= UndataGoldText;
+        }
+
+        private void UndataGoldText(int goldNum)
+        {
+            if (goldText == null)
+                return;
+            goldText.text = goldNum.ToString();
+        }
+    }
+}

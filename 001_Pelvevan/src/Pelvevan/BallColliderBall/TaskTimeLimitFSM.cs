@@ -1,0 +1,6 @@
+namespace Pelvevan.BallColliderBall
+{
+    public class TaskTimeLimitFSM : FSMBase
+    {
+    }
+}

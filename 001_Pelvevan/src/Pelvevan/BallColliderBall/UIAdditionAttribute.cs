@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using Pelvevan.Main;
+using UnityEngine;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
+
+namespace Pelvevan.BallColliderBall
+{
+    public class UIAdditionAttribute : UIAnimatorBase
+    {
+        public override UiAnimatorTypeEnum uiAnimatorTypeEnum => UiAnimatorTypeEnum.SmallToLarge;
+        public override GameObject animValidObj => _animValidObj;
+        
+        [SerializeField] private Button hintBtn;
+        [SerializeField] private Button closeBtn;
+        [SerializeField] private Button abBtn;
+
+        [SerializeField] private Animator goldAdditionAnim;
+        [SerializeField] private Animator forceAdditionAnim;
+        [SerializeField] private Animator speedAdditionAnim;
+        [SerializeField] private Animator stabilizationAdditionAnim;
+        [SerializeField] private GameObject _animValidObj;
+
+        private List<Animator> attributeAnimators;
+        
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        void Start()
+        {
+            ballGameManage.adManage.Load(0);
+            InitBtn();
+            InitRandomAttribute();
+        }
+
+
+
+        void InitRandomAttribute()
+        {
+            //随机三个或者四个，默认不可用
+            //3个属性的概率是50%
+            int randomInt = UnityEngine.Random.Range(0, 100) < 50?3:4;
+            attributeAnimators = new List<Animator>()
+            {
+                goldAdditionAnim,
+                forceAdditionAnim,
+                speedAdditionAnim,
+                stabilizationAdditionAnim
+            };
+            while(attributeAnimators.Count != randomInt)
+            {
+                var r = UnityEngine.Random.Range(0, attributeAnimators.Count);
+                attributeAnimators.RemoveAt(r);
+            }
+
+            foreach (var e in attributeAnimators)
+            {
+                e.gameObject.SetActive(true);
+                e.transform.parent.transform.Find("Pre-DongHua").GetComponent<Animator>().enabled = true;
+            }
+        }
+
+        void AddAttrobute()
+        {
+            foreach (var e in attributeAnimators)
+            {
+                if (e == goldAdditionAnim)
+                {
+                    ballGameManage.ballPlayerInput.dataSystem.skinGoldAddition+=10;
+                }
+                else if(e == forceAdditionAnim)
+                {
+                    ballGameManage.ballPlayerInput.dataSystem.skinForceAddition+=20;
+                }
+                else if(e == speedAdditionAnim)
+                {
+                    ballGameManage.ballPlayerInput.dataSystem.skinSpeedAddition+=20;
+                }
+                else
+                {
+                    ballGameManage.ballPlayerInput.dataSystem.skinStabilizationAddition+=20;
+                }
+            }
+            Close();
+        }
+
+        void InitBtn()
+        {
+            hintBtn.onClick.AddListener(OnHintBtn);
+            closeBtn.onClick.AddListener(Close);
+            abBtn.onClick.AddListener(OnAdBtn);
+        }
+        
+        void RewardedResult(bool b)
+        {
+            if (!b) return;
+            ballGameManage.iCMgr.SendEvent("ad_booster", InformationCollection.IcSdkEnum.All);
+            AddAttrobute();
+            ballGameManage.playerPrefsManage.allWatchAdNum += 1;
+            ballGameManage.playerPrefsManage.dailyWatchAdNumber += 1;
+        }
+
+        void OnHintBtn()
+        {
+            ballGameManage.CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIAttributeHintPanel.prefab",true);
+        }
+
+        void OnAdBtn()
+        {
+            ballGameManage.iCMgr.SendEvent("vedioExtra", InformationCollection.IcSdkEnum.All);
+            var adManage = ballGameManage.adManage;
+            var b = adManage.IsRewardedLoaded;
+            if (b)
+            {
+                adManage.RewardedResult = RewardedResult;
+                adManage.Play(0);
+            }
+            else
+            {
+                ballGameManage.uiHintManage.ShowHintText(UIHintText.HintTextEnum.AdIsntReadyYet);  
+            }
+        }
+    }
+
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using PrireLor.UI;
+using Pelvevan.Main;
+
+namespace Pelvevan.BallColliderBall
+{
+	public class UIAttributeShow : UIBase
+	{
+        [SerializeField]
+        private Sprite goldSprite;
+        [SerializeField]
+        private Sprite forceSprite;
+        [SerializeField]
+        private Sprite speedSprite;
+        [SerializeField]
+        private Sprite stabilizatSprite;
+
+        [SerializeField]
+        private List<Image> images;
+
+        private BallGameManage ballGameManage
+        {
+            get
+            {
+                return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+            }
+        }
+
+        private void Start()
+        {
+            var dataSystem = ballGameManage.ballPlayerInput.dataSystem;
+            var nowNum = 0;
+
+            if (dataSystem.skinGoldAddition != 0)
+            {
+                SetImage(nowNum, goldSprite, $"+{dataSystem.skinGoldAddition}%");
+                nowNum++;
+            }
+            if (dataSystem.skinForceAddition != 0)
+            {
+                SetImage(nowNum, forceSprite, $"+{dataSystem.skinForceAddition}");
+                nowNum++;
+            }
+            if (dataSystem.skinSpeedAddition != 0)
+            {
+                SetImage(nowNum, speedSprite, $"+{dataSystem.skinSpeedAddition}");
+                nowNum++;
+            }
+            if (dataSystem.skinStabilizationAddition != 0)
+            {
+                SetImage(nowNum, stabilizatSprite, $"+{dataSystem.skinStabilizationAddition}");
+            }
+        }
+
+        private void SetImage(int index, Sprite sprite, string addditionAttribute)
+        {
+            var go = images[index].gameObject;
+
+            var image = go.GetComponentsInChildren<Image>()[1];
+            var text = go.GetComponentInChildren<Text>();
+
+            image.sprite = sprite;
+            text.text = addditionAttribute;
+
+            go.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Pelvevan.Main;
+
+namespace Pelvevan.BallColliderBall
+{
+    /// <summary>
+    /// 提示UI管理器
+    /// </summary>
+    public class UIHintManage
+    {
+    
+        private BallGameManage ballGameManage
+        {
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+        }
+        
+        /// <summary>
+        /// 显示文本提示 
+        /// </summary>
+        public void ShowHintText(UIHintText.HintTextEnum hintTextEnum)
+        {
+            ballGameManage.CreateUIPanel<UIHintText>("Assets/Games/BallColliderBall/Prefabs/UI/UIHintText.prefab", false).Init(
+                hintTextEnum);
+        }
+        
+        /// <summary>
+        /// 显示弹窗提示 
+        /// </summary>
+        public void ShowHintPanel(UIHintPanel.HintTextEnum hintTextEnum)
+        {
+            ballGameManage.CreateUIPanel<UIHintPanel>("Assets/Games/BallColliderBall/Prefabs/UI/UIHintPanel.prefab", false).Init(
+                hintTextEnum);
+        }
+    }
+}

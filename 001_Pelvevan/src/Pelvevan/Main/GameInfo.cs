@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using PrireLor.Net;
+
+namespace Pelvevan.Main
+{
+    public class GameInfo
+    {
+        static List<string> __ADCfgUrl = new List<string>()
+        {
+            "http://data1.example/Config/{0}/{1}/ADRuleCfg_{2}.json",
+            "http://data9.example/Config/{0}/{1}/ADRuleCfg_{2}.json"
+        };
+        static bool __ADCfgUrl__Inited = false;
+        public static List<string> ADCfgUrl
+        {
+            get
+            {
+                if (!__ADCfgUrl__Inited)
+                {
+                    __ADCfgUrl__Inited = true;
+                    for (int i = 0; i < __ADCfgUrl.Count; i++)
+                    {
+                        string c = "PC";//0: PC,1:PC移动,16:ANDROID
+                        c = "Android";
+                        __ADCfgUrl[i] = string.Format(__ADCfgUrl[i], GameInfo.GameKind, GameInfo.Platfrom, c);
+                    }
+                }
+                return __ADCfgUrl;
+            }
+        }
+        public GameInfo()
+        {
+        }
+
+        public void SetSession(NetMgr netmgr)
+        {
+            Session session = new SingleSession(enSocketType.Login, netmgr.m_service, netmgr.m_messageDispatch);
+            netmgr.AddSession(enSocketType.Login, session);
+            netmgr.SetSessionAddress(enSocketType.Login, NetworkHelper.ToIPEndPoint(IP, int.Parse(Port)));
+        }
+        public const string DataServerUrl = "http://data1.example/GameStatic.asmx/GameStaticData";
+        public const int GameKind = 1;
+        public const int Platfrom = 103;
+        const string IP = "203.0.113.10";
+        const string Port = "9000";
+        public const string RootGame = "BallColliderBall";
+    }
+}
