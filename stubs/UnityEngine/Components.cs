@@ -1,0 +1,454 @@
+// Engine stand-in (not Unity): the built-in components and art types the game uses. Nothing is
+// drawn or heard; physics is not simulated (a Rigidbody keeps its velocity and FixedUpdate moves
+// the body by it; collisions and triggers are delivered by the host through Engine).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get
+            {
+                foreach (var go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                {
+                    var c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled) return c;
+                }
+                return null;
+            }
+        }
+
+        public float fieldOfView { get; set; } = 60f;
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; }
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; }
+        public RenderTexture targetTexture { get; set; }
+
+        // A plain pinhole view of Screen's size looking down the camera's forward axis.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = transform.InverseTransformPoint(position);
+            float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+            float z = local.z == 0 ? 1e-5f : local.z;
+            return new Vector3(Screen.width / 2f + local.x * f / z, Screen.height / 2f + local.y * f / z, local.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+            var local = new Vector3((position.x - Screen.width / 2f) * position.z / f, (position.y - Screen.height / 2f) * position.z / f, position.z);
+            return transform.TransformPoint(local);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var s = WorldToScreenPoint(position);
+            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
+    }
+
+    public class Light : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1f;
+    }
+
+    public class Renderer : Component
+    {
+        Material m_Material;
+        public bool enabled { get; set; } = true;
+        public Material material
+        {
+            get { if (m_Material == null) m_Material = new Material((Shader)null) { name = gameObject.name + " (Instance)" }; return m_Material; }
+            set => m_Material = value;
+        }
+        public Material sharedMaterial { get => material; set => m_Material = value; }
+        public Material[] materials { get => new[] { material }; set => m_Material = value.Length > 0 ? value[0] : null; }
+        public Material[] sharedMaterials { get => materials; set => materials = value; }
+        public Bounds bounds => new Bounds(transform.position, Vector3.one);
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+    public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
+    public class LineRenderer : Renderer { public int positionCount { get; set; } public void SetPosition(int index, Vector3 position) { } }
+    public class TrailRenderer : Renderer { public void Clear() { } public float time { get; set; } }
+    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+    }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
+        public static Shader Find(string name) => new Shader { name = name };
+        public static int PropertyToID(string name)
+        {
+            lock (s_Ids)
+            {
+                if (!s_Ids.TryGetValue(name, out var id)) s_Ids[name] = id = s_Ids.Count + 1;
+                return id;
+            }
+        }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public int renderQueue { get; set; }
+        public void SetFloat(string name, float value) => m_Values[name] = value;
+        public void SetFloat(int nameID, float value) => m_Values["#" + nameID] = value;
+        public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public void SetColor(string name, Color value) => m_Values[name] = value;
+        public Color GetColor(string name) => m_Values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
+        public void SetTexture(string name, Texture value) => m_Values[name] = value;
+        public void SetVector(string name, Vector4 value) => m_Values[name] = value;
+        public void SetInt(string name, int value) => m_Values[name] = value;
+        public bool HasProperty(string name) => true;
+        public void EnableKeyword(string keyword) { }
+        public void DisableKeyword(string keyword) { }
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+    }
+
+    /// <summary>A texture that keeps its pixels in memory; no image codec: encoded bytes are kept as they are.</summary>
+    public class Texture2D : Texture
+    {
+        Color[] m_Pixels;
+        byte[] m_Encoded;
+        public TextureFormat format { get; private set; }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            this.width = width; this.height = height; format = textureFormat;
+            m_Pixels = new Color[width * height];
+        }
+
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
+        public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
+        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
+        public void SetPixels(Color[] colors) { m_Pixels = (Color[])colors.Clone(); }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public bool LoadImage(byte[] data) { m_Encoded = data; return data != null && data.Length > 0; }
+        public byte[] EncodeToPNG() => m_Encoded ?? new byte[0];
+        public byte[] EncodeToJPG() => m_Encoded ?? new byte[0];
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0));
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
+    }
+
+    public class Font : Object { }
+
+    public class AudioClip : Object
+    {
+        public float length { get; internal set; } = 1f;
+    }
+
+    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
+
+    public class AudioSource : Behaviour
+    {
+        float m_PlayedAt = -1f;
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float time { get; set; }
+        public bool isPlaying => m_PlayedAt >= 0f && (loop || clip == null || Time.time - m_PlayedAt < clip.length);
+        public void Play() { m_PlayedAt = Time.time; }
+        public void Stop() { m_PlayedAt = -1f; }
+        public void Pause() { m_PlayedAt = -1f; }
+        public void UnPause() { m_PlayedAt = Time.time; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    /// <summary>Keeps the state it was told to play; nothing animates.</summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+        public string CurrentState { get; private set; }
+        public float speed { get; set; } = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public bool applyRootMotion { get; set; }
+        public void Play(string stateName) => Play(stateName, -1, 0f);
+        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
+        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
+        public void CrossFade(string stateName, float normalizedTransitionDuration) { CurrentState = stateName; }
+        public void SetTrigger(string name) => m_Parameters[name] = true;
+        public void ResetTrigger(string name) => m_Parameters.Remove(name);
+        public void SetBool(string name, bool value) => m_Parameters[name] = value;
+        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && v is bool b && b;
+        public void SetFloat(string name, float value) => m_Parameters[name] = value;
+        public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) => m_Parameters[name] = value;
+        public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public void StartPlayback() { }
+        public void StopPlayback() { }
+        public void Rebind() { }
+        public void Update(float deltaTime) { }
+    }
+
+    public class AnimationState { public float speed { get; set; } = 1f; public float time { get; set; } public float length { get; set; } = 1f; }
+
+    public class Animation : Behaviour
+    {
+        public string CurrentClip { get; private set; }
+        public bool isPlaying => CurrentClip != null;
+        public bool Play() { CurrentClip = "default"; return true; }
+        public bool Play(string animation) { CurrentClip = animation; return true; }
+        public void Stop() { CurrentClip = null; }
+        public AnimationState this[string name] => new AnimationState();
+    }
+
+    public class ParticleSystem : Component
+    {
+        float m_StartedAt = -1f;
+        public float duration { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool isPlaying => m_StartedAt >= 0f && (loop || Time.time - m_StartedAt < duration);
+        public bool isStopped => !isPlaying;
+        public MainModule main => new MainModule(this);
+        public void Play() { m_StartedAt = Time.time; }
+        public void Play(bool withChildren) => Play();
+        public void Stop() { m_StartedAt = -1f; }
+        public void Stop(bool withChildren) => Stop();
+        public void Clear() { }
+        public void Simulate(float t) { }
+
+        public struct MainModule
+        {
+            readonly ParticleSystem m_System;
+            internal MainModule(ParticleSystem system) { m_System = system; }
+            public float duration => m_System.duration;
+            public bool loop { get => m_System.loop; set => m_System.loop = value; }
+            public float simulationSpeed { get; set; }
+            public MinMaxCurve startSize { get; set; }
+            public float startSizeMultiplier { get; set; }
+            public float startSpeedMultiplier { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
+    }
+
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    [Flags]
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
+
+    /// <summary>Keeps velocity; forces change it; each fixed step moves the body by it. No gravity, no contacts.</summary>
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public bool freezeRotation { get; set; }
+        public float maxAngularVelocity { get; set; } = 7f;
+        public RigidbodyConstraints constraints { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        public Vector3 centerOfMass { get; set; }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
+        }
+
+        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
+
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            angularVelocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? torque : torque * Time.fixedDeltaTime;
+            angularVelocity = Vector3.ClampMagnitude(angularVelocity, maxAngularVelocity);
+        }
+
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.TransformDirection(torque), mode);
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        {
+            var d = transform.position - explosionPosition;
+            if (explosionRadius > 0 && d.magnitude > explosionRadius) return;
+            var falloff = explosionRadius > 0 ? 1f - d.magnitude / explosionRadius : 1f;
+            var dir = (d.normalized + Vector3.up * upwardsModifier).normalized;
+            AddForce(dir * explosionForce * falloff, mode);
+        }
+
+        public void MovePosition(Vector3 p) => transform.position = p;
+        public void MoveRotation(Quaternion r) => transform.rotation = r;
+        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+        public void WakeUp() { }
+        public bool IsSleeping() => velocity == Vector3.zero;
+
+        internal void Integrate(float dt)
+        {
+            if (isKinematic) return;
+            var v = velocity * (1f - Math.Min(1f, drag * dt));
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+            velocity = v;
+            transform.position += v * dt;
+            if (!freezeRotation && (constraints & RigidbodyConstraints.FreezeRotation) == 0 && angularVelocity.sqrMagnitude > 0)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+        }
+    }
+
+    public class PhysicMaterial : Object { public float bounciness { get; set; } }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public PhysicMaterial material { get; set; }
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public Bounds bounds => new Bounds(transform.position, Vector3.one);
+        public Vector3 ClosestPoint(Vector3 position) => transform.position;
+    }
+
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
+    public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; }
+    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+    }
+
+    /// <summary>What a collision reports: the other object, where it was and how hard.</summary>
+    public class Collision
+    {
+        internal Collision(GameObject other, GameObject self)
+        {
+            gameObject = other;
+            var p = (other.transform.position + self.transform.position) / 2f;
+            var n = (self.transform.position - other.transform.position).normalized;
+            contacts = new[] { new ContactPoint { point = p, normal = n } };
+            var ro = other.GetComponent<Rigidbody>(); var rs = self.GetComponent<Rigidbody>();
+            relativeVelocity = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero);
+        }
+
+        public GameObject gameObject { get; }
+        public Transform transform => gameObject.transform;
+        public Collider collider => Engine.ColliderOf(gameObject);
+        public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
+        public ContactPoint[] contacts { get; }
+        public int contactCount => contacts.Length;
+        public ContactPoint GetContact(int index) => contacts[index];
+        public Vector3 relativeVelocity { get; }
+        public Vector3 impulse => relativeVelocity;
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform => collider?.transform;
+    }
+
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+
+    /// <summary>Physics is not simulated: rays hit nothing and overlaps find nothing.</summary>
+    public static class Physics
+    {
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) { hitInfo = default; return false; }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = -1) => new RaycastHit[0];
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
+        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
+    }
+
+    /// <summary>Editor drawing: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+}
