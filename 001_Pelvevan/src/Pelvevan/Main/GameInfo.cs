@@ -22,7 +22,7 @@ namespace Pelvevan.Main
                     {
                         string c = "PC";//0: PC,1:PC移动,16:ANDROID
                         c = "Android";
-                        __ADCfgUrl[i] = string.Format(__ADCfgUrl[i], GameInfo.GameKind, GameInfo.Platfrom, c);
+                        __ADCfgUrl[i] = Local(string.Format(__ADCfgUrl[i], GameInfo.GameKind, GameInfo.Platfrom, c));
                     }
                 }
                 return __ADCfgUrl;
@@ -38,11 +38,26 @@ namespace Pelvevan.Main
             netmgr.AddSession(enSocketType.Login, session);
             netmgr.SetSessionAddress(enSocketType.Login, NetworkHelper.ToIPEndPoint(IP, int.Parse(Port)));
         }
-        public const string DataServerUrl = "http://data1.example/GameStatic.asmx/GameStaticData";
+        public static readonly string DataServerUrl = Local("http://data1.example/GameStatic.asmx/GameStaticData");
         public const int GameKind = 1;
         public const int Platfrom = 103;
-        const string IP = "203.0.113.10";
+        static readonly string IP = Local("203.0.113.10");
         const string Port = "9000";
         public const string RootGame = "BallColliderBall";
+
+        /// <summary>
+        /// The setting PELVEVAN_SERVER ("host" or "host:port", e.g. 127.0.0.1:18080) points the addresses above
+        /// at another machine: the host replaces theirs, the port that of the HTTP addresses. Unset, they stay as written.
+        /// </summary>
+        public static string Local(string address)
+        {
+            var server = System.Environment.GetEnvironmentVariable("PELVEVAN_SERVER");
+            if (string.IsNullOrEmpty(server)) return address;
+            var parts = server.Split(':');
+            if (!address.StartsWith("http")) return parts[0];
+            var uri = new System.UriBuilder(address) { Host = parts[0] };
+            if (parts.Length > 1) uri.Port = int.Parse(parts[1]);
+            return uri.Uri.ToString();
+        }
     }
 }
