@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Pelvevan.CommonData;
 using Pelvevan.Main;
 
 public class PlayImage : MonoBehaviour

@@ -5,7 +5,6 @@
 using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.SceneManagement;
-using Pelvevan.CommonData;
 using Pelvevan.Main;
 
 public class PlayVideo : MonoBehaviour

@@ -6,7 +6,6 @@
  * CountryBack and its ID goes to changeCountry.
  */
 using Pelvevan.BallColliderBall;
-using Pelvevan.Data;
 using Pelvevan.Main;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using DG.Tweening.Plugins.Options;
 using UnityEngine.UI;
-using XExcel;
 using Pelvevan.Main;
 
 namespace Pelvevan.BallColliderBall

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelvevan.Main;
-using Pelvevan.Main.Locale;
 
 namespace Pelvevan.BallColliderBall
 {

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using Pelvevan.BallColliderBall.InformationCollection;
 using Pelvevan.Main;
 using UnityEngine;
 using UnityEngine.UI;

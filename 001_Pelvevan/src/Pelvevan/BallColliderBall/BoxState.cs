@@ -1,4 +1,3 @@
-using Pelvevan.BallColliderBall.InformationCollection;
 using UnityEngine;
 
 namespace Pelvevan.BallColliderBall

@@ -1,10 +1,6 @@
 using System;
-using Cinemachine.Utility;
 using DG.Tweening;
 using GameToolkit.Localization;
-using LoadHelper;
-using MiFeng;
-using MiFeng.Common;
 using PrireLor.UI;
 using XAsset;
 

@@ -1,4 +1,3 @@
-using Pelvevan.BallColliderBall.InformationCollection;
 
 namespace Pelvevan.BallColliderBall
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using PrireLor.Net;
 using XAsset;
 using Pelvevan.Main;
-using FixMath.NET;
 using Newtonsoft.Json;
 
 namespace Pelvevan.Core

@@ -23,11 +23,11 @@ namespace Pelvevan.Core
             switch (this.ScreenOrientation)
             {
                 case ScreenOrientationEx.Portrait:
-                    return ScreenOrientation.Portrait;
+                    return UnityEngine.ScreenOrientation.Portrait;
                 case ScreenOrientationEx.Landscape:
-                    return ScreenOrientation.LandscapeLeft;
+                    return UnityEngine.ScreenOrientation.LandscapeLeft;
                 default:
-                    return ScreenOrientation.Unknown;
+                    return UnityEngine.ScreenOrientation.Unknown;
             }
         }
         public enum ScreenOrientationEx
