@@ -43,7 +43,7 @@ namespace Pelvevan.BallColliderBall
                 {
                     foreach (ShopInfo shopInfo in shopInfoLevel.shopInfos)
                     {
-                        if (shopInfo.buyEnum == BuyEnum.Free)
+                        if (shopInfo.buyEnum == ShopInfo.BuyEnum.Free)
                         {
                             AddOwnObj(skinSelectEnum, shopInfo.sprite.name);
                         }

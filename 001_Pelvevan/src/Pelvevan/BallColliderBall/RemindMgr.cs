@@ -81,22 +81,22 @@ namespace Pelvevan.BallColliderBall
                 int selfDebris = 0;
                 switch (e)
                 {
-                    case RefitTypeEnum.Speed:
+                    case RefitTypeEnum.Tyre:
                         upgradeLevel = playerPrefsManage.selfSpeedUpgradeLevel;
                         upgradeDatas = ballGameManage.refitUpgradeData.typeUpgradeDatas;
                         selfDebris = playerPrefsManage.selfSpeedDebris;
                         break;
-                    case RefitTypeEnum.Force:
+                    case RefitTypeEnum.Engine:
                         upgradeLevel = playerPrefsManage.selfForceUpgradeLevel;
                         upgradeDatas = ballGameManage.refitUpgradeData.engineUpgradeDatas;
                         selfDebris = playerPrefsManage.selfForceDebris;
                         break;
-                    case RefitTypeEnum.Stabilization:
+                    case RefitTypeEnum.Bumper:
                         upgradeLevel = playerPrefsManage.selfStabilizationUpgradeLevel;
                         upgradeDatas = ballGameManage.refitUpgradeData.bumperUpgradeDatas;
                         selfDebris = playerPrefsManage.selfStabilizationDebris;
                         break;
-                    case RefitTypeEnum.Gold:
+                    case RefitTypeEnum.Coins:
                         upgradeLevel = playerPrefsManage.selfGoldUpgradeLevel;
                         upgradeDatas = ballGameManage.refitUpgradeData.coinsUpgradeDatas;
                         break;

@@ -133,7 +133,7 @@ namespace Pelvevan.BallColliderBall
             foreach (var boxBase in singleBoxes)
             {
                 
-                if (((BoxData.BoxCurrentStatusEnum)boxBase.fsmBase.curState.GetStateID()) == BoxData.BoxCurrentStatusEnum.Unlocking)
+                if (((BoxData.BoxCurrentStatusEnum)boxBase.fsmBase.curState.GetStateID()) == BoxData.BoxCurrentStatusEnum.CountDown)
                 {
                     singleBox.ballGameManage.uiHintManage.ShowHintText(UIHintText.HintTextEnum.OtherChestBoxIsUnlockingPleaseWait);
                     return;

@@ -75,7 +75,7 @@ namespace Pelvevan.BallColliderBall
             }
 
             ballGameManage.gameModeTypeEnum =
-                ballGameManage.danGradingMgr.IsPromotedLevel() ? GameModeTypeEnum.Promotion : GameModeTypeEnum.Normal;
+                ballGameManage.danGradingMgr.IsPromotedLevel() ? GameModeTypeEnum.Promotion : GameModeTypeEnum.Ordinary;
         }
 
         private void ShowBoxFullHint()

@@ -23,7 +23,7 @@ namespace Pelvevan.BallColliderBall
             ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/SingleStoreBox.prefab",
                     boxMiddle.gameObject)
                 .GetComponent<SingleStoreBox>()
-                .Init(t, t == BoxData.BoxTypeEnum.Free ? BoxData.BoxCurrentStatusEnum.Gettable : BoxData.BoxCurrentStatusEnum.Waiting,
+                .Init(t, t == BoxData.BoxTypeEnum.Free ? BoxData.BoxCurrentStatusEnum.CountDown : BoxData.BoxCurrentStatusEnum.WaitBuy,
                     0);
         }
 

@@ -87,8 +87,8 @@ namespace Pelvevan.BallColliderBall
         private void AlterChallengerStar(bool isAddStar)
         {
             ballGameManage.audioSourceManage.PlayAudio(isAddStar
-                ? BallAudioSourceManage.AudioTypeEnum.AddChallengerStar
-                : BallAudioSourceManage.AudioTypeEnum.ReduceChallengerStar);
+                ? BallAudioSourceManage.AudioTypeEnum.AddDan
+                : BallAudioSourceManage.AudioTypeEnum.ReduceDan);
             oldUiDanGrading.gameObject.SetActive(true);
             newUiDanGrading.gameObject.SetActive(false);
             Text challengerStarText = oldUiDanGrading.challengerObj.GetComponentInChildren<Text>();

@@ -270,7 +270,7 @@ namespace Pelvevan.BallColliderBall
         private void CreateSkin(int level)
         {
             Int32 randSkinNum = Tool.RangeInclusiveMax(0, 1);
-            var skinSelectEnum = randSkinNum == 0 ? SkinSelectEnum.CarSelect : SkinSelectEnum.TailSelect;
+            var skinSelectEnum = randSkinNum == 0 ? SkinSelectEnum.Car : SkinSelectEnum.Tail;
 
             var shopInfos = randSkinNum == 0
                 ? ballData.CarShopInfos[level - 1].shopInfos

@@ -1,0 +1,151 @@
+// The example host: it plays Unity's part. It registers the scenes (Unity loads a saved scene;
+// here the host builds its objects), shows the splash scene, runs frames, and carries out a
+// user's commands: tree, click, type, drag, key, collide, trigger, pause, resume, wait, quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Pelvevan.BallColliderBall;
+using Pelvevan.Login;
+using Pelvevan.Main;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Host
+    {
+        /// <summary>Simulated seconds that each command is followed by, so that its effect shows.</summary>
+        public const float Settle = 0.2f;
+
+        static readonly Dictionary<GameObject, PointerEventData> s_Drags = new Dictionary<GameObject, PointerEventData>();
+
+        /// <summary>Registers the scenes and loads the splash scene; runs the frames of the start.</summary>
+        public static void Start(float seconds = 3f)
+        {
+            Engine.RegisterScene("PlayImage", () => Placeholders.Create("PlayImage", typeof(PlayImage)));
+            Engine.RegisterScene("Main", () => Placeholders.Create("FenraTra", typeof(FenraTra)));
+            Engine.RegisterScene("Games/BallColliderBall/GameMain", () => GameScene(typeof(GameMainBall)));
+            Engine.RegisterScene("Games/Login/GameMain", () => GameScene(typeof(GameMainLogin)));
+            SceneManager.LoadScene("PlayImage");
+            Engine.Run(seconds);
+        }
+
+        // A game's scene: the UI canvas, the name-tag canvas and the camera that the code finds, then the game's main object.
+        static void GameScene(Type gameMain)
+        {
+            Placeholders.Create("Main Camera", typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
+            Placeholders.Create("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            Placeholders.Create("UiNameCanvas", typeof(Canvas));
+            Placeholders.Create(gameMain.Name, gameMain);
+        }
+
+        /// <summary>Carries out one command line and answers what it prints.</summary>
+        public static string Execute(string line)
+        {
+            var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return "";
+            var args = parts.Skip(1).ToArray();
+            string answer = "";
+            switch (parts[0])
+            {
+                case "tree": return Tree(args.Length > 0 ? Find(args[0]) : null);
+                case "click": Click(Find(args[0])); break;
+                case "type": Find(args[0]).GetComponent<InputField>().Type(string.Join(" ", args.Skip(1))); break;
+                case "drag": Drag(Find(args[0]), float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture)); break;
+                case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true)); break;
+                case "collide": Engine.Collide(Find(args[0]), Find(args[1])); break;
+                case "trigger": Engine.Trigger(Find(args[0]), Find(args[1])); break;
+                case "pause": Engine.Pause(true); break;
+                case "resume": Engine.Pause(false); break;
+                case "wait": Engine.Run(float.Parse(args[0], CultureInfo.InvariantCulture)); return "";
+                case "quit": Engine.Quit(); return "";
+                default: return "unknown command: " + parts[0];
+            }
+            Engine.Run(Settle);
+            return answer;
+        }
+
+        /// <summary>An active object by its path ("Canvas/UIBallHall(Clone)/gameStartBtn"), or by a name or the end of a path.</summary>
+        public static GameObject Find(string path)
+        {
+            var go = GameObject.Find(path);
+            if (go != null) return go;
+            go = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+                .FirstOrDefault(g => PathOf(g).EndsWith("/" + path) || PathOf(g) == path);
+            if (go == null) throw new ArgumentException("no active object " + path);
+            return go;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            var names = new List<string>();
+            for (var t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+
+        /// <summary>A tap: pointer down, up and click on what the object carries (a button, a toggle, an event trigger).</summary>
+        public static void Click(GameObject go)
+        {
+            var e = new PointerEventData(EventSystem.current) { pointerPress = go };
+            foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(e);
+            foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(e);
+            foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(e);
+        }
+
+        /// <summary>Presses the object, drags it by (x, y) and holds it there; a drag by (0, 0) lets it go.</summary>
+        public static void Drag(GameObject go, float x, float y)
+        {
+            if (!s_Drags.TryGetValue(go, out var e))
+            {
+                e = new PointerEventData(EventSystem.current) { pointerDrag = go, pressPosition = go.transform.position, position = go.transform.position };
+                s_Drags[go] = e;
+                foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(e);
+                foreach (var h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+            }
+            var to = e.pressPosition + new Vector2(x, y);
+            e.delta = to - e.position;
+            e.position = to;
+            e.dragging = true;
+            foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(e);
+            if (x == 0 && y == 0)
+            {
+                s_Drags.Remove(go);
+                e.dragging = false;
+                foreach (var h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
+                foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(e);
+            }
+        }
+
+        /// <summary>The screen as text: the active objects, with their texts, values and what can be pressed.</summary>
+        public static string Tree(GameObject root = null)
+        {
+            var sb = new StringBuilder();
+            foreach (var r in root != null ? new[] { root } : Engine.Roots().Where(g => g.activeInHierarchy).ToArray())
+                Print(sb, r, 0);
+            return sb.ToString();
+        }
+
+        static void Print(StringBuilder sb, GameObject go, int depth)
+        {
+            if (!go.activeInHierarchy) return;
+            sb.Append(' ', depth * 2).Append(go.name);
+            foreach (var c in go.GetComponents<Component>())
+            {
+                switch (c)
+                {
+                    case Text t when t.enabled && t.text.Length > 0: sb.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"'); break;
+                    case InputField f: sb.Append(" [input \"").Append(f.text).Append("\"]"); break;
+                    case Toggle t: sb.Append(t.isOn ? " [on]" : " [off]"); break;
+                    case Button b: sb.Append(b.interactable ? " [button]" : " [button off]"); break;
+                    case Image i when i.type == Image.Type.Filled: sb.Append(" [fill ").Append(i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).Append(']'); break;
+                }
+            }
+            sb.AppendLine();
+            foreach (Transform child in go.transform) Print(sb, child.gameObject, depth + 1);
+        }
+    }
+}
