@@ -75,6 +75,14 @@ public static class XDebug
         writeOut = new List<string>();
     }
 
+    /// <summary>
+    /// Channels named by kind; the ad center logs under ECategories_ADManger.
+    /// </summary>
+    public static class DebugType
+    {
+        public const uint ECategories_ADManger = 1 << 19;
+    }
+
     static string Format(object message, uint key)
     {
         string info;

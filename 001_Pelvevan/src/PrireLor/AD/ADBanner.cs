@@ -39,7 +39,7 @@ namespace PrireLor.AD
                 this.__SendResult(null);
             }
         }
-        protected override void OnLoadOver(string error)
+        protected override void OnLoadOver(string error = null)
         {
             base.OnLoadOver(error);
             if (this.IsPlaying)

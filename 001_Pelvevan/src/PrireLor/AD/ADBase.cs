@@ -145,7 +145,7 @@ namespace PrireLor.AD
                 return;
             }
         }
-        protected virtual void OnLoadOver(string error)
+        protected virtual void OnLoadOver(string error = null)
         {
             if (string.IsNullOrEmpty(error))
             {

@@ -336,6 +336,15 @@ namespace PrireLor.AD
 
         #endregion
         #region play
+        /// <summary>
+        /// The rule ids the game plays: the bundled config holds one rule of each kind.
+        /// </summary>
+        public enum enAdType
+        {
+            Rewarded = 0,
+            Interstitial = 1,
+            Banner = 2,
+        }
         private ADRule GetRule(int id)
         {
             ADRule re = null;
