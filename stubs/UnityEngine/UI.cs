@@ -179,6 +179,12 @@ namespace UnityEngine
     }
 
     public class CanvasRenderer : Component { }
+
+    /// <summary>Asked by Unity's raycaster whether a point may hit this graphic (the stand-in has no raycaster).</summary>
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
 }
 
 namespace UnityEngine.UI

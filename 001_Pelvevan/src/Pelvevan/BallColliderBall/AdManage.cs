@@ -14,6 +14,15 @@ namespace Pelvevan.BallColliderBall
         public bool isInterstitialAdAppPause;
         BallGameManage ballGameProcessManage { get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; } }
 
+        /// <summary>
+        /// 广告位：商店宝箱与碎片的激励视频，即激励视频规则
+        /// </summary>
+        public static class AdTypeEnum
+        {
+            public const int BoxStore = (int)ADCenter.enAdType.Rewarded;
+            public const int NormalVideo = (int)ADCenter.enAdType.Rewarded;
+        }
+
         public int rewardPlayNum;
         public System.Action<bool> RewardedResult;
         public System.Action<bool> InterstitialResult;
