@@ -49,7 +49,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfo : pb::IMessage<PBF_GP_Modi
 
   /// <summary>Field number for the "Type" field.</summary>
   public const int TypeFieldNumber = 1;
-  private global::ProtobufLogin.ModifyPersonalType type_ = global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT;
+  private global::ProtobufLogin.ModifyPersonalType type_ = global::ProtobufLogin.ModifyPersonalType.StrNickName;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public global::ProtobufLogin.ModifyPersonalType Type {
     get { return type_; }
@@ -174,7 +174,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfo : pb::IMessage<PBF_GP_Modi
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public override int GetHashCode() {
     int hash = 1;
-    if (Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) hash ^= Type.GetHashCode();
+    if (Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) hash ^= Type.GetHashCode();
     if (DwUserID != 0) hash ^= DwUserID.GetHashCode();
     if (StrPassword.Length != 0) hash ^= StrPassword.GetHashCode();
     if (StrNickName.Length != 0) hash ^= StrNickName.GetHashCode();
@@ -196,7 +196,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfo : pb::IMessage<PBF_GP_Modi
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public void WriteTo(pb::CodedOutputStream output) {
-    if (Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) {
+    if (Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) {
       output.WriteRawTag(8);
       output.WriteEnum((int) Type);
     }
@@ -240,7 +240,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfo : pb::IMessage<PBF_GP_Modi
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public int CalculateSize() {
     int size = 0;
-    if (Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) {
+    if (Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
     }
     if (DwUserID != 0) {
@@ -278,7 +278,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfo : pb::IMessage<PBF_GP_Modi
     if (other == null) {
       return;
     }
-    if (other.Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) {
+    if (other.Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) {
       Type = other.Type;
     }
     if (other.DwUserID != 0) {
@@ -391,7 +391,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfoSuccess : pb::IMessage<PBF_
 
   /// <summary>Field number for the "Type" field.</summary>
   public const int TypeFieldNumber = 1;
-  private global::ProtobufLogin.ModifyPersonalType type_ = global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT;
+  private global::ProtobufLogin.ModifyPersonalType type_ = global::ProtobufLogin.ModifyPersonalType.StrNickName;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public global::ProtobufLogin.ModifyPersonalType Type {
     get { return type_; }
@@ -432,7 +432,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfoSuccess : pb::IMessage<PBF_
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public override int GetHashCode() {
     int hash = 1;
-    if (Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) hash ^= Type.GetHashCode();
+    if (Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) hash ^= Type.GetHashCode();
     if (SzChangedvalue.Length != 0) hash ^= SzChangedvalue.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -447,7 +447,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfoSuccess : pb::IMessage<PBF_
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public void WriteTo(pb::CodedOutputStream output) {
-    if (Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) {
+    if (Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) {
       output.WriteRawTag(8);
       output.WriteEnum((int) Type);
     }
@@ -463,7 +463,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfoSuccess : pb::IMessage<PBF_
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   public int CalculateSize() {
     int size = 0;
-    if (Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) {
+    if (Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
     }
     if (SzChangedvalue.Length != 0) {
@@ -480,7 +480,7 @@ public sealed partial class PBF_GP_ModifyPersonalInfoSuccess : pb::IMessage<PBF_
     if (other == null) {
       return;
     }
-    if (other.Type != global::ProtobufLogin.ModifyPersonalType.TYPE_ACCOUNT) {
+    if (other.Type != global::ProtobufLogin.ModifyPersonalType.StrNickName) {
       Type = other.Type;
     }
     if (other.SzChangedvalue.Length != 0) {

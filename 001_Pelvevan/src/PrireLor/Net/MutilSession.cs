@@ -891,7 +891,7 @@ namespace PrireLor.Net
 		{
 			CMD_GW_S_ResultRegister3 result = Packet.Deserialize<CMD_GW_S_ResultRegister3>(data);
 
-			if (result.eResult != GatewayErrorType.GatewayErrorType_Succeed)
+			if (result.eResult != GatewayErrorType.GatewayErrorType_Success)
 			{
 				XDebug.LogError(string.Format("OnSUB_GW_S_ResultRegister3:{0},{1},{2}", ScocketType, c.id, result.eResult));
 				CloseConnect(c, 300000);
@@ -905,7 +905,7 @@ namespace PrireLor.Net
 		{
 			CMD_GW_S_ResultRegister2 result = Packet.Deserialize<CMD_GW_S_ResultRegister2>(data);
 
-			if (result.eResult != GatewayErrorType.GatewayErrorType_Succeed)
+			if (result.eResult != GatewayErrorType.GatewayErrorType_Success)
 			{
 				CloseAll(300001);
 				if (result.eResult == GatewayErrorType.GatewayErrorType_IPUnsame)
