@@ -1,7 +1,8 @@
 // Engine stand-in (not Unity): assets from the data files under Application.dataPath. A
 // ScriptableObject comes from its JSON file (Unity's field rules), a TextAsset from its file, art
-// is a blank placeholder named after its path, and a prefab is a placeholder GameObject (see
-// Placeholders.cs). Resources.Load, AssetBundle and the editor's AssetDatabase all load here.
+// is a blank placeholder named after its path (a sprite atlas file lists its sprite names, one a
+// line), and a prefab is a placeholder GameObject (see Placeholders.cs). Resources.Load,
+// AssetBundle and the editor's AssetDatabase all load here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -152,6 +153,8 @@ namespace UnityEngine
                 return exists ? new TextAsset(File.ReadAllBytes(file)) { name = name } : null;
             var artType = typeof(Object) != type ? type : s_ArtExt.TryGetValue(ext, out var t2) ? t2 : null;
             if (artType == null || artType == typeof(Object)) return null;
+            if (ext == ".spriteatlas" && exists && artType == typeof(U2D.SpriteAtlas))
+                return new U2D.SpriteAtlas(File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0)) { name = assetPath };
             return Blank(artType, assetPath);
         }
 
