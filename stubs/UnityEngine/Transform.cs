@@ -199,6 +199,18 @@ namespace UnityEngine
             var s = m_SizeDelta; if (axis == Axis.Horizontal) s.x = size; else s.y = size; sizeDelta = s;
         }
 
+        // Anchors the rect to one parent edge at that inset, with that size along the edge's axis.
+        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+        {
+            bool horizontal = edge == Edge.Left || edge == Edge.Right;
+            bool far = edge == Edge.Right || edge == Edge.Top;
+            var a = far ? 1f : 0f;
+            var min = m_AnchorMin; var max = m_AnchorMax; var s = m_SizeDelta; var p = anchoredPosition;
+            if (horizontal) { min.x = max.x = a; s.x = size; p.x = far ? -inset - size * (1 - m_Pivot.x) : inset + size * m_Pivot.x; }
+            else { min.y = max.y = a; s.y = size; p.y = far ? -inset - size * (1 - m_Pivot.y) : inset + size * m_Pivot.y; }
+            m_AnchorMin = min; m_AnchorMax = max; anchoredPosition = p; sizeDelta = s;
+        }
+
         public void GetWorldCorners(Vector3[] corners)
         {
             var r = rect;

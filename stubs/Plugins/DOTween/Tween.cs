@@ -174,6 +174,9 @@ namespace DG.Tweening
 
         internal override void Startup() { }
 
+        /// <summary>Also callable on a sequence where DG.Tweening's extensions are not in scope.</summary>
+        public Sequence OnComplete(TweenCallback action) { m_OnComplete = action; return this; }
+
         internal override void ApplyAt(float time, bool atEnd)
         {
             float t = atEnd || m_Duration <= 0f || m_Ease == Ease.Linear ? time : EaseCurves.Evaluate(m_Ease, time / m_Duration) * m_Duration;

@@ -1,5 +1,6 @@
 using System;
 using DG.Tweening;
+using InformationCollection;
 using Pelvevan.Main;
 using UnityEngine;
 using UnityEngine.UI;

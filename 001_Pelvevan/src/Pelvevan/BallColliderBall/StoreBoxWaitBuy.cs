@@ -1,3 +1,4 @@
+using InformationCollection;
 
 namespace Pelvevan.BallColliderBall
 {

@@ -62,7 +62,7 @@ namespace Pelvevan.BallColliderBall
 
             UpdateTaskPersonInteriors();
             
-            foreach (var taskType in Tool.GetEnumArray<TaskAndAchivevmentData.TaskDailyTypeEnum>())
+            foreach (TaskAndAchivevmentData.TaskDailyTypeEnum taskType in Tool.GetEnumArray<TaskAndAchivevmentData.TaskDailyTypeEnum>())
             {
                 var taskDailyInfo = ballGameManage.TaskAndAchivevmentData.GetTaskDailyInfo(taskType);
                 var personInterior = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/TaskPersonInterior.prefab", taskOrAchivementPersonObj)

@@ -21,7 +21,7 @@ namespace PrireLor.Common
         /// </summary>
         public static void Safe2Value(JsonData data, string key, ref int val)
         {
-            if (data.Contains(key))
+            if (data.ContainsKey(key))
             {
                 val = (int) data[key];
             }
@@ -32,7 +32,7 @@ namespace PrireLor.Common
         /// </summary>
         public static void Safe2Value(JsonData data, string key, ref List<int> val)
         {
-            if (data.Contains(key))
+            if (data.ContainsKey(key))
             {
                 var arr = data[key];
                 // The field is replaced with a new list rather than appended to, and each element
@@ -50,7 +50,7 @@ namespace PrireLor.Common
         /// </summary>
         public static void Safe2Value(JsonData data, string key, ref bool val)
         {
-            if (data.Contains(key))
+            if (data.ContainsKey(key))
             {
                 val = (bool) data[key];
             }
@@ -61,7 +61,7 @@ namespace PrireLor.Common
         /// </summary>
         public static void Safe2Value(JsonData data, string key, ref string val)
         {
-            if (data.Contains(key))
+            if (data.ContainsKey(key))
             {
                 val = (string) data[key];
             }
@@ -72,7 +72,7 @@ namespace PrireLor.Common
         /// </summary>
         public static void Safe2Value(JsonData data, string key, ref double val)
         {
-            if (data.Contains(key))
+            if (data.ContainsKey(key))
             {
                 val = (double) (double) data[key];
             }
@@ -84,7 +84,7 @@ namespace PrireLor.Common
 
         public static void Safe2Value<T>(JsonData data, string key, ref T val) where T : IToConfig, new()
         {
-            if (data.Contains(key))
+            if (data.ContainsKey(key))
             {
                 // Only the presence of key is checked; ToConfig receives the whole data object,
                 // not data[key].
@@ -100,7 +100,7 @@ namespace PrireLor.Common
             // own element.
             if (key != null)
             {
-                if (data.Contains(key))
+                if (data.ContainsKey(key))
                 {
                     data = data[key];
                 }
@@ -127,7 +127,7 @@ namespace PrireLor.Common
             // missing key leaves val unchanged.
             if (key != null)
             {
-                if (data.Contains(key))
+                if (data.ContainsKey(key))
                 {
                     data = data[key];
                 }
