@@ -22,14 +22,17 @@ namespace Player
         public const float Settle = 0.2f;
 
         static readonly Dictionary<GameObject, PointerEventData> s_Drags = new Dictionary<GameObject, PointerEventData>();
+        static bool s_Logging;
 
         /// <summary>Registers the scenes and loads the splash scene; runs the frames of the start.</summary>
         public static void Start(float seconds = 3f)
         {
-            Engine.RegisterScene("PlayImage", () => Placeholders.Create("PlayImage", typeof(PlayImage)));
-            Engine.RegisterScene("Main", () => Placeholders.Create("FenraTra", typeof(FenraTra)));
+            Engine.RegisterScene("PlayImage", () => new GameObject("PlayImage", typeof(PlayImage)));
+            Engine.RegisterScene("Main", () => new GameObject("FenraTra", typeof(FenraTra)));
             Engine.RegisterScene("Games/BallColliderBall/GameMain", () => GameScene(typeof(GameMainBall)));
             Engine.RegisterScene("Games/Login/GameMain", () => GameScene(typeof(GameMainLogin)));
+            if (!s_Logging) SceneManager.sceneLoaded += OnSceneLoaded;
+            s_Logging = true;
             SceneManager.LoadScene("PlayImage");
             Engine.Run(seconds);
         }
@@ -37,10 +40,19 @@ namespace Player
         // A game's scene: the UI canvas, the name-tag canvas and the camera that the code finds, then the game's main object.
         static void GameScene(Type gameMain)
         {
-            Placeholders.Create("Main Camera", typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
-            Placeholders.Create("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
-            Placeholders.Create("UiNameCanvas", typeof(Canvas));
-            Placeholders.Create(gameMain.Name, gameMain);
+            new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
+            new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            new GameObject("UiNameCanvas", typeof(Canvas));
+            new GameObject(gameMain.Name, gameMain);
+        }
+
+        // The host's own line in the log: which scene came, with what, and for a game's scene the game's setting.
+        static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            var line = "[host] scene " + scene.path + " loaded: " + string.Join(", ", scene.GetRootGameObjects().Select(g => g.name));
+            var setting = scene.path.StartsWith("Games/") ? FenraTra.Instance.GameCenter.CurSetting : null;
+            if (setting != null) line += " (game " + setting.GameName + ", " + setting.ScreenOrientation + ", loading image " + setting.LoadingImge?.name + ")";
+            Debug.Log(line);
         }
 
         /// <summary>Carries out one command line and answers what it prints.</summary>

@@ -155,10 +155,10 @@ namespace UnityEngine
             if (artType == null || artType == typeof(Object)) return null;
             if (ext == ".spriteatlas" && exists && artType == typeof(U2D.SpriteAtlas))
                 return new U2D.SpriteAtlas(File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0)) { name = assetPath };
-            return Blank(artType, assetPath);
+            return Blank(artType, name);
         }
 
-        /// <summary>A blank placeholder of an art type (Sprite, Texture, AudioClip, Material, Shader, SpriteAtlas...), named after its path.</summary>
+        /// <summary>A blank placeholder of an art type (Sprite, Texture, AudioClip, Material, Shader, SpriteAtlas...), named as Unity names an asset: after its file.</summary>
         public static Object Blank(Type type, string name)
         {
             Object o;

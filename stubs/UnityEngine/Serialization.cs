@@ -30,7 +30,7 @@ namespace UnityEngine
                 for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                         if (f.IsPublic || f.IsDefined(typeof(SerializeField)) || IsEngineType(t) && typeof(Object).IsAssignableFrom(type)) list.Add(f);
                     }
                 return s_Fields[type] = list.ToArray();
@@ -300,6 +300,21 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) ? t.GetComponent(type) : null;
         }
 
+        static Dictionary<string, string> s_Prefabs;
+
+        // A component class that has a prefab file of its own name (anywhere under the data) fills a field as a copy of that prefab.
+        static GameObject PrefabOf(Type t)
+        {
+            if (s_Prefabs == null)
+            {
+                s_Prefabs = new Dictionary<string, string>();
+                if (Directory.Exists(Application.dataPath))
+                    foreach (var f in Directory.GetFiles(Application.dataPath, "*.prefab", SearchOption.AllDirectories))
+                        s_Prefabs[Path.GetFileNameWithoutExtension(f)] = "Assets/" + Path.GetRelativePath(Application.dataPath, f).Replace('\\', '/');
+            }
+            return s_Prefabs.TryGetValue(t.Name, out var path) ? AssetLoader.Load<GameObject>(path) : null;
+        }
+
         internal static Transform BlankChild(Transform parent, string name)
         {
             bool wasAsset = Engine.s_CreatingAsset, wasRect = Engine.s_CreatingRect;
@@ -362,11 +377,33 @@ namespace UnityEngine
                 if (up != null) return up;
                 if (t.IsAbstract || t.ContainsGenericParameters) return null;
             }
+            // A child of the field's name (one the prefab's file lists) is the one the field means.
+            var named = owner.transform.m_Children.Find(c => c.name == name && !c.m_Destroyed);
+            if (named != null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
+            {
+                if (t == typeof(GameObject)) return named.gameObject;
+                if (t == typeof(Transform) || t == typeof(RectTransform)) return named;
+                if (t.IsAbstract) return named.GetComponent(t);
+                var c = named.GetComponent(t);
+                if (c == null)
+                {
+                    c = named.gameObject.AddComponent(t);
+                    if (!Serialized.IsEngineType(t)) FillFields(c, c, depth + 1);
+                }
+                return c;
+            }
             if (t == typeof(GameObject)) return BlankChild(owner.transform, name).gameObject;
             if (t == typeof(Transform) || t == typeof(RectTransform)) return BlankChild(owner.transform, name);
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract) return null;
+                var prefab = PrefabOf(t);
+                if (prefab != null)
+                {
+                    var copy = (GameObject)Cloner.Clone(prefab, owner.transform, false, null);
+                    copy.name = name;
+                    return copy.GetComponent(t);
+                }
                 var child = BlankChild(owner.transform, name).gameObject;
                 if (typeof(UI.Selectable).IsAssignableFrom(t)) child.AddComponent<UI.Image>();
                 var c = child.AddComponent(t);
