@@ -46,10 +46,10 @@ namespace Player
             new GameObject(gameMain.Name, gameMain);
         }
 
-        // The host's own line in the log: which scene came, with what, and for a game's scene the game's setting.
+        // The host's own line in the log: which scene came, the objects then, and for a game's scene the game's setting.
         static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
-            var line = "[host] scene " + scene.path + " loaded: " + string.Join(", ", scene.GetRootGameObjects().Select(g => g.name));
+            var line = "[host] scene " + scene.path + " loaded; objects: " + string.Join(", ", Engine.Roots().Where(g => g.activeSelf).Select(g => g.name));
             var setting = scene.path.StartsWith("Games/") ? FenraTra.Instance.GameCenter.CurSetting : null;
             if (setting != null) line += " (game " + setting.GameName + ", " + setting.ScreenOrientation + ", loading image " + setting.LoadingImge?.name + ")";
             Debug.Log(line);
