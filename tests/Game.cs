@@ -13,6 +13,14 @@ namespace Tests
 {
     public class Game : IDisposable
     {
+        /// <summary>The servers' port on this machine (stubs/Servers), where every test points the code's addresses.</summary>
+        public const int ServerPort = 18080;
+
+        static Game()
+        {
+            Environment.SetEnvironmentVariable("PELVEVAN_SERVER", "127.0.0.1:" + ServerPort);
+        }
+
         public readonly List<string> Log = new List<string>();
         public readonly List<string> Errors = new List<string>();
         public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "pelvevan-test-" + Guid.NewGuid().ToString("N"));
