@@ -115,7 +115,8 @@ namespace Pelvevan.BallColliderBall
 
         public void AlterBgmVolume(int volume)
         {
-            bgmSources.volume = (float)volume;
+            if (bgmSources != null)
+                bgmSources.volume = (float)volume;
         }
     }
 }

@@ -1,11 +1,10 @@
 /*
  * The daily sign-in view inside the sign-in panel: the sign button pays the reward of the next
  * day of the week once a calendar day (gold, else diamonds), and writes SignData, the time of the
- * last sign-in, which the hall and RemindMgr read.
+ * last sign-in, which the hall and RemindMgr read (in the current culture's format, as they parse it).
  */
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using Pelvevan.Main;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,7 +29,7 @@ namespace Pelvevan.BallColliderBall
             return a.Date == b.Date;
         }
 
-        private DateTime signData => DateTime.Parse(PlayerPrefs.GetString(SIGN, DateTime.MinValue.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+        private DateTime signData => DateTime.Parse(PlayerPrefs.GetString(SIGN, DateTime.MinValue.ToString()));
 
         private void Start()
         {
@@ -57,7 +56,7 @@ namespace Pelvevan.BallColliderBall
             }
 
             PlayerPrefs.SetInt(SIGN_DAYS, signDays + 1);
-            PlayerPrefs.SetString(SIGN, DateTime.Now.ToString(CultureInfo.InvariantCulture));
+            PlayerPrefs.SetString(SIGN, DateTime.Now.ToString());
             UpdateView();
         }
 

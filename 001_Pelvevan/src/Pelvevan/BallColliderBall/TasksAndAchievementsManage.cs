@@ -48,6 +48,7 @@ namespace Pelvevan.BallColliderBall
             playerPrefsManage.DailyKillNumberAction += DailyKillNumber;
             playerPrefsManage.DailyWatchAdNumAction += DailyWatchAdNumber;
             playerPrefsManage.DailyCollisionNumberAction += DailyCollisionNumber;
+            playerPrefsManage.DailyIsAfterLogInAction += DailyIsAfterLogIn;
         }
 
 
@@ -221,6 +222,11 @@ namespace Pelvevan.BallColliderBall
             UpdateTaskStatus(TaskAndAchivevmentData.TaskDailyTypeEnum.BangBangBang, i);
         }
 
+        private void DailyIsAfterLogIn(int i)
+        {
+            UpdateTaskStatus(TaskAndAchivevmentData.TaskDailyTypeEnum.DailyLogin, i);
+        }
+
         private bool UpdateTaskStatus(TaskAndAchivevmentData.TaskDailyTypeEnum taskDailyTypeEnum, int completeNum)
         {
             if (playerPrefsManage.GetTaskDailyCompleteStatus(taskDailyTypeEnum))
@@ -333,6 +339,7 @@ namespace Pelvevan.BallColliderBall
             playerPrefsManage.DailyKillNumberAction -= DailyKillNumber;
             playerPrefsManage.DailyWatchAdNumAction -= DailyWatchAdNumber;
             playerPrefsManage.DailyCollisionNumberAction -= DailyCollisionNumber;
+            playerPrefsManage.DailyIsAfterLogInAction -= DailyIsAfterLogIn;
         }
     }
 }
