@@ -1,0 +1,86 @@
+// Ads (D3, C11) and analytics (D4): a rule loads, plays and reports; its branches; events routed
+// to the analytics SDKs their flags choose.
+using System.Collections.Generic;
+using InformationCollection;
+using Pelvevan.Main;
+using Xunit;
+
+namespace Tests
+{
+    public class AdTests
+    {
+        readonly List<string> results = new List<string>();
+
+        PrireLor.AD.ADCenter Center(Game game)
+        {
+            var center = FenraTra.Instance.ADCenter;
+            center.OnLoadResult += (id, e) => results.Add("load " + id + " " + (e ?? "ok"));
+            center.OnResult += (id, e) => results.Add("play " + id + " " + (e ?? "ok"));
+            return center;
+        }
+
+        [Fact]
+        public void ARewardedRuleLoadsPlaysAndReports()
+        {
+            using (var game = new Game())
+            {
+                var center = Center(game);
+                center.Load(0);
+                Assert.True(game.RunUntil(() => results.Contains("load 0 ok")));
+                center.Play(0);
+                Assert.True(game.RunUntil(() => results.Contains("play 0 ok")));
+                center.Play(0);
+                Assert.Equal(new[] { "load 0 ok", "play 0 ok", "play 0 ADRule no load" }, results.GetRange(0, 3));
+                Assert.Contains(game.Log, l => l.StartsWith("[Analytics:WGR] A--D--S"));
+            }
+        }
+
+        [Fact]
+        public void AnInterstitialPlaysOnceAtATimeAndWaitsOutItsCooldown()
+        {
+            using (var game = new Game())
+            {
+                var center = Center(game);
+                center.Load(1);
+                Assert.True(game.RunUntil(() => results.Contains("load 1 ok")));
+                center.Play(1);
+                center.Play(1);
+                Assert.True(game.RunUntil(() => results.Contains("play 1 ok")));
+                center.Play(1);
+                Assert.Equal(new[] { "load 1 ok", "play 1 ADRule is playing", "play 1 ok", "play 1 ADRule In CD" }, results);
+                center.Load(1);
+                game.Run(30f);
+                center.Play(1);
+                Assert.True(game.RunUntil(() => results.FindAll(r => r == "play 1 ok").Count == 2));
+            }
+        }
+
+        [Fact]
+        public void ARuleTheConfigDoesNotHoldFails()
+        {
+            using (var game = new Game())
+            {
+                var center = Center(game);
+                center.Load(9);
+                center.Play(9);
+                Assert.Equal(new[] { "load 9 no rule", "play 9 no rule" }, results);
+            }
+        }
+
+        [Fact]
+        public void AnEventReachesTheSdksItsFlagsChoose()
+        {
+            using (var game = new Game())
+            {
+                game.Log.Clear();
+                FenraTra.Instance.IcMgr.SendEvent("tagged", IcSdkEnum.AppsFlyerProcessing);
+                FenraTra.Instance.IcMgr.SendEvent("everyone", IcSdkEnum.All);
+                Assert.Equal(new[]
+                {
+                    "[Analytics:AppsFlyer] tagged", "[Analytics:FacebookAnalytics] tagged",
+                    "[Analytics:WGR] everyone", "[Analytics:AppsFlyer] everyone", "[Analytics:FacebookAnalytics] everyone", "[Analytics:TalkingData] everyone"
+                }, game.Log);
+            }
+        }
+    }
+}
