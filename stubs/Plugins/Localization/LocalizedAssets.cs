@@ -14,50 +14,35 @@ using UnityEngine.UI;
 namespace GameToolkit.Localization
 {
     [Serializable]
-    public class TextLocaleItem
+    public class LocaleItem<T>
     {
         public SystemLanguage Language;
-        public string Value;
+        public T Value;
     }
 
-    [Serializable]
-    public class SpriteLocaleItem
+    public abstract class LocalizedAsset<T> : ScriptableObject
     {
-        public SystemLanguage Language;
-        public Sprite Value;
-    }
+        [SerializeField] List<LocaleItem<T>> m_LocaleItems = new List<LocaleItem<T>>();
 
-    public class LocalizedText : ScriptableObject
-    {
-        [SerializeField] List<TextLocaleItem> m_LocaleItems = new List<TextLocaleItem>();
-
-        internal bool TryGetValue(SystemLanguage language, out string value)
+        internal bool TryGetValue(SystemLanguage language, out T value)
         {
             var item = m_LocaleItems.Find(i => i.Language == language);
-            value = item?.Value;
+            value = item != null ? item.Value : default(T);
             return item != null;
         }
     }
 
-    public class LocalizedSprite : ScriptableObject
+    public class LocalizedText : LocalizedAsset<string> { }
+
+    public class LocalizedSprite : LocalizedAsset<Sprite> { }
+
+    /// <summary>Shows a localized asset's value in a component on its object (Unity would require that component; here it is added when missing).</summary>
+    public abstract class LocalizedAssetBehaviour<TAsset, TValue, TComponent> : MonoBehaviour
+        where TAsset : LocalizedAsset<TValue> where TComponent : Component
     {
-        [SerializeField] List<SpriteLocaleItem> m_LocaleItems = new List<SpriteLocaleItem>();
+        [SerializeField] TAsset m_LocalizedAsset;
 
-        internal bool TryGetValue(SystemLanguage language, out Sprite value)
-        {
-            var item = m_LocaleItems.Find(i => i.Language == language);
-            value = item?.Value;
-            return item != null;
-        }
-    }
-
-    /// <summary>Shows a LocalizedText in the Text on its object (Unity would require that Text; here it is added when missing).</summary>
-    [RequireComponent(typeof(Text))]
-    public class LocalizedTextBehaviour : MonoBehaviour
-    {
-        [SerializeField] LocalizedText m_LocalizedAsset;
-
-        public LocalizedText LocalizedAsset
+        public TAsset LocalizedAsset
         {
             get { return m_LocalizedAsset; }
             set
@@ -69,7 +54,7 @@ namespace GameToolkit.Localization
 
         void Awake()
         {
-            if (GetComponent<Text>() == null) gameObject.AddComponent<Text>();
+            if (GetComponent<TComponent>() == null) gameObject.AddComponent<TComponent>();
         }
 
         void OnEnable()
@@ -87,49 +72,19 @@ namespace GameToolkit.Localization
         {
             if (this == null || m_LocalizedAsset == null) return;
             if (!m_LocalizedAsset.TryGetValue(Localization.Instance.CurrentLanguage, out var value)) return;
-            var text = GetComponent<Text>() ?? gameObject.AddComponent<Text>();
-            text.text = value;
+            Show(GetComponent<TComponent>() ?? gameObject.AddComponent<TComponent>(), value);
         }
+
+        protected abstract void Show(TComponent component, TValue value);
     }
 
-    /// <summary>Shows a LocalizedSprite in the Image on its object (added when missing, as for the text).</summary>
-    [RequireComponent(typeof(Image))]
-    public class LocalizedSpriteBehaviour : MonoBehaviour
+    public class LocalizedTextBehaviour : LocalizedAssetBehaviour<LocalizedText, string, Text>
     {
-        [SerializeField] LocalizedSprite m_LocalizedAsset;
+        protected override void Show(Text component, string value) => component.text = value;
+    }
 
-        public LocalizedSprite LocalizedAsset
-        {
-            get { return m_LocalizedAsset; }
-            set
-            {
-                m_LocalizedAsset = value;
-                UpdateComponentValue();
-            }
-        }
-
-        void Awake()
-        {
-            if (GetComponent<Image>() == null) gameObject.AddComponent<Image>();
-        }
-
-        void OnEnable()
-        {
-            Localization.Instance.LocalizationChanged += UpdateComponentValue;
-            UpdateComponentValue();
-        }
-
-        void OnDisable()
-        {
-            Localization.Instance.LocalizationChanged -= UpdateComponentValue;
-        }
-
-        void UpdateComponentValue()
-        {
-            if (this == null || m_LocalizedAsset == null) return;
-            if (!m_LocalizedAsset.TryGetValue(Localization.Instance.CurrentLanguage, out var value)) return;
-            var image = GetComponent<Image>() ?? gameObject.AddComponent<Image>();
-            image.sprite = value;
-        }
+    public class LocalizedSpriteBehaviour : LocalizedAssetBehaviour<LocalizedSprite, Sprite, Image>
+    {
+        protected override void Show(Image component, Sprite value) => component.sprite = value;
     }
 }
