@@ -95,8 +95,22 @@ namespace Player
         public static string PathOf(GameObject go)
         {
             var names = new List<string>();
-            for (var t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+            for (var t = go.transform; t != null; t = t.parent) names.Insert(0, Label(t.gameObject));
             return string.Join("/", names);
+        }
+
+        // The name as the tree shows it and paths take it: the second and later active siblings of one name get "#2", "#3" (rows made from one template).
+        static string Label(GameObject go)
+        {
+            var parent = go.transform.parent;
+            int n = 1;
+            if (parent != null)
+                foreach (Transform s in parent)
+                {
+                    if (s == go.transform) break;
+                    if (s.gameObject.activeInHierarchy && s.name == go.name) n++;
+                }
+            return n > 1 ? go.name + "#" + n : go.name;
         }
 
         /// <summary>A tap: pointer down, up and click on what the object carries (a button, a toggle, an event trigger).</summary>
@@ -144,7 +158,7 @@ namespace Player
         static void Print(StringBuilder sb, GameObject go, int depth)
         {
             if (!go.activeInHierarchy) return;
-            sb.Append(' ', depth * 2).Append(go.name);
+            sb.Append(' ', depth * 2).Append(Label(go));
             foreach (var c in go.GetComponents<Component>())
             {
                 switch (c)
@@ -156,6 +170,8 @@ namespace Player
                     case Image i when i.type == Image.Type.Filled: sb.Append(" [fill ").Append(i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).Append(']'); break;
                 }
             }
+            var image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null) sb.Append(" [sprite ").Append(image.sprite.name).Append(']');
             sb.AppendLine();
             foreach (Transform child in go.transform) Print(sb, child.gameObject, depth + 1);
         }

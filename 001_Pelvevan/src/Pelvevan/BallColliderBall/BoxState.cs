@@ -105,13 +105,13 @@ namespace Pelvevan.BallColliderBall
             singleBox = fsmBase.userData as SingleBox;
 
             var boxData = singleBox.ballGameManage.boxData;
-            var diamondText = singleBox.diamondBuyObj.GetComponentInChildren<UnityEngine.UI.Text>();
+            var diamondText = singleBox.diamondBuyObj.GetComponentInChildren<UnityEngine.UI.Text>(true);
             switch (singleBox.boxInitTypeEnum)
             {
                 case BoxData.BoxTypeEnum.Silver:
                     silverBoxBuyGold = boxData.singleSilverBoxAttributes.boxBuyGold;
 
-                    diamondText = singleBox.goldBuyObj.GetComponentInChildren<UnityEngine.UI.Text>();
+                    diamondText = singleBox.goldBuyObj.GetComponentInChildren<UnityEngine.UI.Text>(true);
                     diamondText.text = silverBoxBuyGold.ToString();
                     singleBox.goldBuyObj.SetActive(true);
                     break;
