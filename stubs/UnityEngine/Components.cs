@@ -119,6 +119,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public void SetFloat(int nameID, float value) => m_Values["#" + nameID] = value;
         public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public float GetFloat(int nameID) => GetFloat("#" + nameID);
         public void SetColor(string name, Color value) => m_Values[name] = value;
         public Color GetColor(string name) => m_Values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
@@ -146,7 +147,8 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
-    /// <summary>A texture that keeps its pixels in memory; no image codec: encoded bytes are kept as they are.</summary>
+    /// <summary>A texture that keeps its pixels in memory. No image decoder: a loaded image keeps its bytes as
+    /// they are and takes its size from a PNG header (its pixels stay blank); a texture of pixels encodes as PNG.</summary>
     public class Texture2D : Texture
     {
         Color[] m_Pixels;
@@ -168,9 +170,60 @@ namespace UnityEngine
         public void SetPixels(Color[] colors) { m_Pixels = (Color[])colors.Clone(); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public bool LoadImage(byte[] data) { m_Encoded = data; return data != null && data.Length > 0; }
-        public byte[] EncodeToPNG() => m_Encoded ?? new byte[0];
+        public bool LoadImage(byte[] data)
+        {
+            m_Encoded = data;
+            if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+                m_Pixels = new Color[width * height];
+            }
+            return data != null && data.Length > 0;
+        }
+
+        public byte[] EncodeToPNG() => m_Encoded ?? Png();
         public byte[] EncodeToJPG() => m_Encoded ?? new byte[0];
+
+        // An 8-bit RGBA PNG of the pixels, top row first.
+        byte[] Png()
+        {
+            var raw = new System.IO.MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = m_Pixels[y * width + x];
+                    raw.WriteByte(c.r); raw.WriteByte(c.g); raw.WriteByte(c.b); raw.WriteByte(c.a);
+                }
+            }
+            var z = new System.IO.MemoryStream();
+            using (var zs = new System.IO.Compression.ZLibStream(z, System.IO.Compression.CompressionLevel.Fastest, true)) raw.WriteTo(zs);
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+            Chunk(png, "IHDR", new byte[] { (byte)(width >> 24), (byte)(width >> 16), (byte)(width >> 8), (byte)width, (byte)(height >> 24), (byte)(height >> 16), (byte)(height >> 8), (byte)height, 8, 6, 0, 0, 0 });
+            Chunk(png, "IDAT", z.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void Chunk(System.IO.Stream s, string type, byte[] data)
+        {
+            var body = new byte[4 + data.Length];
+            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
+            data.CopyTo(body, 4);
+            uint crc = 0xFFFFFFFF;
+            foreach (var b in body)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+            }
+            crc = ~crc;
+            s.Write(new[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length });
+            s.Write(body);
+            s.Write(new[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
+        }
     }
 
     public class Sprite : Object
@@ -425,13 +478,48 @@ namespace UnityEngine
 
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
-    /// <summary>Physics is not simulated: rays hit nothing and overlaps find nothing.</summary>
+    /// <summary>Physics is not simulated: overlaps find nothing; a ray with a hit report hits box colliders (as axis-aligned boxes) and nothing else.</summary>
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public static bool Raycast(Vector3 origin, Vector3 direction) => false;
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) { hitInfo = default; return false; }
+
+        /// <summary>The nearest box collider of the mask's layers that the ray enters within maxDistance (a ray starting inside a box doesn't hit it).</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
+        {
+            hitInfo = default;
+            var dir = direction.normalized;
+            bool found = false;
+            foreach (var go in Engine.s_Objects.ToArray())
+            {
+                if (go.m_Destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (var c in go.m_Components)
+                {
+                    if (!(c is BoxCollider box) || !box.enabled || box.m_Destroyed) continue;
+                    var s = go.transform.lossyScale;
+                    var center = go.transform.position + Vector3.Scale(box.center, s);
+                    var half = Vector3.Scale(box.size, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))) / 2f;
+                    float enter = 0f, exit = maxDistance;
+                    int axis = -1;
+                    for (int i = 0; i < 3 && enter <= exit; i++)
+                    {
+                        float min = center[i] - half[i], max = center[i] + half[i];
+                        if (Mathf.Abs(dir[i]) < 1e-7f) { if (origin[i] < min || origin[i] > max) enter = exit + 1; continue; }
+                        float t1 = (min - origin[i]) / dir[i], t2 = (max - origin[i]) / dir[i];
+                        if (Mathf.Min(t1, t2) > enter) { enter = Mathf.Min(t1, t2); axis = i; }
+                        exit = Mathf.Min(exit, Mathf.Max(t1, t2));
+                    }
+                    if (axis < 0 || enter > exit || found && enter >= hitInfo.distance) continue;
+                    var normal = Vector3.zero;
+                    normal[axis] = dir[axis] > 0 ? -1f : 1f;
+                    hitInfo = new RaycastHit { point = origin + dir * enter, normal = normal, distance = enter, collider = box };
+                    found = true;
+                }
+            }
+            return found;
+        }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) { hitInfo = default; return false; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = -1) => new RaycastHit[0];
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];

@@ -1,6 +1,6 @@
 // Engine stand-in (not Unity): video, sprite atlases and the Android bridge. The phone is a device
-// and gets a plain stand-in: AndroidJavaObject answers the calls a host or test registers, else
-// the default value.
+// and gets a plain stand-in: AndroidJavaObject answers the calls a host or test registers (a plain
+// phone brand and operator from the start), else the default value.
 using System;
 using System.Collections.Generic;
 
@@ -54,8 +54,13 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        /// <summary>Not Unity's: what the stand-in phone answers, by "class.method" (or "method").</summary>
-        public static readonly Dictionary<string, Func<object[], object>> Answers = new Dictionary<string, Func<object[], object>>();
+        /// <summary>Not Unity's: what the stand-in phone answers, by "class.method" (or "method"). It carries a plain
+        /// brand and operator (the phone's tool plug-in, as the SDK part asks it).</summary>
+        public static readonly Dictionary<string, Func<object[], object>> Answers = new Dictionary<string, Func<object[], object>>
+        {
+            { "cn.unity.vigorutils.VigorTools.getPhoneBrandAndroid", a => "StandIn" },
+            { "cn.unity.vigorutils.VigorTools.getPhoneOperatorsAndroid", a => "StandIn Mobile" },
+        };
 
         public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
 

@@ -60,6 +60,7 @@ namespace Pelvevan.Main
         }
         void OnApplicationQuit()
         {
+            LogHelper.OnGameOver();
         }
     }
 }

@@ -58,7 +58,7 @@ namespace PrireLor.Common
 
             Asset asset = _assets.Load(path, typeof(object));
 
-            if (asset == null)
+            if (asset == null || asset.asset == null)
             {
                 XDebug.LogError("Config path no exists:" + path);
 

@@ -60,7 +60,7 @@ namespace PrireLor.Common
             CacheObj itCache = null;
             if (cacheDic.TryGetValue(url, out itCache))
             {
-                if (cacheTime <= 0)
+                if (cacheTime <= 0 || itCache.data == null)
                 {
                     cacheDic.Remove(url);
                     cacheList.Remove(itCache);
