@@ -104,6 +104,7 @@ namespace Tests
             public List<int> drops;
             public List<SkillConfig> skills;
             public SkillConfig[] passives;
+            public SkillConfig ultimate;
             public int armor = 7;
 
             public void ToConfig(JsonData jsonData)
@@ -115,6 +116,7 @@ namespace Tests
                 ConfigTool.Safe2Value(jsonData, "drops", ref drops);
                 ConfigTool.Safe2Value(jsonData, "skills", ref skills);
                 ConfigTool.Safe2Value(jsonData, "passives", ref passives);
+                ConfigTool.Safe2Value(jsonData, "ultimate", ref ultimate);
                 ConfigTool.Safe2Value(jsonData, "armor", ref armor);
             }
         }
@@ -287,7 +289,7 @@ namespace Tests
         public void ConfigManagerReadsAJsonConfigOnceAndKeepsDefaultsForMissingKeys()
         {
             const string json = "{\"hp\":30,\"name\":\"Rex\",\"boss\":true,\"speed\":1.5,\"drops\":[3,4]," +
-                                "\"skills\":[{\"id\":1},{\"id\":2}],\"passives\":[{\"id\":9}]}";
+                                "\"skills\":[{\"id\":1},{\"id\":2}],\"passives\":[{\"id\":9}],\"ultimate\":{\"id\":5}}";
             using (var game = new Game(start: false))
             using (new DataFolder(("Config/HeroConfig.json", json)))
             {
@@ -298,6 +300,7 @@ namespace Tests
                 Assert.Equal(new[] { 3, 4 }, hero.drops);
                 Assert.Equal(new[] { 1, 2 }, hero.skills.Select(s => s.id));
                 Assert.Equal(9, hero.passives.Single().id);
+                Assert.Equal(5, hero.ultimate.id);
                 Assert.Equal(7, hero.armor);
 
                 Assert.Throws<KeyNotFoundException>(() => configs.Get<HeroConfig>("Villain"));

@@ -86,10 +86,8 @@ namespace PrireLor.Common
         {
             if (data.ContainsKey(key))
             {
-                // Only the presence of key is checked; ToConfig receives the whole data object,
-                // not data[key].
                 val = new T();
-                val.ToConfig(data);
+                val.ToConfig(data[key]);
             }
         }
 
