@@ -1,6 +1,6 @@
 // The example host: it plays Unity's part. It registers the scenes (Unity loads a saved scene;
 // here the host builds its objects), shows the splash scene, runs frames, and carries out a
-// user's commands: tree, click, type, drag, key, collide, trigger, pause, resume, wait, quit.
+// user's commands: tree, click, type, drag, key, collide, trigger, untrigger, pause, resume, wait, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -71,6 +71,7 @@ namespace Player
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true)); break;
                 case "collide": Engine.Collide(Find(args[0]), Find(args[1])); break;
                 case "trigger": Engine.Trigger(Find(args[0]), Find(args[1])); break;
+                case "untrigger": Engine.TriggerExit(Find(args[0]), Find(args[1])); break;
                 case "pause": Engine.Pause(true); break;
                 case "resume": Engine.Pause(false); break;
                 case "wait": Engine.Run(float.Parse(args[0], CultureInfo.InvariantCulture)); return "";
@@ -81,13 +82,17 @@ namespace Player
             return answer;
         }
 
-        /// <summary>An active object by its path ("Canvas/UIBallHall(Clone)/gameStartBtn"), or by a name or the end of a path.</summary>
+        /// <summary>An active object by its path ("Canvas/UIBallHall(Clone)/gameStartBtn"), or by a name or the end of a path;
+        /// "PATH#N" is the Nth such object in the tree's order (objects of one name, such as the AI balls).</summary>
         public static GameObject Find(string path)
         {
-            var go = GameObject.Find(path);
+            int hash = path.LastIndexOf('#'), nth = 1;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+            else nth = 1;
+            var go = nth == 1 ? GameObject.Find(path) : null;
             if (go != null) return go;
             go = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .FirstOrDefault(g => PathOf(g).EndsWith("/" + path) || PathOf(g) == path);
+                .Where(g => PathOf(g).EndsWith("/" + path) || PathOf(g) == path).Skip(nth - 1).FirstOrDefault();
             if (go == null) throw new ArgumentException("no active object " + path);
             return go;
         }

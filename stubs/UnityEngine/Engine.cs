@@ -22,6 +22,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<float, Object>> s_DelayedDestroys = new List<KeyValuePair<float, Object>>();
+        static readonly List<KeyValuePair<GameObject, GameObject>> s_Overlaps = new List<KeyValuePair<GameObject, GameObject>>();
         static readonly List<Behaviour> s_Pending = new List<Behaviour>();
         static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
@@ -103,6 +104,7 @@ namespace UnityEngine
                 foreach (var b in Behaviours()) if (b.m_Started && b.isActiveAndEnabled) Call(b, "FixedUpdate");
                 foreach (var go in s_Objects.ToArray())
                     if (go.activeInHierarchy) go.GetComponent<Rigidbody>()?.Integrate(Time.fixedDeltaTime);
+                TriggerStays();
                 RunCoroutines(1);
             }
             foreach (var b in Behaviours()) if (b.m_Started && b.isActiveAndEnabled) Call(b, "Update");
@@ -303,9 +305,11 @@ namespace UnityEngine
             SendAll(b, "OnCollisionEnter", new Collision(a, b));
         }
 
-        /// <summary>What physics reports when two objects' colliders overlap, one being a trigger (both sides hear it).</summary>
+        /// <summary>What physics reports when two objects' colliders overlap, one being a trigger (both sides hear it);
+        /// the overlap lasts, with OnTriggerStay each fixed step, until TriggerExit.</summary>
         public static void Trigger(GameObject a, GameObject b)
         {
+            if (!s_Overlaps.Any(p => p.Key == a && p.Value == b || p.Key == b && p.Value == a)) s_Overlaps.Add(new KeyValuePair<GameObject, GameObject>(a, b));
             SendAll(a, "OnTriggerEnter", ColliderOf(b));
             SendAll(b, "OnTriggerEnter", ColliderOf(a));
         }
@@ -313,8 +317,20 @@ namespace UnityEngine
         /// <summary>What physics reports when the overlap ends.</summary>
         public static void TriggerExit(GameObject a, GameObject b)
         {
+            s_Overlaps.RemoveAll(p => p.Key == a && p.Value == b || p.Key == b && p.Value == a);
             SendAll(a, "OnTriggerExit", ColliderOf(b));
             SendAll(b, "OnTriggerExit", ColliderOf(a));
+        }
+
+        static void TriggerStays()
+        {
+            s_Overlaps.RemoveAll(p => p.Key == null || p.Value == null);
+            foreach (var p in s_Overlaps.ToArray())
+                if (p.Key.activeInHierarchy && p.Value.activeInHierarchy)
+                {
+                    SendAll(p.Key, "OnTriggerStay", ColliderOf(p.Value));
+                    SendAll(p.Value, "OnTriggerStay", ColliderOf(p.Key));
+                }
         }
 
         internal static Collider ColliderOf(GameObject go) => go.GetComponent<Collider>() ?? go.AddComponent<SphereCollider>();
@@ -404,6 +420,7 @@ namespace UnityEngine
             s_Objects.Clear();
             s_DestroyQueue.Clear();
             s_DelayedDestroys.Clear();
+            s_Overlaps.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_Pending.Clear();
