@@ -82,6 +82,7 @@ namespace Pelvevan.BallColliderBall
 
         public void SetEndState()
         {
+            if (fsmBase?.curState is TaskTimeLimitEnd) return;
             fsmBase?.SwitchState(TaskAndAchivevmentData.TaskTimeLimitTypeEnum.End);
         }
 
