@@ -21,6 +21,9 @@ namespace Player
         /// <summary>Simulated seconds that each command is followed by, so that its effect shows.</summary>
         public const float Settle = 0.2f;
 
+        /// <summary>Whether frames keep pace with the clock (a user's run: the game's real-time clocks move with them); tests run them at once.</summary>
+        public static bool RealTime;
+
         static readonly Dictionary<GameObject, PointerEventData> s_Drags = new Dictionary<GameObject, PointerEventData>();
         static bool s_Logging;
 
@@ -34,7 +37,7 @@ namespace Player
             if (!s_Logging) SceneManager.sceneLoaded += OnSceneLoaded;
             s_Logging = true;
             SceneManager.LoadScene("PlayImage");
-            Engine.Run(seconds);
+            Run(seconds);
         }
 
         // A game's scene: the UI canvas, the name-tag canvas and the camera that the code finds, then the game's main object.
@@ -74,25 +77,35 @@ namespace Player
                 case "untrigger": Engine.TriggerExit(Find(args[0]), Find(args[1])); break;
                 case "pause": Engine.Pause(true); break;
                 case "resume": Engine.Pause(false); break;
-                case "wait": Engine.Run(float.Parse(args[0], CultureInfo.InvariantCulture)); return "";
+                case "wait": Run(float.Parse(args[0], CultureInfo.InvariantCulture)); return "";
                 case "quit": Engine.Quit(); return "";
                 default: return "unknown command: " + parts[0];
             }
-            Engine.Run(Settle);
+            Run(Settle);
             return answer;
         }
 
-        /// <summary>An active object by its path ("Canvas/UIBallHall(Clone)/gameStartBtn"), or by a name or the end of a path;
-        /// "PATH#N" is the Nth such object in the tree's order (objects of one name, such as the AI balls).</summary>
+        /// <summary>Runs the game for that many simulated seconds, at the clock's pace when RealTime.</summary>
+        public static void Run(float seconds)
+        {
+            if (!RealTime) { Engine.Run(seconds); return; }
+            var start = DateTime.Now;
+            for (int i = 1; i <= Math.Max(1, (int)Math.Round(seconds / Engine.FrameTime)) && !Engine.QuitRequested; i++)
+            {
+                Engine.Step();
+                var early = start.AddSeconds(i * Engine.FrameTime) - DateTime.Now;
+                if (early > TimeSpan.Zero) System.Threading.Thread.Sleep(early);
+            }
+        }
+
+        /// <summary>An active object by its path as the tree shows it ("Canvas/UIBallHall(Clone)/gameStartBtn"), or by a name
+        /// or the end of a path; of several objects of one name, the second and later are "NAME#2", "NAME#3" (the AI balls, rows).</summary>
         public static GameObject Find(string path)
         {
-            int hash = path.LastIndexOf('#'), nth = 1;
-            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
-            else nth = 1;
-            var go = nth == 1 ? GameObject.Find(path) : null;
+            var go = path.Contains("#") ? null : GameObject.Find(path);
             if (go != null) return go;
             go = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .Where(g => PathOf(g).EndsWith("/" + path) || PathOf(g) == path).Skip(nth - 1).FirstOrDefault();
+                .FirstOrDefault(g => PathOf(g).EndsWith("/" + path) || PathOf(g) == path);
             if (go == null) throw new ArgumentException("no active object " + path);
             return go;
         }
@@ -104,17 +117,17 @@ namespace Player
             return string.Join("/", names);
         }
 
-        // The name as the tree shows it and paths take it: the second and later active siblings of one name get "#2", "#3" (rows made from one template).
+        // The name as the tree shows it and paths take it: the second and later active siblings (or roots) of one name get "#2", "#3".
         static string Label(GameObject go)
         {
             var parent = go.transform.parent;
+            var siblings = parent != null ? parent.Cast<Transform>().Select(t => t.gameObject) : Engine.Roots();
             int n = 1;
-            if (parent != null)
-                foreach (Transform s in parent)
-                {
-                    if (s == go.transform) break;
-                    if (s.gameObject.activeInHierarchy && s.name == go.name) n++;
-                }
+            foreach (var s in siblings)
+            {
+                if (s == go) break;
+                if (s.activeInHierarchy && s.name == go.name) n++;
+            }
             return n > 1 ? go.name + "#" + n : go.name;
         }
 

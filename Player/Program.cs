@@ -21,6 +21,7 @@ namespace Player
                 lines.CompleteAdding();
             }) { IsBackground = true }.Start();
 
+            Host.RealTime = true;
             Host.Start();
             while (!Engine.QuitRequested)
             {

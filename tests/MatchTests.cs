@@ -274,13 +274,13 @@ namespace Tests
                 game.Run(2f);
                 Assert.Equal(data.addGoldNum, Prefs.Gold);
                 Assert.Contains("goldText \"" + data.addGoldNum + "\"", game.Screen);
-                Assert.NotNull(game.Find<SingleAwardBox>("awardBoxLocations0/SingleAwardBox(Clone)"));
+                Assert.NotNull(game.Find<SingleAwardBox>("awardBoxLocation0/SingleAwardBox(Clone)"));
                 Assert.Null(Object.FindObjectOfType<BallGameScene>());
 
                 using (var again = game.Restart())
                 {
                     Assert.Contains("goldText \"" + data.addGoldNum + "\"", again.Screen);
-                    Assert.NotNull(again.Find<SingleAwardBox>("awardBoxLocations0/SingleAwardBox(Clone)"));
+                    Assert.NotNull(again.Find<SingleAwardBox>("awardBoxLocation0/SingleAwardBox(Clone)"));
                     StartMatch(again);
                     Assert.True(again.Find<Transform>("BallGameScene(Clone)/Map02").gameObject.activeSelf);
                     again.NoExceptions();
