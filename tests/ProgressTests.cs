@@ -118,7 +118,7 @@ namespace Tests
                 game.Do("click " + CoinsRow + "/upgradeBtn");
                 game.Do("click UIRefitUpgrade(Clone)/closeBtn");
                 game.Run(9.5f);
-                Assert.Contains("onLineAwardGold [button]\n  Text \"0\"", game.Do("tree onLineAwardGold").Replace("\r", ""));
+                Assert.Contains("onLineAwardGold [button]\n  Text \"0\"", game.Do("tree onLineAwardGold"));
                 game.Run(11f);
                 Assert.Contains("Text \"10\"", game.Do("tree onLineAwardGold"));
                 game.Do("click onLineAwardGold");
@@ -254,12 +254,12 @@ namespace Tests
                 Assert.Contains("RemindMake", game.Do("tree signInBtn"));
                 var panel = game.Do("tree UISign_In(Clone)");
                 Assert.Contains("signBtn [button]", panel);
-                Assert.Contains("day7\n    Text \"1000\"", panel.Replace("\r", ""));
+                Assert.Contains("day7\n    Text \"1000\"", panel);
                 game.Do("click signBtn");
                 Assert.Equal(100, Prefs.Gold);
                 panel = game.Do("tree UISign_In(Clone)");
                 Assert.Contains("signBtn [button off]", panel);
-                Assert.Contains("day1\n    Text \"100\"\n    signed", panel.Replace("\r", ""));
+                Assert.Contains("day1\n    Text \"100\"\n    signed", panel);
                 game.Do("click signBtn");
                 Assert.Equal(100, Prefs.Gold);
                 game.Do("click UISign_In(Clone)/closeBtn");
@@ -327,7 +327,7 @@ namespace Tests
         public void EachGuidanceShowsUntilItsButtonIsPressedOnce()
         {
             var game = new Game();
-            Assert.Contains("gameStartBtn [button]\n      GuidanceFinger(Clone)", game.Screen.Replace("\r", ""));
+            Assert.Contains("gameStartBtn [button]\n      GuidanceFinger(Clone)", game.Screen);
             Assert.Contains("UIGuidanceAnim(Clone)", game.Screen);
             game.NoExceptions();
             Prefs.gameStartsNumber = 1;
