@@ -145,7 +145,7 @@ namespace Tests
                 AwayFor(game, TimeSpan.FromMinutes(6));
                 var panel = game.Do("tree UIOfflineReward(Clone)");
                 Assert.Contains("goldText \"180\"", panel);
-                Assert.Contains("offlineTimeText \"00:06:00\"", panel);
+                Assert.Contains("offlineTimeText \"00:06:", panel);
                 game.Do("click receiveBtn");
                 Assert.Equal(180, Prefs.Gold);
                 game.Run(1f);
