@@ -1,6 +1,6 @@
 // The example host: it plays Unity's part. It registers the scenes (Unity loads a saved scene;
 // here the host builds its objects), shows the splash scene, runs frames, and carries out a
-// user's commands: tree, click, type, drag, key, collide, trigger, pause, resume, wait, quit.
+// user's commands: tree, click, type, drag, key, collide, trigger, goto, pause, resume, wait, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -71,6 +71,7 @@ namespace Player
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true)); break;
                 case "collide": Engine.Collide(Find(args[0]), Find(args[1])); break;
                 case "trigger": Engine.Trigger(Find(args[0]), Find(args[1])); break;
+                case "goto": FenraTra.Instance.DataCenter.Get<Pelvevan.Core.GameMainC>(FenraTra.Instance.GameCenter.CurSetting.GameName).GoTo(args[0]); break;
                 case "pause": Engine.Pause(true); break;
                 case "resume": Engine.Pause(false); break;
                 case "wait": Engine.Run(float.Parse(args[0], CultureInfo.InvariantCulture)); return "";

@@ -14,6 +14,7 @@ namespace Pelvevan.BallColliderBall
         public void Init()
         {
             ballGameManage.rankConnect.afterGetResult = SaveRankingData;
+            ballGameManage.rankConnect.changeCountry = id => stateID = id;
             ballGameManage.rankConnect.SendRequest(danGradingReplaceNum,RankType.DanGrading);
             
             if(!isFirstStart) return;

@@ -18,7 +18,7 @@ namespace Pelvevan.Login
         }
         void Start()
         {
-            img_Loding.DOFillAmount(1f, 1f).SetEase(Ease.InQuint).OnComplete(OnLoadingEnd);
+            img_Loding.DOFillAmount(1f, 1f).SetEase(Ease.InQuint).OnComplete(SendMobileVisitorLoginRequest);
         }
         void OnEnable()
         {
@@ -61,6 +61,7 @@ namespace Pelvevan.Login
         }
         void SendMobileVisitorLoginRequest()
         {
+            if (FenraTra.Instance.DataCenter.Get<object>(Define.UserDefineKey.UintUserID) != null) return;
             var packet = new PBPacket<PBF_MB_LogonVistor>();
             packet.Value.WModuleID = 65535u;
             packet.Value.DwPlazaVersion = 0u;
