@@ -1,5 +1,5 @@
-// Ads (D3, C11) and analytics (D4): a rule loads, plays and reports; its branches; events routed
-// to the analytics SDKs their flags choose.
+// Ads (D3, C11) and analytics (D4): a rule loads, plays and reports; its branches (the cooldown is
+// in ServerTests, with the served config); events routed to the analytics SDKs their flags choose.
 using System.Collections.Generic;
 using InformationCollection;
 using Pelvevan.Main;
@@ -36,7 +36,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AnInterstitialPlaysOnceAtATimeAndWaitsOutItsCooldown()
+        public void AnInterstitialPlaysOnceAtATime()
         {
             using (var game = new Game())
             {
@@ -46,12 +46,7 @@ namespace Tests
                 center.Play(1);
                 center.Play(1);
                 Assert.True(game.RunUntil(() => results.Contains("play 1 ok")));
-                center.Play(1);
-                Assert.Equal(new[] { "load 1 ok", "play 1 ADRule is playing", "play 1 ok", "play 1 ADRule In CD" }, results);
-                center.Load(1);
-                game.Run(30f);
-                center.Play(1);
-                Assert.True(game.RunUntil(() => results.FindAll(r => r == "play 1 ok").Count == 2));
+                Assert.Equal(new[] { "load 1 ok", "play 1 ADRule is playing", "play 1 ok" }, results);
             }
         }
 
