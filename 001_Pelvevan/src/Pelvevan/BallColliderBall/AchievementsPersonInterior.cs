@@ -1,3 +1,7 @@
+/*
+ * The achievement row of the tasks-and-achievements panel: like TaskPersonInterior, for one
+ * achievement type.
+ */
 namespace Pelvevan.BallColliderBall
 {
     /// <summary>
