@@ -31,7 +31,7 @@ namespace Player
         public static void Start(float seconds = 3f)
         {
             Engine.RegisterScene("PlayImage", () => new GameObject("PlayImage", typeof(PlayImage)));
-            Engine.RegisterScene("Main", () => new GameObject("FenraTra", typeof(FenraTra)));
+            Engine.RegisterScene("Main", () => new GameObject("FenraTra", typeof(FenraTra), typeof(OnLineTime_ForLY)));
             Engine.RegisterScene("Games/BallColliderBall/GameMain", () => GameScene(typeof(GameMainBall)));
             Engine.RegisterScene("Games/Login/GameMain", () => GameScene(typeof(GameMainLogin)));
             if (!s_Logging) SceneManager.sceneLoaded += OnSceneLoaded;

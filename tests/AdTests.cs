@@ -77,5 +77,20 @@ namespace Tests
                 }, game.Log);
             }
         }
+
+        [Fact]
+        public void TheOnlineTimeGoesToAnalyticsEveryTenSecondsTaggedWithThisLaunch()
+        {
+            using (var game = new Game())
+            {
+                game.Run(10f);
+                Assert.Contains("[Analytics:WGR] Public_OnlineTime_WL {DrawID=1, OnlineTime=10}", game.Log);
+                using (var again = game.Restart())
+                {
+                    again.Run(10f);
+                    Assert.Contains("[Analytics:WGR] Public_OnlineTime_WL {DrawID=2, OnlineTime=10}", again.Log);
+                }
+            }
+        }
     }
 }
