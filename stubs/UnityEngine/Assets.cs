@@ -69,16 +69,6 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { m_Asset = Load(path, type) };
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var dir = Path.Combine(Application.dataPath, "Resources", path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta"))
-                .Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) => AssetLoader.Forget(assetToUnload);
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
         internal static void ClearCache() => AssetLoader.ClearCache();
     }
 
@@ -172,12 +162,6 @@ namespace UnityEngine
             return o;
         }
 
-        internal static void Forget(Object o)
-        {
-            lock (s_Cache)
-                foreach (var k in s_Cache.Where(kv => ReferenceEquals(kv.Value, o)).Select(kv => kv.Key).ToArray()) s_Cache.Remove(k);
-        }
-
         internal static void ClearCache() { lock (s_Cache) s_Cache.Clear(); }
     }
 
@@ -194,15 +178,7 @@ namespace UnityEngine
             return b;
         }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
-
-        public bool Contains(string name) => Find(name) != null;
-
         string Find(string name) => m_Assets.FirstOrDefault(a => string.Equals(a, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileNameWithoutExtension(a), name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileName(a), name, StringComparison.OrdinalIgnoreCase));
-
-        public string[] GetAllAssetNames() => m_Assets.ToArray();
-
-        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 
         public Object LoadAsset(string name, Type type)
         {
@@ -210,21 +186,7 @@ namespace UnityEngine
             return path == null ? null : AssetLoader.Load(path, type);
         }
 
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = LoadAsset(name, type) };
-
         public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-        protected override bool IsDoneNow() => true;
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
-        protected override bool IsDoneNow() => true;
     }
 }
 

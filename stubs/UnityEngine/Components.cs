@@ -22,14 +22,7 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public RenderTexture targetTexture { get; set; }
 
         // A plain pinhole view of Screen's size looking down the camera's forward axis.
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -46,20 +39,6 @@ namespace UnityEngine
             var local = new Vector3((position.x - Screen.width / 2f) * position.z / f, (position.y - Screen.height / 2f) * position.z / f, position.z);
             return transform.TransformPoint(local);
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
-    }
-
-    public class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
     }
 
     public class Renderer : Component
@@ -71,18 +50,12 @@ namespace UnityEngine
             get { if (m_Material == null) m_Material = new Material((Shader)null) { name = gameObject.name + " (Instance)" }; return m_Material; }
             set => m_Material = value;
         }
-        public Material sharedMaterial { get => material; set => m_Material = value; }
         public Material[] materials { get => new[] { material }; set => m_Material = value.Length > 0 ? value[0] : null; }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         public Bounds bounds => new Bounds(transform.position, Vector3.one);
         public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-    public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
-    public class LineRenderer : Renderer { public int positionCount { get; set; } public void SetPosition(int index, Vector3 position) { } }
-    public class TrailRenderer : Renderer { public void Clear() { } public float time { get; set; } }
     public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
 
     public class Mesh : Object
@@ -114,8 +87,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public int renderQueue { get; set; }
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public void SetFloat(int nameID, float value) => m_Values["#" + nameID] = value;
         public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) && v is float f ? f : 0f;
@@ -125,9 +96,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
         public void SetVector(string name, Vector4 value) => m_Values[name] = value;
         public void SetInt(string name, int value) => m_Values[name] = value;
-        public bool HasProperty(string name) => true;
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
@@ -138,8 +106,6 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class RenderTexture : Texture
@@ -166,8 +132,6 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
         public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public void SetPixels(Color[] colors) { m_Pixels = (Color[])colors.Clone(); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public bool LoadImage(byte[] data)
@@ -253,14 +217,12 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying => m_PlayedAt >= 0f && (loop || clip == null || Time.time - m_PlayedAt < clip.length);
         public void Play() { m_PlayedAt = Time.time; }
         public void Stop() { m_PlayedAt = -1f; }
         public void Pause() { m_PlayedAt = -1f; }
-        public void UnPause() { m_PlayedAt = Time.time; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
@@ -273,23 +235,12 @@ namespace UnityEngine
         readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         public string CurrentState { get; private set; }
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
-        public void CrossFade(string stateName, float normalizedTransitionDuration) { CurrentState = stateName; }
-        public void SetTrigger(string name) => m_Parameters[name] = true;
-        public void ResetTrigger(string name) => m_Parameters.Remove(name);
-        public void SetBool(string name, bool value) => m_Parameters[name] = value;
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
         public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_Parameters[name] = value;
-        public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void StartPlayback() { }
-        public void StopPlayback() { }
-        public void Rebind() { }
         public void Update(float deltaTime) { }
     }
 
@@ -318,7 +269,6 @@ namespace UnityEngine
         public void Stop() { m_StartedAt = -1f; }
         public void Stop(bool withChildren) => Stop();
         public void Clear() { }
-        public void Simulate(float t) { }
 
         public struct MainModule
         {
@@ -326,10 +276,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { m_System = system; }
             public float duration => m_System.duration;
             public bool loop { get => m_System.loop; set => m_System.loop = value; }
-            public float simulationSpeed { get; set; }
-            public MinMaxCurve startSize { get; set; }
-            public float startSizeMultiplier { get; set; }
-            public float startSpeedMultiplier { get; set; }
         }
 
         public struct MinMaxCurve
@@ -355,14 +301,11 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         [SerializeField] float m_Drag;
         public float drag { get => m_Drag; set => m_Drag = value; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public bool freezeRotation { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
         public RigidbodyConstraints constraints { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public Vector3 centerOfMass { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
@@ -381,7 +324,6 @@ namespace UnityEngine
         }
 
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
@@ -401,11 +343,7 @@ namespace UnityEngine
             AddForce(dir * explosionForce * falloff, mode);
         }
 
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
-        public bool IsSleeping() => velocity == Vector3.zero;
 
         internal void Integrate(float dt)
         {
@@ -421,22 +359,17 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicMaterial : Object { public float bounciness { get; set; } }
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public Bounds bounds => new Bounds(transform.position, Vector3.one);
-        public Vector3 ClosestPoint(Vector3 position) => transform.position;
     }
 
     public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
     public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; }
-    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
 
     public struct ContactPoint
     {
@@ -463,7 +396,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
         public ContactPoint[] contacts { get; }
         public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
         public Vector3 relativeVelocity { get; }
         public Vector3 impulse => relativeVelocity;
     }
@@ -476,8 +408,6 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Transform transform => collider?.transform;
     }
-
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
     /// <summary>Physics is not simulated: overlaps find nothing; a ray with a hit report hits box colliders (as axis-aligned boxes) and nothing else.</summary>
     public static class Physics
@@ -522,10 +452,6 @@ namespace UnityEngine
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) { hitInfo = default; return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = -1) => new RaycastHit[0];
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
     }
 
     /// <summary>Editor drawing: nothing is drawn.</summary>
@@ -533,10 +459,7 @@ namespace UnityEngine
     {
         public static Color color { get; set; }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }

@@ -65,8 +65,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void BeginBatch() { s_Batch++; }
-
         /// <summary>Runs frames for the given simulated seconds.</summary>
         public static void Run(float seconds)
         {
@@ -514,8 +512,6 @@ namespace UnityEngine
         bool m_Done;
         public bool isDone => m_Done || IsDoneNow();
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         protected virtual bool IsDoneNow() => false;
         internal void Finish()

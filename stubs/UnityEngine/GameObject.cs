@@ -37,7 +37,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get => m_Tag; set => m_Tag = value; }
         public bool CompareTag(string tag) => m_Tag == tag;
         public bool activeSelf => m_ActiveSelf;
@@ -265,8 +264,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -296,12 +293,9 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => Engine.s_Invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, time = Time.time + time, repeat = -1f });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.s_Invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
         public void CancelInvoke() => Engine.s_Invokes.RemoveAll(i => i.owner == (object)this);
         public void CancelInvoke(string methodName) => Engine.s_Invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
         public bool IsInvoking() => Engine.s_Invokes.Any(i => i.owner == (object)this);
         public bool IsInvoking(string methodName) => Engine.s_Invokes.Any(i => i.owner == (object)this && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.Video
     {
         public VideoClip clip { get; set; }
         public string url { get; set; }
-        public bool isLooping { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public double length => clip != null ? clip.length : 0;
@@ -45,8 +44,6 @@ namespace UnityEngine.U2D
             for (int i = 0; i < n; i++) sprites[i] = m_Sprites[i];
             return n;
         }
-
-        public Sprite GetSprite(string name) => m_Sprites.Find(s => s.name == name || s.name == name + "(Clone)");
     }
 }
 

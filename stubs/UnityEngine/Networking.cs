@@ -85,8 +85,6 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
 
-        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (downloadHandler == null) downloadHandler = new DownloadHandlerBuffer();
@@ -123,7 +121,6 @@ namespace UnityEngine.Networking
             m_Done = true;
         }
 
-        public void Abort() { m_Cancel?.Cancel(); }
         public void Dispose() { }
     }
 }

@@ -14,13 +14,7 @@ namespace UnityEngine.SceneManagement
         public string path { get; }
         public string name => path == null ? "" : path.Substring(path.LastIndexOf('/') + 1);
         public bool isLoaded => path != null;
-        public bool IsValid() => path != null;
         public int buildIndex => -1;
-        public GameObject[] GetRootGameObjects()
-        {
-            var self = this;
-            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(Engine.Roots(), g => g.scene.path == self.path));
-        }
         public static bool operator ==(Scene a, Scene b) => a.path == b.path;
         public static bool operator !=(Scene a, Scene b) => a.path != b.path;
         public override bool Equals(object o) => o is Scene s && s == this;
