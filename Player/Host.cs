@@ -154,6 +154,7 @@ namespace Player
             e.delta = to - e.position;
             e.position = to;
             e.dragging = true;
+            Input.Move(e.delta);
             foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(e);
             if (x == 0 && y == 0)
             {

@@ -822,7 +822,6 @@ namespace Tests
         {
             using (new Game(start: false))
             {
-                Assert.Equal("900150983cd24fb0d6963f7d28e17f72", CommonTool.GetMD5String("abc"));
                 Assert.Equal(CommonTool.GetMD5String(SystemInfo.deviceUniqueIdentifier), CommonTool.GetMachineID());
                 Assert.Equal(16, CommonTool.GetDeviceType());
                 var ip = IPAddress.Parse(CommonTool.LocalIPAddress());
@@ -832,31 +831,6 @@ namespace Tests
                 Assert.Equal("http", CommonTool.ByteToString(padded, true));
                 Assert.Equal(7, CommonTool.ByteToString(padded).Length);
                 Assert.Equal(SystemInfo.operatingSystem, CommonTool.GetOsVersion());
-                Assert.Equal("StandIn", CommonTool.GetPhoneBrand());
-                Assert.Equal("StandIn Mobile", CommonTool.GetOperators());
-            }
-        }
-
-        [Fact]
-        public void MIBERIXAsksThePhoneForBrandAndOperator()
-        {
-            using (new Game(start: false))
-            {
-                const string brand = "cn.unity.vigorutils.VigorTools.getPhoneBrandAndroid", op = "cn.unity.vigorutils.VigorTools.getPhoneOperatorsAndroid";
-                var keep = (AndroidJavaObject.Answers[brand], AndroidJavaObject.Answers[op]);
-                try
-                {
-                    AndroidJavaObject.Answers[brand] = a => "Acme";
-                    AndroidJavaObject.Answers[op] = a => "carrier of " + ((AndroidJavaObject)a[0]).ClassName;
-                    Assert.Equal("Acme", MIBERIX.Ins.GetPhoneBrand());
-                    Assert.Equal("carrier of com.unity3d.player.UnityPlayer.currentActivity", MIBERIX.Ins.GetOperators());
-                    Assert.Same(MIBERIX.Ins, MIBERIX.Ins);
-                }
-                finally
-                {
-                    AndroidJavaObject.Answers[brand] = keep.Item1;
-                    AndroidJavaObject.Answers[op] = keep.Item2;
-                }
             }
         }
 

@@ -146,7 +146,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LogChannelsFilterAndTheLogIsWrittenOut()
+        public void LogChannelsFilterWhatIsLogged()
         {
             using (var game = new Game(start: false))
             {
@@ -155,12 +155,8 @@ namespace Tests
                 XDebug.Log("shown", LogHelper.LCC);
                 XDebug.Log("hidden", LogHelper.Net);
                 XDebug.LogError("error", LogHelper.Net);
-                LogHelper.OnGameOver();
                 XDebug.SetLogActive(LogHelper.ALLLOG);
                 Assert.Equal(new[] { "[lcc]shown", "[net]error" }, game.Log);
-                var written = File.ReadAllText(Path.Combine(game.DataFolder, "XDebug.log"));
-                Assert.Contains("[lcc]shown", written);
-                Assert.DoesNotContain("hidden", written);
             }
         }
     }

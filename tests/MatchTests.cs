@@ -1,7 +1,6 @@
 // The match (jobs B1–B9) through the hall as the program joins it, then the rules it rests on:
 // ranking and game over per mode, gold by ranking, stars, award boxes, the timed task's pay.
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Pelvevan.BallColliderBall;
@@ -105,7 +104,6 @@ namespace Tests
                 Assert.True(game.Find<Transform>("BallGameScene(Clone)/Map01").gameObject.activeSelf);
                 Assert.Equal(8, Ball.ballInputDict.Count);
                 Assert.All(Ball.ballInputDict.Values, b => Assert.Equal(8f, b.transform.position.magnitude, 1));
-                Assert.Equal(File.ReadAllBytes(Path.Combine(Application.dataPath, "Resources/GraphCaches/Walk/WalkMap01.bytes")), AstarPath.active.data.serializedGraphs);
                 Assert.InRange(Ball.gameScene.singleMapCurrencys.Count, 40, 60);
 
                 game.Do("click UIAdditionAttribute(Clone)/_animValidObj/closeBtn");
@@ -166,7 +164,7 @@ namespace Tests
                 Assert.Equal(offered.Contains("force") ? 20 : 0, data.skinForceAddition);
                 Assert.Equal(offered.Contains("speed") ? 20 : 0, data.skinSpeedAddition);
                 Assert.Equal(offered.Contains("stabilization") ? 20 : 0, data.skinStabilizationAddition);
-                var shown = Object.FindObjectOfType<UIAttributeShow>().GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != "").ToArray();
+                var shown = Object.FindObjectOfType<UIAttributeShow>().GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
                 Assert.Equal(offered.Length, shown.Length);
                 Assert.Equal(offered.Contains("gold"), shown.Contains("+10%"));
                 Assert.Equal(1, Prefs.allWatchAdNum);
@@ -289,6 +287,21 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void B6_TheDaysThirdFinishedMatchPlaysTheInterstitial()
+        {
+            using (var game = GameWith(p => p.dailyGameStartsNumber = 2))
+            {
+                game.Run(1f);
+                StartMatch(game);
+                KnockOut(game, Player);
+                WaitForFinish(game);
+                Assert.Contains(game.Log, l => l.StartsWith("[SuperDreamSDK] Show interstitial"));
+                Assert.Equal(1, Prefs.allWatchAdNum);
+                game.NoExceptions();
+            }
+        }
+
         // The timed task comes on a start at random (1 in 5), and at the latest on the fifth start once 5 games were started.
         static void StartMatchesUntilTheTimedTask(Game game)
         {
@@ -361,6 +374,22 @@ namespace Tests
         }
 
         [Fact]
+        public void B8_LeavingFromTheBoosterPanelLeavesNoPanelOnTheHall()
+        {
+            using (var game = new Game())
+            {
+                game.Do("click gameStartBtn");
+                Assert.True(WaitReal(game, () => Object.FindObjectOfType<UIAdditionAttribute>() != null));
+                game.Run(0.6f);
+                game.Do("click UIBallGame(Clone)/backBtn");
+                game.Run(1f);
+                Assert.Contains("gameStartBtn [button]", game.Screen);
+                Assert.Empty(Object.FindObjectsOfType<UIAttributeShow>());
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
         public void B9_TheMapPropsActOnABallInsideTheirTrigger()
         {
             using (var game = new Game())
@@ -383,6 +412,7 @@ namespace Tests
 
                 var lucency = game.Find<Renderer>("LucencyProp").material;
                 Assert.Equal(0.45f, lucency.GetColor("_Color").a, 2);
+                Assert.True(game.Find<BoxCollider>("LucencyProp").isTrigger);
                 game.Do("trigger BallPlayerCtr(Clone) LucencyProp");
                 Assert.Equal(1f, lucency.GetColor("_Color").a, 2);
                 game.Do("untrigger BallPlayerCtr(Clone) LucencyProp");

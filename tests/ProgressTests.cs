@@ -129,10 +129,11 @@ namespace Tests
             }
         }
 
-        // The time of leaving that the game saved on pause, set back as if the player had been away that long.
+        // The time of leaving that the game saved on pause, set back as if the player had been away that long; no frames run meanwhile.
         static void AwayFor(Game game, TimeSpan away)
         {
             game.Do("pause");
+            game.Run(30f);
             Prefs.offLineAwardGoldTime = (DateTime.Now - away).ToString();
             game.Do("resume");
         }
@@ -142,7 +143,9 @@ namespace Tests
         {
             using (var game = Veteran(p => p.selfGoldUpgradeLevel = 1))
             {
+                var onlineGold = game.Do("tree onLineAwardGold");
                 AwayFor(game, TimeSpan.FromMinutes(6));
+                Assert.Equal(onlineGold, game.Do("tree onLineAwardGold"));
                 var panel = game.Do("tree UIOfflineReward(Clone)");
                 Assert.Contains("goldText \"180\"", panel);
                 Assert.Contains("offlineTimeText \"00:06:", panel);

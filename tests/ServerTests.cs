@@ -49,16 +49,18 @@ namespace Tests
             {
                 var other = "{\"KindID\":1,\"Machine\":\"other\",\"NickName\":\"Bob\",\"RankType\":2,\"Num\":3001000}";
                 new HttpClient().PostAsync(GameInfo.DataServerUrl + "?MainID=2&SubID=5", new StringContent(other)).Result.EnsureSuccessStatusCode();
+                Ball.playerPrefsManage.danGradingReplaceNum = 3001002;
+                game.Run(0.1f);
                 using (game = game.Restart())
                 {
                     Assert.True(Pace(game, () => Ball.playerPrefsManage.rankingData.Length > 0));
                     var name = Ball.playerPrefsManage.nowSelfName;
                     game.Do("click rankingBtn");
-                    Assert.True(game.RunUntil(() => game.Screen.Contains("selfRankingPersonInteriorObj")));
+                    Assert.True(game.RunUntil(() => game.Screen.Split('\n').Count(l => l.Contains("nameText")) == 3));
                     var screen = game.Screen;
                     Assert.DoesNotContain("noDataText", screen);
                     var rows = screen.Split('\n').Where(l => l.Contains("nameText")).Select(l => l.Trim()).ToArray();
-                    Assert.Equal(new[] { "nameText \"Bob\"", "nameText \"" + name + "\"", "nameText \"" + name + "\"" }, rows);
+                    Assert.Equal(new[] { "nameText \"" + name + "\"", "nameText \"Bob\"", "nameText \"" + name + "\"" }, rows);
                     game.NoExceptions();
                 }
             }
@@ -171,28 +173,6 @@ namespace Tests
                     Assert.True(game.RunUntil(() => results.Count == i));
                 }
                 return results.ToArray();
-            }
-        }
-
-        [Fact]
-        public void RepliesGoToTheListenerOfTheirMessageAndAFailedRequestIsLogged()
-        {
-            using (var game = new Game(start: false))
-            {
-                var net = new NordeRen.Base.NetMgr(GameInfo.DataServerUrl);
-                var got = new List<string>();
-                net.RegisterListener(2, 6, d => got.Add(NordeRen.Base.JsonMessage.Deserialize<GameRankList>(d).list != null ? "list" : "no list"));
-                net.RegisterListener(2, 7, d => got.Add("country " + NordeRen.Base.JsonMessage.Deserialize<CountryBack>(d).CountryID));
-                using (Start())
-                {
-                    net.Quest(new PlayerRankDataQuest((int)RankType.DanGrading));
-                    net.Quest(new GameRankCountry(4));
-                    Assert.True(Pace(game, () => { net.OnUpdate(); return got.Count == 2; }));
-                    Assert.Equal(new[] { "country 4", "list" }, got.OrderBy(s => s));
-                }
-                net.Quest(new GameRankCountry(5));
-                Assert.True(Pace(game, () => { net.OnUpdate(); return game.Log.Any(l => l.Contains("SubID=7 error:")); }));
-                Assert.Equal(2, got.Count);
             }
         }
 

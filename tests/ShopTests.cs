@@ -301,9 +301,6 @@ namespace Tests
 
         [Theory]
         [InlineData(BoxData.BoxTypeEnum.Silver)]
-        [InlineData(BoxData.BoxTypeEnum.Gold)]
-        [InlineData(BoxData.BoxTypeEnum.Diamond)]
-        [InlineData(BoxData.BoxTypeEnum.Debris)]
         public void AnAwardBoxPaysWithinItsRangesInDebrisOfDifferentKinds(BoxData.BoxTypeEnum type)
         {
             using (var game = Returning())

@@ -49,6 +49,19 @@ namespace Tests
         }
 
         [Fact]
+        public void DraggingTheModelViewTurnsTheHallsBall()
+        {
+            using (var game = new Game())
+            {
+                var model = Object.FindObjectOfType<UIBallHall>().hallModelMgr.showModelObj.transform;
+                Assert.Equal(150f, model.eulerAngles.y, 1);
+                game.Do("drag rawImage 80 0");
+                Assert.Equal(110f, model.eulerAngles.y, 1);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
         public void SwitchingGameClearsTheOldOne()
         {
             using (var game = new Game())

@@ -14,7 +14,7 @@ namespace Servers
     public class Message
     {
         public ushort Main, Sub;
-        public uint Time, Index;
+        public uint Index;
         public byte[] Data;
     }
 
@@ -54,7 +54,6 @@ namespace Servers
                     {
                         Main = BitConverter.ToUInt16(body, 0),
                         Sub = BitConverter.ToUInt16(body, 2),
-                        Time = BitConverter.ToUInt32(body, 4),
                         Index = BitConverter.ToUInt32(body, 8),
                         Data = data
                     });

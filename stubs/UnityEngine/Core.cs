@@ -141,16 +141,20 @@ namespace UnityEngine
             s_Frame = Time.frameCount + 1;
         }
 
+        static Vector2 s_Move;
+        static int s_MoveFrame = -1;
+
+        /// <summary>Not Unity's: the pointer moved by this much in this frame (the mouse axes answer it).</summary>
+        public static void Move(Vector2 delta)
+        {
+            s_Move = delta;
+            s_MoveFrame = Time.frameCount;
+        }
+
         static bool Held(KeyCode key) => s_Frame == Time.frameCount && s_Down.Contains(key);
         public static bool GetKey(KeyCode key) => Held(key);
         public static bool GetKeyDown(KeyCode key) => Held(key);
-        public static bool GetKey(string name) => false;
-        public static bool GetKeyDown(string name) => false;
-        public static float GetAxis(string axisName) => 0f;
-        public static bool anyKey => s_Frame == Time.frameCount && s_Down.Count > 0;
-        public static bool anyKeyDown => anyKey;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
+        public static float GetAxis(string axisName) => s_MoveFrame != Time.frameCount ? 0f : axisName == "Mouse X" ? s_Move.x : axisName == "Mouse Y" ? s_Move.y : 0f;
         public static bool multiTouchEnabled { get; set; } = true;
     }
 

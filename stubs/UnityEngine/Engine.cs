@@ -30,6 +30,7 @@ namespace UnityEngine
         static readonly List<AsyncOperation> s_PendingSceneOps = new List<AsyncOperation>();
         static int s_Batch;
         static float s_FixedAccum;
+        static bool s_Paused;
         internal static bool s_CreatingAsset, s_CreatingRect;
         internal static int s_Phase;
 
@@ -84,9 +85,11 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>One frame: Start, FixedUpdate and the bodies, Update, Invoke, coroutines, LateUpdate, end of frame.</summary>
+        /// <summary>One frame: Start, FixedUpdate and the bodies, Update, Invoke, coroutines, LateUpdate, end of frame;
+        /// none while the app is in the background.</summary>
         public static void Step()
         {
+            if (s_Paused) return;
             Time.Advance(FrameTime);
             foreach (var b in Behaviours())
                 if (b.m_Awoken && !b.m_Started && b.isActiveAndEnabled)
@@ -336,6 +339,7 @@ namespace UnityEngine
         /// <summary>The app going to (true) or coming back from (false) the background.</summary>
         public static void Pause(bool paused)
         {
+            s_Paused = paused;
             foreach (var b in Behaviours().ToArray()) Send(b, "OnApplicationPause", new object[] { paused });
             foreach (var b in Behaviours().ToArray()) Send(b, "OnApplicationFocus", new object[] { !paused });
         }
@@ -425,6 +429,7 @@ namespace UnityEngine
             s_KeptObjects.Clear();
             s_PendingScene = null;
             s_Batch = 0;
+            s_Paused = false;
             QuitRequested = false;
             Time.Reset();
             Resources.ClearCache();

@@ -133,6 +133,7 @@ namespace Pelvevan.BallColliderBall
             }
 
             adManage.Load(0);
+            adManage.Load(1);
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
 

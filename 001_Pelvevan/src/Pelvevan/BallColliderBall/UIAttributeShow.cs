@@ -59,8 +59,8 @@ namespace Pelvevan.BallColliderBall
         {
             var go = images[index].gameObject;
 
-            var image = go.GetComponentsInChildren<Image>()[1];
-            var text = go.GetComponentInChildren<Text>();
+            var image = go.GetComponentsInChildren<Image>(true)[1];
+            var text = go.GetComponentInChildren<Text>(true);
 
             image.sprite = sprite;
             text.text = addditionAttribute;

@@ -260,6 +260,7 @@ namespace Pelvevan.BallColliderBall
 			DOTween.To(() => continueCanvasGroup.alpha, x => continueCanvasGroup.alpha = x, 1, 1).SetDelay(2);
 
 			ballGameManage.adManage.Load(0);
+			ballGameManage.adManage.Load(1);
 		}
 
 		private void OnHintShowBtn()

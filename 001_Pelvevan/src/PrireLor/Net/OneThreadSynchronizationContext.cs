@@ -16,11 +16,6 @@ namespace PrireLor.Net
 
         private readonly ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
 
-        public override void Post(SendOrPostCallback callback, object state)
-        {
-            queue.Enqueue(() => callback(state));
-        }
-
         public void Post(Action action)
         {
             queue.Enqueue(action);

@@ -77,29 +77,26 @@ namespace PrireLor.UI
         }
 
         /// <summary>
-        /// Closes every open panel; immediately destroys them without their close calls, as when the game is left.
+        /// Closes every open panel, also those that their close calls open; immediately destroys them without their close calls, as when the game is left.
         /// </summary>
         public void CloseAll(bool immediately)
         {
-            var list = uiList.ToArray();
-            foreach (var ui in list)
+            while (uiList.Count > 0)
             {
-                if (ui == null)
+                var ui = uiList[0];
+                if (ui == null || immediately)
                 {
-                    continue;
-                }
-
-                if (immediately)
-                {
-                    uiList.Remove(ui);
-                    Object.Destroy(ui.gameObject);
+                    uiList.RemoveAt(0);
+                    if (ui != null)
+                    {
+                        Object.Destroy(ui.gameObject);
+                    }
                 }
                 else
                 {
                     Close(ui);
                 }
             }
-            uiList.Clear();
         }
 
         void Sort()
