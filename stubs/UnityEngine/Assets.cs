@@ -41,13 +41,6 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => m_Asset;
-        protected override bool IsDoneNow() => true;
-    }
-
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -65,9 +58,6 @@ namespace UnityEngine
             var assetPath = found != null ? "Assets/Resources/" + path + Path.GetExtension(found) : "Assets/Resources/" + path;
             return AssetLoader.Load(assetPath, systemTypeInstance);
         }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { m_Asset = Load(path, type) };
 
         internal static void ClearCache() => AssetLoader.ClearCache();
     }
@@ -99,8 +89,6 @@ namespace UnityEngine
             rel = rel.StartsWith("Assets/") ? rel.Substring(7) : rel;
             return Path.Combine(Application.dataPath, rel);
         }
-
-        public static bool Exists(string assetPath) => File.Exists(FullPath(assetPath));
 
         public static T Load<T>(string assetPath) where T : Object => Load(assetPath, typeof(T)) as T;
 
@@ -195,7 +183,6 @@ namespace UnityEditor
     /// <summary>Stand-in for the editor's asset database: loads by project path.</summary>
     public static class AssetDatabase
     {
-        public static T LoadAssetAtPath<T>(string assetPath) where T : UnityEngine.Object => UnityEngine.AssetLoader.Load<T>(assetPath);
         public static UnityEngine.Object LoadAssetAtPath(string assetPath, Type type) => UnityEngine.AssetLoader.Load(assetPath, type);
     }
 }

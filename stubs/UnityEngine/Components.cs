@@ -22,7 +22,6 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
 
         // A plain pinhole view of Screen's size looking down the camera's forward axis.
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -44,25 +43,15 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_Material;
-        public bool enabled { get; set; } = true;
         public Material material
         {
             get { if (m_Material == null) m_Material = new Material((Shader)null) { name = gameObject.name + " (Instance)" }; return m_Material; }
             set => m_Material = value;
         }
-        public Material[] materials { get => new[] { material }; set => m_Material = value.Length > 0 ? value[0] : null; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.one);
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public class MeshRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
-
-    public class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-    }
+    public class MeshFilter : Component { }
 
     public class Shader : Object
     {
@@ -95,22 +84,14 @@ namespace UnityEngine
         public Color GetColor(string name) => m_Values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
         public void SetVector(string name, Vector4 value) => m_Values[name] = value;
-        public void SetInt(string name, int value) => m_Values[name] = value;
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-    }
-
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     /// <summary>A texture that keeps its pixels in memory. No image decoder: a loaded image keeps its bytes as
@@ -133,7 +114,6 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public bool LoadImage(byte[] data)
         {
             m_Encoded = data;
@@ -195,10 +175,8 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
     public class Font : Object { }
@@ -208,7 +186,7 @@ namespace UnityEngine
         public float length { get; internal set; } = 1f;
     }
 
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
+    public class AudioListener : Behaviour { }
 
     public class AudioSource : Behaviour
     {
@@ -216,15 +194,9 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
         public bool isPlaying => m_PlayedAt >= 0f && (loop || clip == null || Time.time - m_PlayedAt < clip.length);
         public void Play() { m_PlayedAt = Time.time; }
         public void Stop() { m_PlayedAt = -1f; }
-        public void Pause() { m_PlayedAt = -1f; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -232,66 +204,22 @@ namespace UnityEngine
     /// <summary>Keeps the state it was told to play; nothing animates.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         public string CurrentState { get; private set; }
         public float speed { get; set; } = 1f;
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
-        public void SetFloat(string name, float value) => m_Parameters[name] = value;
-        public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void StartPlayback() { }
-        public void Update(float deltaTime) { }
-    }
-
-    public class AnimationState { public float speed { get; set; } = 1f; public float time { get; set; } public float length { get; set; } = 1f; }
-
-    public class Animation : Behaviour
-    {
-        public string CurrentClip { get; private set; }
-        public bool isPlaying => CurrentClip != null;
-        public bool Play() { CurrentClip = "default"; return true; }
-        public bool Play(string animation) { CurrentClip = animation; return true; }
-        public void Stop() { CurrentClip = null; }
-        public AnimationState this[string name] => new AnimationState();
     }
 
     public class ParticleSystem : Component
     {
-        float m_StartedAt = -1f;
         public float duration { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool isPlaying => m_StartedAt >= 0f && (loop || Time.time - m_StartedAt < duration);
-        public bool isStopped => !isPlaying;
-        public MainModule main => new MainModule(this);
-        public void Play() { m_StartedAt = Time.time; }
-        public void Play(bool withChildren) => Play();
-        public void Stop() { m_StartedAt = -1f; }
-        public void Stop(bool withChildren) => Stop();
-        public void Clear() { }
-
-        public struct MainModule
-        {
-            readonly ParticleSystem m_System;
-            internal MainModule(ParticleSystem system) { m_System = system; }
-            public float duration => m_System.duration;
-            public bool loop { get => m_System.loop; set => m_System.loop = value; }
-        }
-
-        public struct MinMaxCurve
-        {
-            public float constant;
-            public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
-        }
     }
 
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
     [Flags]
     public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
 
     /// <summary>Keeps velocity; forces change it; each fixed step moves the body by it. No gravity, no contacts.</summary>
     public class Rigidbody : Component
@@ -306,8 +234,6 @@ namespace UnityEngine
         public bool freezeRotation { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
 
@@ -322,8 +248,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
@@ -343,8 +267,6 @@ namespace UnityEngine
             AddForce(dir * explosionForce * falloff, mode);
         }
 
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-
         internal void Integrate(float dt)
         {
             if (isKinematic) return;
@@ -363,13 +285,11 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public Bounds bounds => new Bounds(transform.position, Vector3.one);
     }
 
     public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
-    public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; }
+    public class CapsuleCollider : Collider { }
 
     public struct ContactPoint
     {
@@ -392,12 +312,8 @@ namespace UnityEngine
 
         public GameObject gameObject { get; }
         public Transform transform => gameObject.transform;
-        public Collider collider => Engine.ColliderOf(gameObject);
-        public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
         public ContactPoint[] contacts { get; }
-        public int contactCount => contacts.Length;
         public Vector3 relativeVelocity { get; }
-        public Vector3 impulse => relativeVelocity;
     }
 
     public struct RaycastHit
@@ -413,8 +329,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
 
         /// <summary>The nearest box collider of the mask's layers that the ray enters within maxDistance (a ray starting inside a box doesn't hit it).</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
@@ -451,7 +365,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) { hitInfo = default; return false; }
     }
 
     /// <summary>Editor drawing: nothing is drawn.</summary>
@@ -459,8 +372,7 @@ namespace UnityEngine
     {
         public static Color color { get; set; }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 }

@@ -11,14 +11,7 @@ namespace UnityEngine.Video
     public class VideoPlayer : Behaviour
     {
         public VideoClip clip { get; set; }
-        public string url { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get; private set; }
         public double length => clip != null ? clip.length : 0;
-        public double time { get; set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
     }
 }
 
@@ -70,11 +63,7 @@ namespace UnityEngine
             return default;
         }
 
-        public void Call(string methodName, params object[] args) => Answer<object>(ClassName, methodName, args);
         public T Call<T>(string methodName, params object[] args) => Answer<T>(ClassName, methodName, args);
-        public T Get<T>(string fieldName) => Answer<T>(ClassName, fieldName, null);
-        public void CallStatic(string methodName, params object[] args) => Answer<object>(ClassName, methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(ClassName, methodName, args);
 
         public T GetStatic<T>(string fieldName)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_Data;
         public byte[] data => m_Data;
-        public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
         public bool isDone { get; internal set; }
         public void Dispose() { }
     }
@@ -37,7 +36,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest m_Request;
-        public UnityWebRequest webRequest => m_Request;
         protected override bool IsDoneNow() => m_Request.isDone;
     }
 
@@ -51,9 +49,6 @@ namespace UnityEngine.Networking
         Task m_Task;
         CancellationTokenSource m_Cancel;
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
@@ -70,20 +65,10 @@ namespace UnityEngine.Networking
         public Result result { get; private set; }
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
-        public float downloadProgress => m_Done ? 1f : 0f;
-        public float uploadProgress => m_Done ? 1f : 0f;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
 
-        public static UnityWebRequest Post(string uri, string postData) =>
-            new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" });
-
-        public static UnityWebRequest Post(string uri, WWWForm formData) =>
-            new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data) { contentType = "application/x-www-form-urlencoded" });
-
         public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -127,14 +112,6 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-        readonly List<string> m_Fields = new List<string>();
-        public void AddField(string fieldName, string value) => m_Fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", m_Fields));
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-    }
 
     /// <summary>The old download class: a request polled as a yield instruction.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
@@ -148,22 +125,10 @@ namespace UnityEngine
             m_Request.SendWebRequest();
         }
 
-        public WWW(string url, byte[] postData)
-        {
-            this.url = url;
-            m_Request = new Networking.UnityWebRequest(url, "POST", new Networking.DownloadHandlerBuffer(), new Networking.UploadHandlerRaw(postData));
-            m_Request.SendWebRequest();
-        }
-
-        public WWW(string url, WWWForm form) : this(url, form.data) { }
-
         public string url { get; }
-        public bool isDone => m_Request.isDone;
         public override bool keepWaiting => !m_Request.isDone;
         public string error => m_Request.isDone ? m_Request.error : null;
         public byte[] bytes => m_Request.downloadHandler.data;
-        public string text => m_Request.downloadHandler.text;
-        public float progress => isDone ? 1f : 0f;
 
         public Texture2D texture
         {

@@ -12,9 +12,6 @@ namespace UnityEngine.SceneManagement
     {
         internal Scene(string path) { this.path = path; }
         public string path { get; }
-        public string name => path == null ? "" : path.Substring(path.LastIndexOf('/') + 1);
-        public bool isLoaded => path != null;
-        public int buildIndex => -1;
         public static bool operator ==(Scene a, Scene b) => a.path == b.path;
         public static bool operator !=(Scene a, Scene b) => a.path != b.path;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -26,8 +23,6 @@ namespace UnityEngine.SceneManagement
         internal static Scene s_Active = new Scene("");
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() => s_Active;
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
