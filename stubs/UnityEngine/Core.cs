@@ -94,7 +94,7 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
-    /// <summary>Keys are pressed by the host (Press), each for one frame; there is no mouse or touch.</summary>
+    /// <summary>Keys are pressed by the host (Press), each for one frame; the mouse axes give the host's drag movement (Move); there is no touch.</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
