@@ -40,12 +40,18 @@ namespace Tests
             return true;
         }
 
-        // From the hall to a running match: start, matching, the booster panel closed, ready-go.
-        static void StartMatch(Game game)
+        // From the hall to the booster panel of a new match: start, matching, the panel open.
+        static void OpenBooster(Game game)
         {
             game.Do("click gameStartBtn");
             Assert.True(WaitReal(game, () => Object.FindObjectOfType<UIAdditionAttribute>() != null));
             game.Run(0.6f);
+        }
+
+        // From the hall to a running match: the booster panel closed, ready-go.
+        static void StartMatch(Game game)
+        {
+            OpenBooster(game);
             game.Do("click UIAdditionAttribute(Clone)/_animValidObj/closeBtn");
             Assert.True(game.RunUntil(() => !Ball.isPause, 5f));
         }
@@ -150,9 +156,7 @@ namespace Tests
         {
             using (var game = new Game())
             {
-                game.Do("click gameStartBtn");
-                Assert.True(WaitReal(game, () => Object.FindObjectOfType<UIAdditionAttribute>() != null));
-                game.Run(0.6f);
+                OpenBooster(game);
                 var offered = new[] { "gold", "force", "speed", "stabilization" }
                     .Where(a => game.Screen.Contains(a + "AdditionAnim")).ToArray();
                 Assert.InRange(offered.Length, 3, 4);
@@ -378,9 +382,7 @@ namespace Tests
         {
             using (var game = new Game())
             {
-                game.Do("click gameStartBtn");
-                Assert.True(WaitReal(game, () => Object.FindObjectOfType<UIAdditionAttribute>() != null));
-                game.Run(0.6f);
+                OpenBooster(game);
                 game.Do("click UIBallGame(Clone)/backBtn");
                 game.Run(1f);
                 Assert.Contains("gameStartBtn [button]", game.Screen);
