@@ -60,6 +60,11 @@ namespace Pelvevan.BallColliderBall
             aDCenter.OnLoadResult += OnLoadResult; ;
             aDCenter.OnResult += OnResult;
         }
+        void OnDestroy()
+        {
+            aDCenter.OnLoadResult -= OnLoadResult;
+            aDCenter.OnResult -= OnResult;
+        }
         void OnResult(int i, string str)
         {
             bool isNoError = str == null;

@@ -85,6 +85,7 @@ namespace Pelvevan.BallColliderBall
             };
             FsmBase.userData = this;
 
+            FsmBase.RegisterState(new BallSuicide());
             FsmBase.RegisterState(new BallDeadState());
             FsmBase.RegisterState(new BallAttackState());
             FsmBase.RegisterState(new BallHangOutState());

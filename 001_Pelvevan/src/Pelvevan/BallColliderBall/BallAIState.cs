@@ -121,7 +121,7 @@ namespace Pelvevan.BallColliderBall
             this.fsmBase.funnelModifier.enabled = true;
             this.fsmBase.isTestiness = true;
             SearchTarget();
-            UpdatePath();
+            if (targetBallInput != null) UpdatePath();
         }
 
         private void SearchTarget()

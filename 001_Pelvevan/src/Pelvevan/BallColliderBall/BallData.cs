@@ -22,6 +22,7 @@ namespace Pelvevan.BallColliderBall{
         {
             get
             {
+                if (isLockMap) return _map;
                 BallGameManage ballGameManage = FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
                 int mapLength;
                 switch (ballGameManage.gameModeTypeEnum)

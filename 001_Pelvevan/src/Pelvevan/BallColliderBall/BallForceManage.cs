@@ -56,7 +56,7 @@ namespace Pelvevan.BallColliderBall
             float localScaleY = enemyTrans.localScale.y;
             clnPos.y = localScaleY * 0.5f;
             Vector3 dir = (enemyPos - clnPos).normalized;
-            if (dir.x <= 0.3f && dir.z <= 0.3f)
+            if (Mathf.Abs(dir.x) <= 0.3f && Mathf.Abs(dir.z) <= 0.3f)
             {
                 dir.x = dir.x >= 0 ? localScaleY : -localScaleY;
                 dir.z = dir.z = dir.z >= 0 ? localScaleY : -localScaleY;

@@ -120,8 +120,8 @@ namespace Pelvevan.BallColliderBall
         {
             //创建事件系统
             GameObject eventSystemObj = new GameObject("EventSystem");
-            eventSystemObj.AddComponent<StandaloneInputModule>();
             eventSystem = eventSystemObj.AddComponent<EventSystem>();
+            eventSystemObj.AddComponent<StandaloneInputModule>();
             
             this.gameMainBall = gameMainBall;
             tasksAndAchievementsManage.Init();

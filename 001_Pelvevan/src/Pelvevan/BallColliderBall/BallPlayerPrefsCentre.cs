@@ -381,7 +381,7 @@ namespace Pelvevan.BallColliderBall
         {
             get
             {
-                return PlayerPrefs.GetString("dailyTaskTime", DateTime.MinValue.ToString());
+                return PlayerPrefs.GetString("dailyTaskTime", DateTime.MinValue.ToString(CultureInfo.InvariantCulture));
             }
             set
             {
@@ -447,7 +447,7 @@ namespace Pelvevan.BallColliderBall
                 {
                     UpdateFreeBoxGetTime();
                 }
-                return DateTime.Parse(PlayerPrefs.GetString("freeBoxGetTime"));
+                return DateTime.Parse(PlayerPrefs.GetString("freeBoxGetTime"), CultureInfo.InvariantCulture);
             }
             protected set
             {
@@ -1107,6 +1107,10 @@ namespace Pelvevan.BallColliderBall
             set
             {
                 PlayerPrefs.SetInt("dailyOpenFreeBoxNumber", value);
+                if (DailyOpenFreeBoxNumberAction != null)
+                {
+                    DailyOpenFreeBoxNumberAction(dailyOpenFreeBoxNumber);
+                }
             }
         }
         public event Action<int> DailyOpenFreeBoxNumberAction;

@@ -149,7 +149,7 @@ namespace Pelvevan.BallColliderBall
 
         public bool isUpdateDailyTask()
         {
-            DateTime lastData = DateTime.Parse(dailyTaskTime);
+            DateTime lastData = DateTime.Parse(dailyTaskTime, System.Globalization.CultureInfo.InvariantCulture);
             DateTime nowData = DateTime.Now;
 
             if (lastData.Year == nowData.Year && lastData.Month == nowData.Month && lastData.Day == nowData.Day)

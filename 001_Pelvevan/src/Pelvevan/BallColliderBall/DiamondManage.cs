@@ -16,7 +16,7 @@ namespace Pelvevan.BallColliderBall
             UndataDiamondText(ballGameManage.playerPrefsManage.Diamond);
             ballGameManage.playerPrefsManage.DiamondChangeAction += UndataDiamondText;
         }
-        private void OnDestroy()
+        private void OnDisable()
         {
             ballGameManage.playerPrefsManage.DiamondChangeAction -= UndataDiamondText;
         }

@@ -33,7 +33,7 @@ namespace Pelvevan.BallColliderBall{
 
 		private void AddForce(BallInputBase ballInput, float distance)
 		{
-			int level = (int)(distance / this.distance);
+			int level = (int)(distance / this.distance) + 1;
 			switch (level)
 			{
 				case 1:

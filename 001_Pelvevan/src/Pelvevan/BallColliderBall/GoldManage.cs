@@ -19,7 +19,7 @@ namespace Pelvevan.BallColliderBall
             ballGameManage.playerPrefsManage.GoldChangeAction += UndataGoldText;
         }
 
-        private void OnDestroy()
+        private void OnDisable()
         {
             ballGameManage.playerPrefsManage.GoldChangeAction -= UndataGoldText;
         }

@@ -194,20 +194,22 @@ namespace Pelvevan.BallColliderBall{
             List<ShopInfoLevel> list = new List<ShopInfoLevel>();
             foreach (var shopInfoLevel in ballGameManage.ballData.PersonShopInfos)
             {
+                ShopInfoLevel danNearShopInfoLevel = new ShopInfoLevel { shopInfos = new List<ShopInfo>() };
                 foreach (var shopInfo in shopInfoLevel.shopInfos)
                 {
                     if (shopInfo.buyEnum == ShopInfo.BuyEnum.DanGet)
                     {
                         if ((int) shopInfo.danGradingEnum <= ballGameManage.danGradingNum)
                         {
-                            list.Add(shopInfoLevel);
+                            danNearShopInfoLevel.shopInfos.Add(shopInfo);
                         }
                     }
                     else
                     {
-                        list.Add(shopInfoLevel);
+                        danNearShopInfoLevel.shopInfos.Add(shopInfo);
                     }
                 }
+                if (danNearShopInfoLevel.shopInfos.Count > 0) list.Add(danNearShopInfoLevel);
             }
             return list;
         }

@@ -36,6 +36,7 @@ namespace Pelvevan.BallColliderBall{
             }
             else
             {
+                rankingText.gameObject.SetActive(true);
                 headwearImage.gameObject.SetActive(false);
                 backImage.sprite = commonBackSprite;
             }

@@ -57,7 +57,7 @@ namespace Pelvevan.BallColliderBall
 
         public void UpdateDebrisBoxGetTime()
         {
-            debrisBoxGetTime = DateTime.Parse(playerPrefsManage.debrisBoxGetTime);
+            debrisBoxGetTime = DateTime.Parse(playerPrefsManage.debrisBoxGetTime, System.Globalization.CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// 更新改装升级按钮的标记

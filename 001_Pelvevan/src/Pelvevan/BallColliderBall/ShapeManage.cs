@@ -83,8 +83,9 @@ namespace Pelvevan.BallColliderBall
         {
             Vector3 each = vector3;
             // Integer step in degrees; when count does not divide 360 the loop rounds the point
-            // count up, e.g. count 25 gives 14-degree steps and 26 points.
-            int angle = 360 / count;
+            // count up, e.g. count 25 gives 14-degree steps and 26 points. Above 360 points the
+            // step stays one degree, 360 points.
+            int angle = Mathf.Max(1, 360 / count);
             List<Vector3> list = new List<Vector3>();
 
             for (int i = 0; i < 360; i += angle)

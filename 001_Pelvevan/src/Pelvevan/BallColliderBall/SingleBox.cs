@@ -107,6 +107,7 @@ namespace Pelvevan.BallColliderBall
                     singleBoxAttributes = ballGameManage.boxData.singleOrdinaryBoxAttributes;
                     break;
                 case BoxData.BoxTypeEnum.Debris:
+                    singleBoxAttributes = ballGameManage.boxData.singleDebrisBoxAttributes;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -46,7 +46,9 @@ namespace Pelvevan.BallColliderBall
         public void PlayCurrencyMoveBornPosAnim(float duration, bool isPlaySceneGoldMoveUpAnim, float moveDuration = 0)
         {
             // Completing instead of killing leaves the object at the previous animation's end
-            // position before the new tween starts from there.
+            // position before the new tween starts from there; a rise that the completion chains
+            // is completed too, so that no rise is left running beside the new sequence.
+            if (sequence != null) sequence.Complete();
             if (sequence != null) sequence.Complete();
 
 
@@ -73,6 +75,7 @@ namespace Pelvevan.BallColliderBall
         public void PlayCurrencyMoveLocalZeroAnim(float duration, bool isPlaySceneGoldMoveUpAnim, float moveDuration = 0)
         {
             if (sequence != null) sequence.Complete();
+            if (sequence != null) sequence.Complete();
 
             //捡到金币时候的拖尾
             CreateTrail("Assets/Games/BallColliderBall/Effects/ChangJing/Fx-JBTW-PT.prefab");
@@ -95,6 +98,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         public void PlayGameOverCurrencyAnim(Vector3 targetPos, float duration, bool isPlaySceneGoldMoveUpAnim, float moveDuration = 0, bool isCreateTrail = true)
         {
+            if (sequence != null) sequence.Complete();
             if (sequence != null) sequence.Complete();
 
             gameObject.SetActive(true);

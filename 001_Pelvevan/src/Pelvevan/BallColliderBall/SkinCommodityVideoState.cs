@@ -38,6 +38,13 @@ namespace Pelvevan.BallColliderBall
 
         private bool GetIsSwitchState()
         {
+            if (_ballGameManage.playerPrefsManage.IsOwn(skinCommodity.commodityImage.sprite.name))
+            {
+                //已拥有
+                skinCommodity.fsmBase.SwitchState(SkinCommodityTypeEnum.WaitingUse);
+                return true;
+            }
+
             int allWatchAdNum = _ballGameManage.playerPrefsManage.allWatchAdNum;
             int videoNumber = skinCommodity.shopInfo.videoNumber;
             if (allWatchAdNum < videoNumber)

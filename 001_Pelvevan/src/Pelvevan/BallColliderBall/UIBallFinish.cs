@@ -172,7 +172,7 @@ namespace Pelvevan.BallColliderBall
 
 		private void InitTrophyImage()
 		{
-			if (isWin)
+			if (isWin && ballDataSystem.ranking <= 3)
 			{
 				Sprite trophySpriteSprite = null;
 				switch (ballDataSystem.ranking)

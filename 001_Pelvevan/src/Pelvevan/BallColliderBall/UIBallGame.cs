@@ -156,7 +156,7 @@ namespace Pelvevan.BallColliderBall
 
 			if (Screen.height > 1366)
 			{
-				var scale = Screen.height / 1366;
+				var scale = Screen.height / 1366f;
 				uiNameDanObj.transform.localScale = Vector3.one * scale;
 			}
 

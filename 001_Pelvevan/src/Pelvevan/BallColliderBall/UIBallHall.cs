@@ -124,7 +124,7 @@ namespace Pelvevan.BallColliderBall
         {
             if (sign_inObstaclesNum > 0) return;
             string readDateTimeString =
-                PlayerPrefs.GetString("SignData", DateTime.MinValue.ToString(CultureInfo.InvariantCulture));
+                PlayerPrefs.GetString("SignData", DateTime.MinValue.ToString());
             DateTime readDateTime = DateTime.Parse(readDateTimeString);
 
             if (new SignView().IsSameDay(readDateTime, DateTime.Now)) return;

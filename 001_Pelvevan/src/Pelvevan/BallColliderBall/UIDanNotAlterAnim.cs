@@ -30,7 +30,9 @@ namespace Pelvevan.BallColliderBall
             {
                 case GameModeTypeEnum.Ordinary:
                     describeText.gameObject.SetActive(true);
-                    describeText.DOText(describeText.text, 1.2f, true);
+                    string describe = describeText.text;
+                    describeText.text = "";
+                    describeText.DOText(describe, 1.2f, true);
                     break;
                 case GameModeTypeEnum.Promotion:
                     describeText.gameObject.SetActive(false);

@@ -56,7 +56,7 @@ namespace Pelvevan.BallColliderBall
 
         private void InitBoxTime()
         {
-            debrisBoxGetTime = DateTime.Parse(playerPrefsManage.debrisBoxGetTime);
+            debrisBoxGetTime = DateTime.Parse(playerPrefsManage.debrisBoxGetTime, System.Globalization.CultureInfo.InvariantCulture);
             isTime = debrisBoxGetTime <= DateTime.Now;
         }
 

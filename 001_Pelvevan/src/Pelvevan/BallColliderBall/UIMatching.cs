@@ -66,6 +66,7 @@ namespace Pelvevan.BallColliderBall
 
         private void InitBtn()
         {
+            CancelBtn.onClick.RemoveListener(OnCancelBtn);
             CancelBtn.onClick.AddListener(OnCancelBtn);
         }
 

@@ -443,10 +443,10 @@ namespace Pelvevan.BallColliderBall
             sequence.Append(obj.transform.DOScale(Vector3.one * 1.4f, 0.3f).SetDelay(delayDuration).OnPlay(() =>
             {
                 obj.transform.DOLocalMove(Vector3.zero, 0.3f);
-            })).OnComplete(()=>
+            }).OnComplete(()=>
             {
                 audioSourceManage.PlayAudio(BallAudioSourceManage.AudioTypeEnum.OpenBoxGoods);
-            });
+            }));
             sequence.Append(obj.transform.DOScale(Vector3.one * 1f, 0.1f));
 
             return sequence;

@@ -98,7 +98,7 @@ namespace Pelvevan.BallColliderBall
             int _diamond = _playerPrefs.Diamond;
             int _nowBoxNeed = ballGameManage.boxData.singleDiamondBoxAttributes.boxBuyDiamond;
             
-            if (DateTime.Parse(_playerPrefs.debrisBoxGetTime) > DateTime.Now ||
+            if (DateTime.Parse(_playerPrefs.debrisBoxGetTime, System.Globalization.CultureInfo.InvariantCulture) > DateTime.Now ||
                 _diamond < _nowBoxNeed)
             {
                 ballGameManage.uiBallHall.remindMgr.HideRemindMake(makeObj);

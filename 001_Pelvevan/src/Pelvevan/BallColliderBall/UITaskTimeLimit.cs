@@ -119,12 +119,14 @@ namespace Pelvevan.BallColliderBall
                 var tempY = tempGameObj.transform.localPosition.y;
                 
                 // The start height was saved so each copy can rise to local y 70 over 1 s, then
-                // bounce back to where it was placed in 0.6 s, then fade out in 0.1 s. SetDelay(i
+                // bounce back to where it was placed in 0.6 s, then fade out in 0.1 s and go. SetDelay(i
                 // * 0.2) staggers the copies at 0, 0.2 … 0.8 s.
                 var seq = DOTween.Sequence();
                 seq.Append(tempGameObj.transform.DOLocalMoveY(70f, 1f).SetDelay(i * 0.2f));
                 seq.Append(tempGameObj.transform.DOLocalMoveY(tempY, 0.6f).SetEase(Ease.OutBounce));
                 seq.Append(tempGameObj.GetComponent<Image>().DOFade(0f, 0.1f));
+                var fadedGameObj = tempGameObj;
+                seq.OnComplete(() => Destroy(fadedGameObj));
             }
             
         }

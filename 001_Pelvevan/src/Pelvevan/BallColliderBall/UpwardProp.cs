@@ -16,7 +16,7 @@ namespace Pelvevan.BallColliderBall{
             Vector3 targetPos1 = transform.position;
             targetPos1.y += y;
 
-            Ease[] allValues = Enum.GetValues(typeof(Ease)) as Ease[];      //  所有的缓动曲线数据
+            Ease[] allValues = Array.FindAll(Enum.GetValues(typeof(Ease)) as Ease[], e => e >= Ease.Linear && e <= Ease.InOutBounce);      //  所有的缓动曲线数据
             
             float duration1 = Random.Range(0, 2f);      //  上升时间
             Ease ease1 = allValues[UnityEngine.Random.Range(0,allValues.Length)];        //  上升曲线

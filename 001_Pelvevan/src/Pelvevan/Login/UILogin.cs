@@ -41,12 +41,12 @@ namespace Pelvevan.Login
             var dataCenter = FenraTra.Instance.DataCenter;
             dataCenter.Set(Define.UserDefineKey.UintUserID, logon.nIDUser);
             dataCenter.Set(Define.UserDefineKey.UintGameID, logon.nIDGame);
-            dataCenter.Set(Define.UserDefineKey.StrUserName, new string(logon.arrcNickName));
-            dataCenter.Set(Define.UserDefineKey.StrHeadImageUrl, CommonTool.ByteToString(logon.arrcHeadImage, false));
+            dataCenter.Set(Define.UserDefineKey.StrUserName, new string(logon.arrcNickName).TrimEnd('\0'));
+            dataCenter.Set(Define.UserDefineKey.StrHeadImageUrl, CommonTool.ByteToString(logon.arrcHeadImage, true));
             dataCenter.Set(Define.UserDefineKey.LongEPGold, logon.lUserEPScore);
             dataCenter.Set(Define.UserDefineKey.LongGold, logon.nScore);
-            dataCenter.Set(Define.UserDefineKey.StrAccounts, new string(logon.arrcAccounts).Trim());
-            dataCenter.Set(Define.UserDefineKey.StrPassword, new string(logon.arrcAccounts).Trim());
+            dataCenter.Set(Define.UserDefineKey.StrAccounts, new string(logon.arrcAccounts).TrimEnd('\0').Trim());
+            dataCenter.Set(Define.UserDefineKey.StrPassword, new string(logon.arrcAccounts).TrimEnd('\0').Trim());
             PBF_MB_CustomUserDataInfo custom = PBF_MB_CustomUserDataInfo.Parser.ParseFrom(logon.arrnDataCustom, 0, logon.nSizeDataCustom);
             dataCenter.Set(Define.UserDefineKey.StrCity, custom.StrCity);
             dataCenter.Set(Define.UserDefineKey.DwGender, custom.DwGender);

@@ -1,7 +1,7 @@
 /*
  * Banner ad that refreshes while shown: the first update after a show starts a reload, and each
- * successful reload plays the new banner and schedules the next reload minSwithDur seconds later.
- * A show reports success through __SendResult unless isRefreshAD is set.
+ * successful reload plays the new banner; each reload that ends schedules the next one minSwithDur
+ * seconds later. A show reports success through __SendResult unless it is a refresh (isRefreshAD).
  */
 using UnityEngine;
 
@@ -21,7 +21,7 @@ namespace PrireLor.AD
             {
                 if (Time.realtimeSinceStartup > this.swithTimer)
                 {
-                    // MaxValue stops further reloads until this one succeeds.
+                    // MaxValue stops further reloads until this one ends.
                     this.swithTimer = float.MaxValue;
                     this.Load();
                 }
@@ -44,16 +44,18 @@ namespace PrireLor.AD
             base.OnLoadOver(error);
             if (this.IsPlaying)
             {
+                this.swithTimer = Time.realtimeSinceStartup + this.minSwithDur;
                 if (string.IsNullOrEmpty(error))
                 {
-                    this.swithTimer = Time.realtimeSinceStartup + this.minSwithDur;
                     this.RefreshAD();
                 }
             }
         }
         protected virtual void RefreshAD()
         {
+            this.isRefreshAD = true;
             this.Play();
+            this.isRefreshAD = false;
         }
     }
 }

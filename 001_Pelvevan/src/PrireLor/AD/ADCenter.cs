@@ -147,9 +147,9 @@ namespace PrireLor.AD
                 {
                     admgr_info = new ADMgrStateStruct();
                     // Creat resolves the manager class by name and returns null when no such class
-                    // exists.
+                    // exists; that entry is skipped.
                     admgr_info.mgr = ADMgr.Creat((ADMgrType)ad_info.ADMgrType);
-                    if(admgr_info.mgr == null) { break; }
+                    if(admgr_info.mgr == null) { continue; }
                     admgr_info.mgr.OnStatistic = OnStatisticData;
                     admgrDic[ad_info.ADMgrType] = admgr_info;
                     ADMgrs.Add(admgr_info.mgr);

@@ -12,8 +12,8 @@ namespace PrireLor.AD
         protected override void __OnLoadBefore()
         {
             base.__OnLoadBefore();
-            // The handlers sit on the shared SDK instance and do not check the Id, so every loaded
-            // instance reacts to each event.
+            // The handlers sit on the shared SDK instance and the events name no Id, so every loaded
+            // instance takes each load result; a close or a play failure is taken by the one playing.
             SuperDreamSDK.Instance.interstitialLoadResult += InterstitialLoadResult;
             SuperDreamSDK.Instance.interstitialClose+= InterstitialClose;
             SuperDreamSDK.Instance.interstitialPlayFail+= InterstitialPlayFail;
@@ -33,12 +33,14 @@ namespace PrireLor.AD
         }
         void InterstitialClose()
         {
+            if (!IsPlaying) return;
             // The shown hook is raised only when the SDK reports the close, and before OnClose.
             OnShow();
             OnClose();
         }
         void InterstitialPlayFail()
         {
+            if (!IsPlaying) return;
             OnShowFail();
         }
         public override void __OnUnLoad()

@@ -22,7 +22,7 @@ namespace PrireLor.AD
             {
                 if (Time.realtimeSinceStartup > this.swithTimer)
                 {
-                    // MaxValue ensures only one reload starts until that reload succeeds.
+                    // MaxValue ensures only one reload starts until that reload ends.
                     this.swithTimer = float.MaxValue;
                     this.Load();
                 }
@@ -42,9 +42,9 @@ namespace PrireLor.AD
             base.OnLoadOver(error);
             if (this.IsPlaying)
             {
+                this.swithTimer = Time.realtimeSinceStartup + this.minSwithDur;
                 if (string.IsNullOrEmpty(error))
                 {
-                    this.swithTimer = Time.realtimeSinceStartup + this.minSwithDur;
                     this.RefreshAD();
                 }
             }

@@ -13,8 +13,8 @@ namespace PrireLor.AD
         protected override void __OnLoadBefore()
         {
             base.__OnLoadBefore();
-            // The handlers do not check the ad unit, so every loaded instance reacts to each
-            // event; __OnUnLoad must remove them again.
+            // The events name no ad unit, so every loaded instance takes each load result; a close
+            // or a play failure is taken by the one playing. __OnUnLoad must remove them again.
             SuperDreamSDK.Instance.rewardedLoadResult+= RewardedLoadResult;
             SuperDreamSDK.Instance.rewardedClose+= RewardedClose;
             SuperDreamSDK.Instance.rewardedPlayFail+= RewardedPlayFail;
@@ -34,12 +34,14 @@ namespace PrireLor.AD
         }
         void RewardedClose(bool r)
         {
+            if (!IsPlaying) return;
             // The reward outcome is reported before the close.
             PlayResult(r);
             OnClose();
         }
         void RewardedPlayFail()
         {
+            if (!IsPlaying) return;
             OnShowFail();
         }
         public override void __OnUnLoad()

@@ -18,7 +18,7 @@ namespace PrireLor.Common
 
         /// <summary>
         /// Keys whose cooldown ended during the current Update; they are removed after the loop,
-        /// because removing from cdDic while enumerating it would throw.
+        /// unless an OnCDOver handler started them again.
         /// </summary>
         Queue<string> removeCD = new Queue<string>();
 
@@ -84,7 +84,8 @@ namespace PrireLor.Common
 
         void Update()
         {
-            var e = cdDic.GetEnumerator();
+            // A copy is walked, as an OnCDOver handler may set or cancel cooldowns.
+            var e = new Dictionary<string, CD>(cdDic).GetEnumerator();
             while (e.MoveNext())
             {
                 if(e.Current.Value!=null)
@@ -93,7 +94,12 @@ namespace PrireLor.Common
 
             while(removeCD.Count>0)
             {
-                cdDic.Remove(removeCD.Dequeue());
+                string key = removeCD.Dequeue();
+                CD cd;
+                if (cdDic.TryGetValue(key, out cd) && cd.LeftTime <= 0)
+                {
+                    cdDic.Remove(key);
+                }
             }
         }
 

@@ -187,21 +187,20 @@ namespace PrireLor.Common
 
         #endregion
         /// <summary>
-        /// Unloads everything at once, skipping entries whose load set Error, including queued
-        /// entries never loaded. It then resets and calls over before returning.
+        /// Unloads everything at once, entries whose load set Error and queued entries never
+        /// loaded included. It then resets, the entry still loading dropped, and calls over before
+        /// returning.
         /// </summary>
         public void Clear(Action over = null)
         {
             for (int i = 0; i < _readCache.Count; i++)
             {
                 CacheBase ca = _readCache[i];
-                if (ca.Error == null)
-                {
-                    ca.OnUnload();
-                }
+                ca.OnUnload();
             }
             _readCache.Clear();
             _cacheDic.Clear();
+            curcache = null;
             readIndex = 0;
             haveData = false;
 

@@ -22,9 +22,11 @@ namespace PrireLor.Common
         /// </summary>
         public static void Update()
         {
-            for (int i = 0; i < list.Count; i++)
+            // A copy is walked, as an OnOver handler may dispose its timer.
+            var timers = list.ToArray();
+            for (int i = 0; i < timers.Length; i++)
             {
-                list[i].OnUpdate();
+                timers[i].OnUpdate();
             }
         }
 

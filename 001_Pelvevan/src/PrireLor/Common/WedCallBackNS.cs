@@ -65,7 +65,7 @@ namespace PrireLor.Common
         #region tools
         protected static string ByteArr2Str(byte[] d)
         {
-            return Encoding.Default.GetString(d);
+            return Encoding.UTF8.GetString(d);
         }
 
         protected static JsonData ByteArr2Json(byte[] d)

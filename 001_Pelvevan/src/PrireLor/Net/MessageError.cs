@@ -8,7 +8,7 @@ namespace PrireLor.Net
     {
         RemoteShut = 200000,
         TimeOut = 200001,
-        DataParser = 200001,
+        DataParser = 200003,
         HeartTimeOut = 200002,
         /// <summary>
         /// The gateway-close codes run consecutively from 300000 to 300006.

@@ -707,10 +707,10 @@ namespace PrireLor.Net
 		private void CreatChannel(Connect c)
 		{
 			// Channel events are mapped back to this Connect through connectDic by channel id; the
-			// read handler reads c.channel only when a message arrives.
-			c.channel = Service.ConnectChannel(c.address);
+			// read handler keeps the channel it was made for.
+			AChannel channel = c.channel = Service.ConnectChannel(c.address);
 			c.channel.ErrorCallback += OnErrorCallback;
-			c.channel.ReadCallback += (ms) => { OnReadCallback(c.channel, ms); };
+			c.channel.ReadCallback += (ms) => { OnReadCallback(channel, ms); };
 
 			c.channel.Start();
 
@@ -1026,7 +1026,6 @@ namespace PrireLor.Net
 							catch (Exception exc)
 							{
 								XDebug.LogError(exc);
-								return;
 							}
 
 							if (mpInfoCache.ContainsKey(m_nIndexReceive))

@@ -174,7 +174,6 @@ namespace PrireLor.Net
                         catch (Exception exc)
                         {
                             XDebug.LogError(exc);
-                            return;
                         }
 
                         if (mpInfoCache.ContainsKey(m_nIndexReceive))

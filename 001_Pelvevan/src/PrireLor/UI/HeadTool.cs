@@ -54,6 +54,7 @@ namespace PrireLor.UI
                     }
                 }
 
+                texture.Apply();
                 defaultHead = Sprite.Create(texture, new Rect(0, 0, _w, _h), Vector2.one * 0.5f);
             }
 
