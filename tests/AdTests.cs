@@ -1,6 +1,7 @@
 // Ads (D3, C11) and analytics (D4): a rule loads, plays and reports; its branches (the cooldown is
 // in ServerTests, with the served config); events routed to the analytics SDKs their flags choose.
 using System.Collections.Generic;
+using System.Linq;
 using InformationCollection;
 using Pelvevan.Main;
 using Xunit;
@@ -59,6 +60,28 @@ namespace Tests
                 center.Load(9);
                 center.Play(9);
                 Assert.Equal(new[] { "load 9 no rule", "play 9 no rule" }, results);
+
+                // an entry of a network this build has no manager for is passed over; the next still makes its rule
+                center.LoadCfg(Newtonsoft.Json.JsonConvert.DeserializeObject<PrireLor.AD.ADCenterConfig>(
+                    "{'ADInfo':[{'Id':5,'ADMgrType':0,'ADId':'admob_video'},{'Id':6,'ADMgrType':4,'ADId':'sd_rewarded_video'}],'RuleInfo':[{'Id':9,'Ads':[6]}]}"));
+                center.Load(9);
+                Assert.True(game.RunUntil(() => results.Contains("load 9 ok")));
+            }
+        }
+
+        [Fact]
+        public void ABannerRefreshesWhileShownAndReportsItsShowOnce()
+        {
+            using (var game = new Game())
+            {
+                var center = Center(game);
+                center.Load(2);
+                Assert.True(game.RunUntil(() => results.Contains("load 2 ok")));
+                center.Play(2);
+                game.Run(25f);
+                Assert.InRange(game.Log.Count(l => l == "[SuperDreamSDK] Show banner sd_banner"), 3, 4);
+                Assert.Single(results, "play 2 ok");
+                Assert.Single(game.Log, "[Analytics:WGR] A--D--S+4+5+sd_banner+3");
             }
         }
 

@@ -353,6 +353,14 @@ namespace Tests
                 Assert.Null(a.asset);
                 Assert.False(center.HaveData);
                 Assert.Null(center.Get("a"));
+
+                // cleared while an entry loads: that entry is dropped, and nothing is reported done
+                center.AddReadyCache(new CacheWait("late", 2));
+                center.StartDown();
+                center.Clear();
+                for (int i = 0; i < 3; i++) { Engine.Step(); center.OnUpdate(); }
+                Assert.Null(center.Get("late"));
+                Assert.Equal(1, over);
             }
         }
 
@@ -433,7 +441,7 @@ namespace Tests
         [Fact]
         public void CooldownsRunOutOnceAndCanBeCancelled()
         {
-            using (new Game(start: false))
+            using (var game = new Game(start: false))
             {
                 new GameObject("CDMgr", typeof(CDMgr));
                 var over = new List<string>();
@@ -453,6 +461,20 @@ namespace Tests
                 CDMgr.SetCD("never", 0, 0);
                 Engine.Run(6f);
                 Assert.Equal(new[] { "skill", "dash" }, over);
+
+                // the handler may start the cooldown that ran out again, and another one
+                bool restarted = false;
+                CDMgr.Instance.OnCDOver = k =>
+                {
+                    over.Add(k);
+                    if (k == "spin" && !restarted) { restarted = true; CDMgr.SetCD("spin", 2, 0); CDMgr.SetCD("combo", 1, 0); }
+                };
+                CDMgr.SetCD("spin", 1, 0);
+                Engine.Run(1.1f);
+                Assert.True(CDMgr.HaveCD("spin") && CDMgr.HaveCD("combo"));
+                Engine.Run(2f);
+                Assert.Equal(new[] { "skill", "dash", "spin", "combo", "spin" }, over);
+                game.NoExceptions();
             }
         }
 

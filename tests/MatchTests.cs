@@ -98,9 +98,13 @@ namespace Tests
                 Assert.DoesNotContain("uiMatching", game.Screen);
                 Assert.Null(Object.FindObjectOfType<UIBallGame>());
 
+                var height = Screen.height;
+                Screen.height = 2049; // a tall phone: the names above the balls grow with the screen
                 game.Do("click gameStartBtn");
                 Assert.True(WaitReal(game, () => game.Screen.Contains("peopleNumbText \"8\"")));
                 Assert.True(WaitReal(game, () => Object.FindObjectOfType<UIBallGame>() != null));
+                Screen.height = height;
+                Assert.Equal(1.5f, game.Find<Transform>("UINameAndDan(Clone)").localScale.x, 2);
                 game.Run(0.5f);
                 var screen = game.Screen;
                 Assert.DoesNotContain("UIBallHall(Clone)", screen);
@@ -207,6 +211,20 @@ namespace Tests
         }
 
         [Fact]
+        public void B3_TheAIsWearOnlyTheSkinsOpenAtThePlayersDan()
+        {
+            using (var game = GameWith(p => p.danGradingReplaceNum = 2001000))
+            {
+                Random.InitState(5);
+                Ball.uiBallHall.GameStart();
+                var persons = Enumerable.Range(1, 7).Select(c => AI(c).GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("PersonLevel")).name).ToArray();
+                Assert.Contains("PersonLevel_3_1(Clone)", persons);
+                Assert.DoesNotContain("PersonLevel_3_2(Clone)", persons);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
         public void B4_B5_ABumpPushesAndMarksTheHitterAKnockOutIsCreditedAndACoinIsCollected()
         {
             using (var game = new Game())
@@ -241,6 +259,13 @@ namespace Tests
                 Assert.Same(Player.transform, coin.transform.parent);
                 Assert.True(game.RunUntil(() => !coin.gameObject.activeSelf, 3f));
                 Assert.Equal(0, Prefs.Gold);
+
+                // a coin picked by a ball that falls at once goes back to where it lay, and stays there
+                var dropped = Ball.gameScene.singleMapCurrencys.First(c => c.gameObject.activeSelf);
+                Engine.Trigger(AI(2).gameObject, dropped.gameObject);
+                KnockOut(game, AI(2));
+                game.Run(4.5f);
+                Assert.True(dropped.gameObject.activeSelf);
                 game.NoExceptions();
             }
         }
@@ -480,6 +505,8 @@ namespace Tests
                 Assert.True(game.RunUntil(() => !Player.dataSystem.isDead, 2f));
                 Assert.Equal(10f, Player.transform.position.magnitude, 0);
 
+                // three AIs with more kills: the player is fourth, its promotion won by its kills
+                foreach (var chair in new[] { 5, 6, 7 }) AI(chair).dataSystem.killNum = 9;
                 for (int i = 0; i < 3; i++)
                 {
                     Bump(game, Player, AI(4));
@@ -490,6 +517,8 @@ namespace Tests
                 Assert.True(WaitReal(game, () => Ball.isGameOver, 8f));
                 WaitForFinish(game);
                 Assert.Contains("challengeImage", game.Screen);
+                Assert.Equal("NO.4", Text(game, "rankingText"));
+                Assert.DoesNotContain("rankingImage", game.Screen);
                 Assert.Equal(3002000, Prefs.danGradingReplaceNum);
                 Assert.Equal(1, Prefs.mapPromotionLevel);
                 game.NoExceptions();

@@ -1,6 +1,7 @@
 // The hall's progress: refit (C4), income (C5), tasks and achievements (C6), daily sign-in (C7),
 // settings (C8), guidance and hints (C10), and the rules they rest on.
 using System;
+using System.Globalization;
 using Pelvevan.BallColliderBall;
 using Pelvevan.Main;
 using UnityEngine;
@@ -291,6 +292,35 @@ namespace Tests
                 again.Do("click signBtn");
                 Assert.Equal(300, Prefs.Gold);
                 again.NoExceptions();
+            }
+        }
+
+        [Fact]
+        public void SavedTimesReadBackOnAPhoneSetToAnotherCalendar()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            var game = Veteran();
+            // saved as the game saves them; the 20th is no month for a day-first reading
+            var past = new DateTime(DateTime.Now.Year - 1, 1, 20).ToString(CultureInfo.InvariantCulture);
+            foreach (var key in new[] { "dailyTaskTime", "freeBoxGetTime", "debrisBoxGetTime" }) PlayerPrefs.SetString(key, past);
+            PlayerPrefs.DeleteKey("SignData");
+            game.NoExceptions();
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                using (var again = game.Restart())
+                {
+                    Assert.Contains("UISign_In(Clone)", again.Screen);
+                    Assert.Contains("\"Daily login\"", again.Do("tree UICompleteTaskOrAchievement(Clone)"));
+                    again.Do("click shopBtn");
+                    Assert.Contains("allowedVideoOpen", again.Do("tree SingleStoreBox(Clone)"));
+                    again.Do("click refitUpgradeBtn");
+                    again.NoExceptions();
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 

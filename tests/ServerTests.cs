@@ -184,7 +184,12 @@ namespace Tests
             var session = new SingleSession(enSocketType.Login, service, dispatcher);
             session.SetAddress(new IPEndPoint(IPAddress.Loopback, 1));
             var got = new List<uint>();
-            dispatcher.RegisterRequest(100, 100, enSocketType.Login, d => got.Add(BitConverter.ToUInt32(d, 0)));
+            // the handler fails on message 1: the messages waiting behind it are still delivered
+            dispatcher.RegisterRequest(100, 100, enSocketType.Login, d =>
+            {
+                got.Add(BitConverter.ToUInt32(d, 0));
+                if (got.Last() == 1) throw new InvalidOperationException("handler fault");
+            });
             session.Send(new MPInfo(new byte[0], 0, 100, 9));
             foreach (uint index in new uint[] { 2, 1, 2, 0, 1, 3 }) service.Channel.Reply(100, 100, index);
             Assert.Equal(new uint[] { 0, 1, 2, 3 }, got);

@@ -109,6 +109,12 @@ namespace Tests
                 game.Do("click SkinCommodity(Clone)#3");
                 Assert.Equal("TailLevel_2_1", Saved.GetNowObj(SkinSelectEnum.Tail));
                 Assert.Contains("TailLevel_2_1|", Own("Tail"));
+                // owned, it waits to be worn when the tab shows again
+                game.Do("click SkinCommodity(Clone)");
+                game.Do("click carToggle");
+                game.Do("click tailToggle");
+                Assert.Contains("waitingUseObj", Tree("SkinCommodity(Clone)#3"));
+                Assert.DoesNotContain("receiveObj", Tree("SkinCommodity(Clone)#3"));
 
                 // the next skin ad waits a minute after the last
                 game.Do("click personToggle");
