@@ -90,7 +90,7 @@ public static class CommonTool
     // 获取设备类型
     public static byte GetDeviceType()
     {
-        return 16;
+        return Pelvevan.Login.Define.DEVICE_TYPE_ANDROID;
     }
     #endregion
 

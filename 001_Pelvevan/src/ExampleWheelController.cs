@@ -41,10 +41,10 @@ public class ExampleWheelController : MonoBehaviour
 
         // Up arrow gives negative X spin, hence the sign flip; e.g. -50 rad/s gives 0.5, clamped
         // to 0.25 below.
-        float m_MotionAmount = -m_Rigidbody.angularVelocity.x / 100f;
+        float motionAmount = -m_Rigidbody.angularVelocity.x / 100f;
         if (motionVectorRenderer)
         {
-            motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(m_MotionAmount, -0.25f, 0.25f));
+            motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(motionAmount, -0.25f, 0.25f));
         }
     }
 }

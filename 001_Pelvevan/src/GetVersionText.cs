@@ -3,6 +3,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using Pelvevan.Main;
 
 public class GetVersionText : MonoBehaviour
 {
@@ -10,6 +11,6 @@ public class GetVersionText : MonoBehaviour
     private void Awake()
     {
         text = GetComponent<Text>();
-        text.text = "V" + Application.version + "_K" + 1 + "_P" + 103;
+        text.text = "V" + Application.version + "_K" + GameInfo.GameKind + "_P" + GameInfo.Platfrom;
     }
 }

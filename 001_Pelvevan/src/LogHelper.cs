@@ -15,7 +15,7 @@ public class LogHelper
     public const uint
 PXX = 1 << 0,
 LCX = 1 << 1,
-LCC = 3,
+LCC = PXX | LCX,
 Net = 1 << 16,
 CLIENT_HOT = 1 << 17,
 SYS = 1 << 18,

@@ -34,9 +34,9 @@ public class RankConnect
 
     public RankConnect()
     {
-        FenraTra.Instance.DataNetMgr.RegisterListener(2, 5, RankSendCallBack);
-        FenraTra.Instance.DataNetMgr.RegisterListener(2, 6, RankQuestCallBack);
-        FenraTra.Instance.DataNetMgr.RegisterListener(2, 7, CountryBack);
+        FenraTra.Instance.DataNetMgr.RegisterListener(MessageID.MainID_Game, MessageID.SubID_RankSend, RankSendCallBack);
+        FenraTra.Instance.DataNetMgr.RegisterListener(MessageID.MainID_Game, MessageID.SubID_RankQuest, RankQuestCallBack);
+        FenraTra.Instance.DataNetMgr.RegisterListener(MessageID.MainID_Game, MessageID.SubID_RankSendCountryID, CountryCallBack);
     }
 
     /// <summary>
@@ -90,7 +90,7 @@ public class RankConnect
         SendQuest();
     }
     
-    void CountryBack(byte[] data)
+    void CountryCallBack(byte[] data)
     {
         CountryBack countryBack = JsonMessage.Deserialize<CountryBack>(data);
 
@@ -112,7 +112,7 @@ public class RankConnect
 /// KindID is fixed at 1 and Machine carries the hashed device ID, as in the other two outgoing
 /// messages.
 /// </summary>
-[MessageID(2, 6)]//请求
+[MessageID(MessageID.MainID_Game, MessageID.SubID_RankQuest)]//请求
 public class PlayerRankDataQuest : JsonMessage
 {
     public int KindID;
@@ -127,7 +127,7 @@ public class PlayerRankDataQuest : JsonMessage
     }
 }
 
-[MessageID(2, 5)]//上传数据
+[MessageID(MessageID.MainID_Game, MessageID.SubID_RankSend)]//上传数据
 public class GameRank : JsonMessage
 {
     public int KindID;
@@ -146,7 +146,7 @@ public class GameRank : JsonMessage
     }
 }
 
-[MessageID(2, 7)]//上传国家
+[MessageID(MessageID.MainID_Game, MessageID.SubID_RankSendCountryID)]//上传国家
 public class GameRankCountry : JsonMessage
 {
     public int KindID;

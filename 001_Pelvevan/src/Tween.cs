@@ -47,9 +47,9 @@ public class Tween : MonoBehaviour
         if (working == true)
         {
             elapsedtime += Time.deltaTime;
-            var update = QuadOut(from, to, duration, elapsedtime);
+            var value = QuadOut(from, to, duration, elapsedtime);
             if (this.update != null)
-                this.update(update);
+                this.update(value);
             if (elapsedtime >= duration)
             {
                 working = false;

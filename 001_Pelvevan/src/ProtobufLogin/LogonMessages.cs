@@ -1,6 +1,6 @@
 /*
- * The login's protobuf messages that login.cs lacks, written in its generated style: the visitor
- * logon request (sent as 100/9) and the user's custom data carried inside CMD_MB_LogonSuccess.
+ * The login's protobuf messages beside login.cs: the visitor logon request (sent as 100/9) and
+ * the user's custom data carried inside CMD_MB_LogonSuccess.
  * Field numbers and types are those of ProtobufLoginReflection's descriptor.
  */
 #pragma warning disable 1591, 0612, 3021

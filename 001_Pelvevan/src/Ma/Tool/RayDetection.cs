@@ -204,8 +204,7 @@ namespace Ma.Tool
             // Going through the decimal string makes the double match the printed float. For
             // example, 0.1f becomes 0.1 rather than the widened 0.100000001490116. ToString and
             // Parse both use the current culture.
-            var str = f.ToString();
-            return double.Parse(str);
+            return double.Parse(f.ToString());
         }
 
         /// <summary>
@@ -217,8 +216,7 @@ namespace Ma.Tool
             // measures the distance in the x–z plane. For example, (0,5,0) to (3,9,4) gives 5.
             v3.y = v3.z;
             tagetV3.y = tagetV3.z;
-            var len = Vector2.Distance(v3, tagetV3);
-            return len;
+            return Vector2.Distance(v3, tagetV3);
         }
 
         /// <summary>
@@ -229,8 +227,7 @@ namespace Ma.Tool
             // The target takes the source's height, so the direction is horizontal. If both points
             // share x and z, the result is the zero vector.
             tagetV3.y = v3.y;
-            var dir = (tagetV3 - v3).normalized;
-            return dir;
+            return (tagetV3 - v3).normalized;
         }
     }
 

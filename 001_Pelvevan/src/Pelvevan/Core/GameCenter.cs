@@ -49,9 +49,9 @@ namespace Pelvevan.Core
                 setasset = null;
             }
             var gamesettingpath = string.Format("Assets/Games/{0}/GameSetting.asset", game);
-            Assets _newassets = Assets.Creat(game);
-            Object.DontDestroyOnLoad(_newassets);
-            setasset = _newassets.Load<GameSetting>(gamesettingpath);
+            Assets newAssets = Assets.Creat(game);
+            Object.DontDestroyOnLoad(newAssets);
+            setasset = newAssets.Load<GameSetting>(gamesettingpath);
             if (setasset.asset == null)
             {
                 XDebug.LogError("NO GameSetting:" + game);
@@ -76,10 +76,10 @@ namespace Pelvevan.Core
                 Assets.ClearAndDestroy();
                 Assets = null;
             }
-            Assets = _newassets;
+            Assets = newAssets;
             if (CurSetting == null) yield break;
             var scenepath = string.Format("Assets/Games/{0}/GameMain.unity", CurSetting.GameName);
-            var scenebundle = _newassets.LoadBundleAsyncByAssetPath(scenepath);
+            var scenebundle = newAssets.LoadBundleAsyncByAssetPath(scenepath);
             yield return new WaitForSeconds(0.5f);
             var name = string.Format("Games/{0}/GameMain", CurSetting.GameName);
             if (scenebundle == null)

@@ -25,12 +25,12 @@ namespace Pelvevan.Login
         public const int MaxLenght_HeadImageURL = 256;
         public const int MaxLenght_UserDataCustom = 10240;
         public const int MaxLenght_ErrorDescirbe = 128;
-        public const int DEVICE_TYPaE_PC = 0;
+        public const int DEVICE_TYPE_PC = 0;
         public const int DEVICE_TYPE_PCMobile = 1;
         public const int DEVICE_TYPE_ANDROID = 16;
         public const int DEVICE_TYPE_ITOUCH = 32;
         public const int DEVICE_TYPE_IPHONE = 64;
-        public const int DEVICE_TYPaE_IPAD = 128;
+        public const int DEVICE_TYPE_IPAD = 128;
 
         public class UserDefineKey
         {

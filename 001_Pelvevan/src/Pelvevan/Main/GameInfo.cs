@@ -20,9 +20,8 @@ namespace Pelvevan.Main
                     __ADCfgUrl__Inited = true;
                     for (int i = 0; i < __ADCfgUrl.Count; i++)
                     {
-                        string c = "PC";//0: PC,1:PC移动,16:ANDROID
-                        c = "Android";
-                        __ADCfgUrl[i] = Local(string.Format(__ADCfgUrl[i], GameInfo.GameKind, GameInfo.Platfrom, c));
+                        string deviceName = "Android";//0: PC,1:PC移动,16:ANDROID
+                        __ADCfgUrl[i] = Local(string.Format(__ADCfgUrl[i], GameInfo.GameKind, GameInfo.Platfrom, deviceName));
                     }
                 }
                 return __ADCfgUrl;
