@@ -184,9 +184,9 @@ namespace Tests
             {
                 HttpQuest.Clear();
                 byte[] bytes = null; string text = null; JsonData json = null;
-                HttpQuest.QuestData(server.Url + "b", new WedCallBackBYS((u, d) => bytes = d, null));
-                HttpQuest.QuestData(server.Url + "s", new WedCallBackSS((u, d) => text = d, null));
-                HttpQuest.QuestData(server.Url + "j", new WedCallBackJS((u, d) => json = d, null));
+                HttpQuest.QuestData(server.Url + "b", new WebCallBackBYS((u, d) => bytes = d, null));
+                HttpQuest.QuestData(server.Url + "s", new WebCallBackSS((u, d) => text = d, null));
+                HttpQuest.QuestData(server.Url + "j", new WebCallBackJS((u, d) => json = d, null));
                 Until(() => bytes != null && text != null && json != null, HttpQuest.OnUpdate);
                 Assert.Equal("{\"gold\":12,\"name\":\"ann\"}", Encoding.UTF8.GetString(bytes));
                 Assert.Equal("{\"gold\":12,\"name\":\"ann\"}", text);
@@ -203,7 +203,7 @@ namespace Tests
             {
                 HttpQuest.Clear();
                 var errors = new List<string>();
-                var call = new WedCallBackSS((u, d) => errors.Add("data " + u), (u, e) => errors.Add(u.Substring(server.Url.Length) + ": " + e));
+                var call = new WebCallBackSS((u, d) => errors.Add("data " + u), (u, e) => errors.Add(u.Substring(server.Url.Length) + ": " + e));
                 HttpQuest.QuestData(server.Url + "slow", call);
                 HttpQuest.QuestData(server.Url + "slow", call);
                 Assert.Equal(new[] { "slow: downloading" }, errors);
@@ -231,7 +231,7 @@ namespace Tests
                 var url = server.Url + "rank";
                 var got = new List<string>();
                 var errors = new List<string>();
-                var call = new WedCallBackSS((u, d) => got.Add(d), (u, e) => errors.Add(e));
+                var call = new WebCallBackSS((u, d) => got.Add(d), (u, e) => errors.Add(e));
                 HttpQuestCache.QuestData(url, call, 10);
                 Until(() => got.Count == 1, HttpQuest.OnUpdate);
 

@@ -46,7 +46,7 @@ namespace PrireLor.AD
         /// Index of the next URL in cfgurls to try; it advances after each request is sent, so
         /// failures walk the list once, in order.
         /// </summary>
-        private int curcurindex=0;
+        private int nextUrlIndex=0;
         #endregion
         #region download Ad cfg
         public ADCenter(List<string> urls,InformationCollection.ICMgr icmgr)
@@ -69,18 +69,18 @@ namespace PrireLor.AD
         {
             // Leaving webquest null stops polling, so once the last URL fails the remote config is
             // abandoned and the bundled one is applied on the first Play, Load or Close.
-            if (cfgurls == null || cfgurls.Count == 0 || curcurindex>=cfgurls.Count)
+            if (cfgurls == null || cfgurls.Count == 0 || nextUrlIndex>=cfgurls.Count)
             {
                 webquest = null;
                 return;
             }
-            string url = cfgurls[curcurindex];
+            string url = cfgurls[nextUrlIndex];
             webquest = UnityWebRequest.Get(url);
             // A request that takes longer than 10 seconds ends with an error, which makes OnUpdate
             // move on to the next URL.
             webquest.timeout = 10;
             webquest.SendWebRequest();            
-            curcurindex++;
+            nextUrlIndex++;
         }
         private void OnDownOver(byte[] data)
         {
@@ -96,19 +96,19 @@ namespace PrireLor.AD
             if (m_cfg == null)
             {
                 TextAsset cfg = Resources.Load<TextAsset>(localpath);
-                ADCenterConfig cfgrevert;
+                ADCenterConfig localConfig;
                 if (cfg != null)
                 {
-                    cfgrevert = JsonConvert.DeserializeObject<ADCenterConfig>(cfg.text);
+                    localConfig = JsonConvert.DeserializeObject<ADCenterConfig>(cfg.text);
                 }
                 else
                 {
                     // An empty config still runs through LoadCfg, which then unloads every
                     // existing ad and rule, and it sets m_cfg so this fallback is not tried again.
-                    cfgrevert = new ADCenterConfig();
+                    localConfig = new ADCenterConfig();
                     XDebug.LogError("InitLocalConfig NO File:" + localpath, XDebug.DebugType.ECategories_ADManger);
                 }
-                LoadCfg(cfgrevert);
+                LoadCfg(localConfig);
             }            
         }
 
@@ -304,20 +304,20 @@ namespace PrireLor.AD
             {
                 // Kept in a local because, on error, DownloadConfig replaces webquest with the
                 // next request before the finished one is disposed.
-                var glq = webquest;
-                if (string.IsNullOrEmpty(glq.error))
+                var request = webquest;
+                if (string.IsNullOrEmpty(request.error))
                 {
                     // Cleared before the config is applied so that polling stops and a successful
                     // download is applied only once.
                     webquest = null;
-                    OnDownOver(glq.downloadHandler.data);
+                    OnDownOver(request.downloadHandler.data);
                 }
                 else
                 {
                     DownloadConfig();
                 }
-                glq.Dispose();
-                glq = null;
+                request.Dispose();
+                request = null;
             }
         }
         public ADOuterwear GetADOByADId(string id)

@@ -24,16 +24,16 @@ namespace PrireLor.AD
         private readonly System.Collections.Concurrent.ConcurrentQueue<Action> queue = new System.Collections.Concurrent.ConcurrentQueue<Action>();
         public static MSynchronizationContext Instance { get; } = new MSynchronizationContext();
 
-        private Action a;
+        private Action action;
         public void Update()
         {
             while (true)
             {
-                if (!this.queue.TryDequeue(out a))
+                if (!this.queue.TryDequeue(out action))
                 {
                     return;
                 }
-                a();
+                action();
             }
         }
         /// <summary>
@@ -108,8 +108,8 @@ namespace PrireLor.AD
                     {
                         for (int i = 0; i < li.Count; i++)
                         {
-                            var adadd = li[i] as ADConfig.ADStruct;
-                            TypeDic[adadd.adUnitId] = tp;
+                            var entry = li[i] as ADConfig.ADStruct;
+                            TypeDic[entry.adUnitId] = tp;
                         }
                     }
                 }
@@ -144,17 +144,17 @@ namespace PrireLor.AD
         }
         public ADBase CreatAD(ADType type, string id = null)
         {
-            var args = this.adconfig.GetADInfo(type);
+            var adInfos = this.adconfig.GetADInfo(type);
             ADConfig.ADStruct cfg = null;
             // Without an id, the first unused unit of that type is taken; with an id, the unit
             // must also match it, otherwise the result is null.
             if (string.IsNullOrEmpty(id))
             {
-                cfg = FindCfg(args,a=>{ return a.used == false; });
+                cfg = FindCfg(adInfos,a=>{ return a.used == false; });
             }
             else
             {
-                cfg = FindCfg(args, a => { return a.used == false && a.adUnitId == id; });
+                cfg = FindCfg(adInfos, a => { return a.used == false && a.adUnitId == id; });
             }
             if (cfg == null)
             {
@@ -177,10 +177,10 @@ namespace PrireLor.AD
             if (info == null) { return null; }
             for (int i = 0; i < info.Count; i++)
             {
-                var nn = info[i] as ADConfig.ADStruct;
-                if (macth(nn))
+                var entry = info[i] as ADConfig.ADStruct;
+                if (macth(entry))
                 {
-                    return nn;
+                    return entry;
                 }
             }
             return null;

@@ -88,13 +88,13 @@ namespace PrireLor.AD
     {
         public override void Play()
         {
-            var banneradn = this.ADPlayer as ADBanner;
-            banneradn.Play();
+            var bannerAd = this.ADPlayer as ADBanner;
+            bannerAd.Play();
         }
         public override void Close()
         {
-            var nativead = this.ADPlayer as ADBanner;
-            nativead.Close();
+            var bannerAd = this.ADPlayer as ADBanner;
+            bannerAd.Close();
         }
     }
 }

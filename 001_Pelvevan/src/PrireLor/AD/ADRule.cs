@@ -39,9 +39,9 @@ namespace PrireLor.AD
                 ADOuterwear ado = Ads[i];
                 // The lambdas capture the local ado of each iteration, so each callback reports
                 // its own wrapper.
-                ado.ADPlayer.OnLoadOverCall = (r1, r2) =>
+                ado.ADPlayer.OnLoadOverCall = (ad, error) =>
                 {
-                    this.OnLoadOverCall(ado, r2);
+                    this.OnLoadOverCall(ado, error);
                 };
                 ado.ADPlayer.OnResult = (e) =>
                 {
@@ -86,19 +86,19 @@ namespace PrireLor.AD
             }
             return null;
         }
-        private void OnLoadOverCall(ADOuterwear arg1, string arg2)
+        private void OnLoadOverCall(ADOuterwear ado, string error)
         {
             // Once a load has resolved, later callbacks from the other ads are dropped until the
             // next Load.
             if (this.loaded) { return; }
             loadcount++;
-            if (string.IsNullOrEmpty(arg2))
+            if (string.IsNullOrEmpty(error))
             {
                 this.loaded = true;
-                this.cur = arg1;
+                this.cur = ado;
                 if (this.OnLoadResult != null)
                 {
-                    this.OnLoadResult(this.Id, arg2);
+                    this.OnLoadResult(this.Id, error);
                 }
                 return;
             }
@@ -109,7 +109,7 @@ namespace PrireLor.AD
             this.cur = null;
             if (this.OnLoadResult != null)
             {
-                this.OnLoadResult(this.Id, arg2);
+                this.OnLoadResult(this.Id, error);
             }
         }
         public void Play()

@@ -15,13 +15,13 @@ namespace PrireLor.AD
         {
             public int type; //0 frame 1 second
             public Action OnDo;
-            public float float0;
+            public float dueTime;
             /// <summary>
-            /// For frame items, int0 counts calls and int1 is the target count; for second items,
-            /// float0 is the Time.time at which the action is due.
+            /// For frame items, frameCount counts calls and targetFrames is the target count; for
+            /// second items, dueTime is the Time.time at which the action is due.
             /// </summary>
-            public int int0;
-            public int int1;
+            public int frameCount;
+            public int targetFrames;
         }
         private List<DoItem> items;
         public DalayDo()
@@ -37,8 +37,8 @@ namespace PrireLor.AD
                 if (item.type == 0) //frame
                 {
                     // Counted per OnUpdata call, so DoFrame(3, a) runs a on the third call.
-                    item.int0++;
-                    if (item.int0 >= item.int1)
+                    item.frameCount++;
+                    if (item.frameCount >= item.targetFrames)
                     {
                         doit = true;
                     }
@@ -47,7 +47,7 @@ namespace PrireLor.AD
                 {
                     // The time must be strictly past the due time: DoSecond(0.5f, a) called at 10
                     // s runs on the first call after 10.5 s.
-                    if (Time.time > item.float0)
+                    if (Time.time > item.dueTime)
                     {
                         doit = true;
                     }
@@ -65,7 +65,7 @@ namespace PrireLor.AD
             DoItem item = new DoItem();
             item.type = 0;
             item.OnDo = a;
-            item.int1 = f;
+            item.targetFrames = f;
             items.Add(item);
         }
 
@@ -74,7 +74,7 @@ namespace PrireLor.AD
             DoItem item = new DoItem();
             item.type = 1;
             item.OnDo = a;
-            item.float0 = Time.time + s;
+            item.dueTime = Time.time + s;
             items.Add(item);
         }
     }    

@@ -32,9 +32,7 @@ namespace PrireLor.Common
         {
             // The cache key and file name default to the simple type name, so two types with the
             // same simple name share one entry.
-            string name = typeof(T).Name;
-
-            return Get<T>(name);
+            return Get<T>(typeof(T).Name);
         }
 
         /// <summary>

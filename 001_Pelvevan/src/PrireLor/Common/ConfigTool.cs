@@ -74,7 +74,7 @@ namespace PrireLor.Common
         {
             if (data.ContainsKey(key))
             {
-                val = (double) (double) data[key];
+                val = (double) data[key];
             }
         }
 

@@ -37,8 +37,7 @@ namespace PrireLor.Common
 			// Projects a point one world unit to the camera's right; the pixel distance between
 			// the two projections is the scale, so 100 pixels apart gives 100.
 			var p2 = World2ScreenPos(cam.transform.right + pos, cam);
-			var scale = Vector2.Distance(p1, p2);
-			return scale;
+			return Vector2.Distance(p1, p2);
 		}
 
 		/// <summary>

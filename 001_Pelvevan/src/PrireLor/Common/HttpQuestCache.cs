@@ -28,10 +28,10 @@ namespace PrireLor.Common
 
         public class MCallBack<T> : IWebCallBack
         {
-            WedCallBackNS<T> _call;
+            WebCallBackNS<T> _call;
             System.Action<T> _dcall;
 
-            public MCallBack(WedCallBackNS<T> call, System.Action<T> dcall)
+            public MCallBack(WebCallBackNS<T> call, System.Action<T> dcall)
             {
                 _call = call;
                 _dcall = dcall;
@@ -54,7 +54,7 @@ namespace PrireLor.Common
             }
         }
 
-        public static void QuestData<T>(string url, WedCallBackNS<T> call, float cacheTime = 0)
+        public static void QuestData<T>(string url, WebCallBackNS<T> call, float cacheTime = 0)
         {
 
             CacheObj itCache = null;

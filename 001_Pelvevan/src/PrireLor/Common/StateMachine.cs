@@ -55,9 +55,9 @@ namespace PrireLor.Common
             // A duplicate id is logged and ignored; the state already registered stays.
             if (stateDic.ContainsKey(state.Id))
             {
-                if (XDebug.Active(262144u))
+                if (XDebug.Active(LogHelper.SYS))
                 {
-                    XDebug.LogError("StateMachine Contains State:" + state.Id, 262144u);
+                    XDebug.LogError("StateMachine Contains State:" + state.Id, LogHelper.SYS);
                 }
 
                 return;
@@ -125,9 +125,8 @@ namespace PrireLor.Common
                 }
             }
 
-            var t = stateDic[id];
             // curState is set before OnEnter, so StateId already reports the new id inside it.
-            curState = t;
+            curState = stateDic[id];
 
             curState.OnEnter();
         }

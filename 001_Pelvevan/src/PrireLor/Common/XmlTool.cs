@@ -49,8 +49,7 @@ namespace PrireLor.Common
 			// DTDs are ignored and no resolver is set, so external references in the input are not
 			// fetched.
 			var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-			object o = xs.Deserialize(XmlReader.Create(new StringReader(xml), settings));
-			return o;
+			return xs.Deserialize(XmlReader.Create(new StringReader(xml), settings));
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace PrireLor.Net {
 			pkt.data = new byte[pkt.dataSize];
 			Array.Copy(buff, 12, pkt.data, 0, pkt.data.Length);
 			//接收端收到数据的时间
-			pkt.nTimeReceive = (ulong)TimeHelper.Now(10000000L);
+			pkt.nTimeReceive = (ulong)TimeHelper.Now(TimeSpan.TicksPerSecond);
 			return pkt;
 		}
 

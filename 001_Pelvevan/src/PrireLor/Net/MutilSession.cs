@@ -80,12 +80,12 @@ namespace PrireLor.Net
 				curCount = Mathf.Min(curCount, delayArr.Length);
 				curIndex %= delayArr.Length;
 
-				long num = 0;
+				long sum = 0;
 				for (int i = 0; i < curCount; i++)
 				{
-					num += delayArr[i];
+					sum += delayArr[i];
 				}
-				delay = num / curCount;
+				delay = sum / curCount;
 			}
 
 
@@ -139,7 +139,7 @@ namespace PrireLor.Net
 		/// </summary>
 		public class Connect
 		{
-			public MutilSession ms;
+			public MutilSession session;
 			public Action<Connect, MPInfo> OnSendCall;
 			public Action<Connect> OnRegisterCall;
 
@@ -177,7 +177,7 @@ namespace PrireLor.Net
 				registered = false;
 				infoQueue.Clear();
 
-				if (e != -1 && e != 200001 && e != 200000)
+				if (e != -1 && e != (int)MessageError.TimeOut && e != (int)MessageError.RemoteShut)
 				{
 					netLost.AddLost();
 				}
@@ -240,11 +240,11 @@ namespace PrireLor.Net
 			/// <summary>
 			/// Counts the heartbeat as a send and starts a timing that OnReciveHeart ends.
 			/// </summary>
-			public void SendHeart(MemoryStream ms)
+			public void SendHeart(MemoryStream stream)
 			{
 				if (registered)
 				{
-					channel.Send(ms);
+					channel.Send(stream);
 
 					netLost.AddSend();
 
@@ -266,7 +266,7 @@ namespace PrireLor.Net
 			public void OnCreatChannel()
 			{
 				netSpeed.Record();
-				heart = Time.realtimeSinceStartup + ms.HeartTime;
+				heart = Time.realtimeSinceStartup + session.HeartTime;
 				connectTimer = Time.realtimeSinceStartup + C_RegisterTime;
 			}
 
@@ -286,20 +286,20 @@ namespace PrireLor.Net
 			{
 				if (IsConnect)
 				{
-					if (ms.LongConnect)
+					if (session.LongConnect)
 					{
-						if (registered && ms.IsConnect)
+						if (registered && session.IsConnect)
 						{
 							if (Time.realtimeSinceStartup > heartTimer_rc)
 							{
-								ms.CloseConnect(this, 200002);
+								session.CloseConnect(this, (int)MessageError.HeartTimeOut);
 								heartTimer_rc = float.MaxValue;
 							}
 							else if (Time.realtimeSinceStartup > heart)
 							{
-								SendHeart(ms.GetHeartStream());
-								heart = Time.realtimeSinceStartup + ms.HeartTime;
-								heartTimer_rc = Time.realtimeSinceStartup + ms.HeartTime;
+								SendHeart(session.GetHeartStream());
+								heart = Time.realtimeSinceStartup + session.HeartTime;
+								heartTimer_rc = Time.realtimeSinceStartup + session.HeartTime;
 							}
 						}
 						else
@@ -308,7 +308,7 @@ namespace PrireLor.Net
 							// C_ShutWaitTime grace set by GoRemoteShut expires.
 							if (Time.realtimeSinceStartup > connectTimer)
 							{
-								ms.CloseConnect(this, 200001);
+								session.CloseConnect(this, (int)MessageError.TimeOut);
 							}
 						}
 					}
@@ -316,14 +316,14 @@ namespace PrireLor.Net
 					{
 						if (Time.realtimeSinceStartup > connectTimer)
 						{
-							ms.CloseConnect(this, 200001);
+							session.CloseConnect(this, (int)MessageError.TimeOut);
 						}
 					}
 
 				}
-				else if (ms.LongConnect && ms.IsConnect && Time.realtimeSinceStartup > reconnectTimer)
+				else if (session.LongConnect && session.IsConnect && Time.realtimeSinceStartup > reconnectTimer)
 				{
-					ms.CreatChannel(this);
+					session.CreatChannel(this);
 				}
 			}
 		}
@@ -477,8 +477,8 @@ namespace PrireLor.Net
 			ConnectsSort();
 			for (int i = 0; i < connects.Count; i++)
 			{
-				uint num;
-				if (indexCount.TryGetValue(info.nIndex, out num) && num >= curMaxCount)
+				uint sentCount;
+				if (indexCount.TryGetValue(info.nIndex, out sentCount) && sentCount >= curMaxCount)
 				{
 					return;
 				}
@@ -597,10 +597,10 @@ namespace PrireLor.Net
 		private void SendMessageFun(Connect c, MPInfo info)
 		{
 			uint nIndex = info.nIndex;
-			uint num;
+			uint sentCount;
 
-			indexCount.TryGetValue(nIndex, out num);
-			if (num >= curMaxCount)
+			indexCount.TryGetValue(nIndex, out sentCount);
+			if (sentCount >= curMaxCount)
 			{
 				return;
 			}
@@ -613,7 +613,7 @@ namespace PrireLor.Net
 			MemoryStream ms = messagePacker.SerializeTo(info);
 			c.channel.Send(ms);
 
-			indexCount[nIndex] = num + 1u;
+			indexCount[nIndex] = sentCount + 1u;
 
 			c.OnSendSucces();
 		}
@@ -663,7 +663,7 @@ namespace PrireLor.Net
 					item.OnSendCall = SendMessageFun;
 					item.OnRegisterCall = OnRegisterFun;
 
-					item.ms = this;
+					item.session = this;
 
 					connects.Add(item);
 				}
@@ -745,41 +745,41 @@ namespace PrireLor.Net
 
 			// Gateway control messages go to their handlers by mainId and subId; every other
 			// mainId is game data for ordered delivery.
-			if (mi.mainId == 300)
+			if (mi.mainId == GatewayMessage.MDM_GW_GatewayServer)
 			{
-				if (mi.subId == 401)
+				if (mi.subId == GatewayMessage.SUB_GW_S_ResultBind3)
 				{
 					OnSUB_GW_S_ResultBind3(mi.data, connect);
 				}
-				else if (mi.subId == 402)
+				else if (mi.subId == GatewayMessage.SUB_GW_S_ResultBind2)
 				{
 					OnSUB_GW_S_ResultBind2(mi.data, connect);
 				}
-				else if (mi.subId == 403)
+				else if (mi.subId == GatewayMessage.SUB_GW_S_ResultRegister3)
 				{
 					OnSUB_GW_S_ResultRegister3(mi.data, connect);
 				}
-				else if (mi.subId == 404)
+				else if (mi.subId == GatewayMessage.SUB_GW_S_ResultRegister2)
 				{
 					OnSUB_GW_S_ResultRegister2(mi.data, connect);
 				}
-				else if (mi.subId == 408)
+				else if (mi.subId == GatewayMessage.SUB_GW_S_CloseConnect3)
 				{
 					OnSUB_GW_S_CloseConnect3(mi.data, connect);
 				}
-				else if (mi.subId == 409)
+				else if (mi.subId == GatewayMessage.SUB_GW_S_CloseConnect2)
 				{
 					OnSUB_GW_S_CloseConnect2(mi.data, connect);
 				}
-				else if (mi.subId == 410)
+				else if (mi.subId == GatewayMessage.SUB_GW_S_HeartGateway2)
 				{
 					OnSUB_GW_S_HeartGateway2(mi.data, connect);
 				}
 
 			}
-			else if (mi.mainId == 0)
+			else if (mi.mainId == GatewayMessage.MDM_KN_COMMAND)
 			{
-				if (mi.subId == 1)
+				if (mi.subId == GatewayMessage.SUB_KN_DETECT_SOCKET)
 				{
 					OnSUB_KN_DETECT_SOCKET(mi.data, connect);
 				}
@@ -846,7 +846,7 @@ namespace PrireLor.Net
 		{
 			CMD_GW_S_ResultBind3 result = Packet.Deserialize<CMD_GW_S_ResultBind3>(data);
 
-			if (result.eError == 0)
+			if (result.eError == GatewayErrorType.GatewayErrorType_Success)
 			{
 				if (m_nKeyRegister.nIDSocketGateway3 == 0)
 				{
@@ -859,13 +859,13 @@ namespace PrireLor.Net
 				reg.nKey = m_nKeyRegister;
 				reg.nKey.nIDGateway3 = c.id;
 
-				SendData(c.channel, 300, 302, reg, (uint)TimeHelper.Now(TimeSpan.TicksPerSecond), 302);
+				SendData(c.channel, GatewayMessage.MDM_GW_GatewayServer, GatewayMessage.SUB_GW_C_Register2, reg, (uint)TimeHelper.Now(TimeSpan.TicksPerSecond), 302);
 				c.OnRegister();
 			}
 			else
 			{
-				XDebug.LogError(string.Format("OnSUB_GW_S_ResultBind3:{0},{1},{2}", ScocketType, c.id, result.eError));
-				CloseConnect(c, 200000);
+				XDebug.LogError(string.Format("OnSUB_GW_S_ResultBind3:{0},{1},{2}", SocketType, c.id, result.eError));
+				CloseConnect(c, (int)MessageError.RemoteShut);
 			}
 
 		}
@@ -877,10 +877,10 @@ namespace PrireLor.Net
 		{
 			CMD_GW_S_ResultBind2 result = Packet.Deserialize<CMD_GW_S_ResultBind2>(data);
 
-			if (result.eError != 0)
+			if (result.eError != GatewayErrorType.GatewayErrorType_Success)
 			{
-				XDebug.LogError(string.Format("OnSUB_GW_S_ResultBind2:{0},{1},{2}", ScocketType, c.id, result.eError));
-				CloseAll(200000);
+				XDebug.LogError(string.Format("OnSUB_GW_S_ResultBind2:{0},{1},{2}", SocketType, c.id, result.eError));
+				CloseAll((int)MessageError.RemoteShut);
 			}
 		}
 
@@ -893,8 +893,8 @@ namespace PrireLor.Net
 
 			if (result.eResult != GatewayErrorType.GatewayErrorType_Success)
 			{
-				XDebug.LogError(string.Format("OnSUB_GW_S_ResultRegister3:{0},{1},{2}", ScocketType, c.id, result.eResult));
-				CloseConnect(c, 300000);
+				XDebug.LogError(string.Format("OnSUB_GW_S_ResultRegister3:{0},{1},{2}", SocketType, c.id, result.eResult));
+				CloseConnect(c, (int)MessageError.GatewayClose_RegisterFail3);
 			}
 		}
 
@@ -907,7 +907,7 @@ namespace PrireLor.Net
 
 			if (result.eResult != GatewayErrorType.GatewayErrorType_Success)
 			{
-				CloseAll(300001);
+				CloseAll((int)MessageError.GatewayClose_RegisterFail2);
 				if (result.eResult == GatewayErrorType.GatewayErrorType_IPUnsame)
 				{
 					XDebug.LogError("串流到其他玩家的通信通道上了!");
@@ -944,7 +944,7 @@ namespace PrireLor.Net
 					break;
 				default: break;
 			}
-			XDebug.LogError(string.Format("OnSUB_GW_S_CloseConnect3:{0},{1},{2}", ScocketType, c.id, (int)err));
+			XDebug.LogError(string.Format("OnSUB_GW_S_CloseConnect3:{0},{1},{2}", SocketType, c.id, (int)err));
 			CloseConnect(c, (int)err);
 		}
 
@@ -1021,7 +1021,7 @@ namespace PrireLor.Net
 							m_nIndexReceive++;
 							try
 							{
-								messageDispatch.MessageDispatch(mi2, ScocketType);
+								messageDispatch.MessageDispatch(mi2, SocketType);
 							}
 							catch (Exception exc)
 							{
@@ -1059,20 +1059,20 @@ namespace PrireLor.Net
 			c.Send(messagePacker.SerializeTo(mi));
 		}
 
-		private MPInfo _gatewHeartinfo;
+		private MPInfo _gatewayHeartInfo;
 
 		/// <summary>
 		/// One cached message is reused for every heartbeat; only its time is refreshed.
 		/// </summary>
 		private MemoryStream GetHeartStream()
 		{
-			if (_gatewHeartinfo == null)
+			if (_gatewayHeartInfo == null)
 			{
-				_gatewHeartinfo = new MPInfo(null, 0, 300, 304, 0, 304);
+				_gatewayHeartInfo = new MPInfo(null, 0, GatewayMessage.MDM_GW_GatewayServer, GatewayMessage.SUB_GW_C_HeartGateway2, 0, 304);
 			}
 
-			_gatewHeartinfo.nTime = (uint)TimeHelper.Now(TimeSpan.TicksPerSecond);
-			return messagePacker.SerializeTo(_gatewHeartinfo);
+			_gatewayHeartInfo.nTime = (uint)TimeHelper.Now(TimeSpan.TicksPerSecond);
+			return messagePacker.SerializeTo(_gatewayHeartInfo);
 		}
 
 
@@ -1082,7 +1082,7 @@ namespace PrireLor.Net
 		{
 			if (_checkHeartInfo == null)
 			{
-				_checkHeartInfo = new MPInfo(null, 0, 0, 1);
+				_checkHeartInfo = new MPInfo(null, 0, GatewayMessage.MDM_KN_COMMAND, GatewayMessage.SUB_KN_DETECT_SOCKET);
 			}
 
 			return messagePacker.SerializeTo(_checkHeartInfo);

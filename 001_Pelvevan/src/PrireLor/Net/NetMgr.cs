@@ -97,7 +97,7 @@ namespace PrireLor.Net
 
         private void OnSessionError(Session session, int e)
         {
-            XDebug.LogError(string.Format("Session error:{0},{1}", session.ScocketType, e));
+            XDebug.LogError(string.Format("Session error:{0},{1}", session.SocketType, e));
         }
     }
 }

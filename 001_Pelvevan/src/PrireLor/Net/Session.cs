@@ -16,7 +16,7 @@ namespace PrireLor.Net
 {
     public abstract class Session
     {
-        public enSocketType ScocketType { get; private set; }
+        public enSocketType SocketType { get; private set; }
 
         private Action<Session,int> errorCallback;
 
@@ -37,7 +37,7 @@ namespace PrireLor.Net
 
         public Session(enSocketType type, AService service)
         {
-            ScocketType = type;
+            SocketType = type;
             Service = service;
         }
 
@@ -164,12 +164,12 @@ namespace PrireLor.Net
                         try
                         {
                             // A reply carrying the heartbeat's ids clears the reply deadline.
-                            if (miTemp.mainId == 400 && miTemp.subId == 1)
+                            if (miTemp.mainId == PlatformMessage.MDM_CS_Platform && miTemp.subId == PlatformMessage.SUB_CS_S_HeartLogic)
                             {
                                 heartTimer_rc = float.MaxValue;
                             }
 
-                            messageDispatch.MessageDispatch(miTemp, ScocketType);
+                            messageDispatch.MessageDispatch(miTemp, SocketType);
                         }
                         catch (Exception exc)
                         {
@@ -240,7 +240,7 @@ namespace PrireLor.Net
                     {
                         Close();
                         heartTimer_rc = float.MaxValue;
-                        OnError(200002);
+                        OnError((int)MessageError.HeartTimeOut);
                     }
                     else if (Time.realtimeSinceStartup > heartTimer)
                     {
@@ -287,7 +287,7 @@ namespace PrireLor.Net
         {
             if (_heartinfo == null)
             {
-                _heartinfo = new MPInfo(null, 0, 400, 1);
+                _heartinfo = new MPInfo(null, 0, PlatformMessage.MDM_CS_Platform, PlatformMessage.SUB_CS_C_HeartLogic);
             }
             _heartinfo.nTime = (uint)TimeHelper.Now(TimeSpan.TicksPerSecond);
             return messagePacker.SerializeTo(_heartinfo);

@@ -16,15 +16,15 @@ namespace PrireLor.UI
 
             public float followZ;
 
-            public Item(Camera tc, Transform tt, Camera fc, Transform ft, string key)
+            public Item(Camera targetCamera, Transform target, Camera followCamera, Transform follow, string key)
             {
                 this.key = key;
-                this.targetCamera = tc;
-                this.target = tt;
-                this.followCamera = fc;
-                this.follow = ft;
+                this.targetCamera = targetCamera;
+                this.target = target;
+                this.followCamera = followCamera;
+                this.follow = follow;
 
-                this.followZ = Common.GTransform.World2ScreenPos(ft.position, fc).z;
+                this.followZ = Common.GTransform.World2ScreenPos(follow.position, followCamera).z;
             }
 
             public void Update()
@@ -47,11 +47,11 @@ namespace PrireLor.UI
             }
         }
 
-        public void Add(string key, Camera tc, Transform tt, Camera fc, Transform ft)
+        public void Add(string key, Camera targetCamera, Transform target, Camera followCamera, Transform follow)
         {
             if (itemDic.ContainsKey(key)) return;
 
-            itemDic[key] = new Item(tc, tt, fc, ft, key);
+            itemDic[key] = new Item(targetCamera, target, followCamera, follow, key);
         }
 
         public void Remove(string key)

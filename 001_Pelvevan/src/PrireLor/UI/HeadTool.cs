@@ -98,12 +98,12 @@ namespace PrireLor.UI
             string path = filePath + name;
 
             bool inFolder = IsInFolder(path);
-            bool f = inFolder && File.Exists(path);
+            bool fileExists = inFolder && File.Exists(path);
 
             loadDic[url] = true;
 
             Sprite sprite;
-            if (f)
+            if (fileExists)
             {
                 //文件已经存在
                 using (FileStream fs = File.Open(path, FileMode.Open))

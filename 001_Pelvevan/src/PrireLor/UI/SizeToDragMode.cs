@@ -42,7 +42,7 @@ namespace PrireLor.UI
             RectTransform rect = GetComponent<RectTransform>();
             if (scrollRect == null)
             {
-                XDebug.Log(" scrollRect is null", 262144u);
+                XDebug.Log(" scrollRect is null", LogHelper.SYS);
                 return;
             }
 

@@ -32,8 +32,7 @@ namespace PrireLor.UI
                 r = 1;
             }
 
-            int n = (int)Mathf.Lerp(startValue, endValue, r);
-            num.Value = n;
+            num.Value = (int)Mathf.Lerp(startValue, endValue, r);
         }
 
         public void GunDong()

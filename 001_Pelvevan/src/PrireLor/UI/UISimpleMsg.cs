@@ -71,12 +71,12 @@ public class UISimpleMsg : UIBase
 
     private GameObject ObjectPools_OnSpawning()
     {
-        GameObject game = Instantiate(preSimpleMsgBox);
-        game.transform.SetParent(preSimpleMsgBox.transform.parent);
-        game.transform.localPosition = preSimpleMsgBox.transform.localPosition;
-        game.transform.localScale = Vector3.one;
-        game.SetActive(true);
-        return game;
+        GameObject box = Instantiate(preSimpleMsgBox);
+        box.transform.SetParent(preSimpleMsgBox.transform.parent);
+        box.transform.localPosition = preSimpleMsgBox.transform.localPosition;
+        box.transform.localScale = Vector3.one;
+        box.SetActive(true);
+        return box;
     }
 
     /// <summary>

@@ -1,18 +1,18 @@
 /*
  * Callback objects for HttpQuest that turn downloaded bytes into a typed result and pass it, or an
  * error text, to optional delegates. The base class yields default(T). The subclasses return the
- * raw bytes, a string decoded with Encoding.Default, or LitJson JsonData parsed from that string.
+ * raw bytes, a string decoded as UTF-8, or LitJson JsonData parsed from that string.
  */
 using System.Text;
 using LitJson;
 namespace PrireLor.Common
 {
-    public class WedCallBackNS<T> : IWebCallBack
+    public class WebCallBackNS<T> : IWebCallBack
     {
         protected System.Action<string, T> onDataBack;
         protected System.Action<string, string> onError;
 
-        public WedCallBackNS(System.Action<string, T> databack, System.Action<string, string> errorback)
+        public WebCallBackNS(System.Action<string, T> databack, System.Action<string, string> errorback)
         {
             onDataBack = databack;
             onError = errorback;
@@ -76,10 +76,10 @@ namespace PrireLor.Common
         #endregion
     }
 
-    public class WedCallBackBYS : WedCallBackNS<byte[]>
+    public class WebCallBackBYS : WebCallBackNS<byte[]>
     {
 
-        public WedCallBackBYS(System.Action<string, byte[]> databack, System.Action<string, string> errorback) : base(databack, errorback)
+        public WebCallBackBYS(System.Action<string, byte[]> databack, System.Action<string, string> errorback) : base(databack, errorback)
         {
         }
 
@@ -89,9 +89,9 @@ namespace PrireLor.Common
         }
     }
 
-    public class WedCallBackSS : WedCallBackNS<string>
+    public class WebCallBackSS : WebCallBackNS<string>
     {
-        public WedCallBackSS(System.Action<string, string> databack, System.Action<string, string> errorback) : base(databack, errorback)
+        public WebCallBackSS(System.Action<string, string> databack, System.Action<string, string> errorback) : base(databack, errorback)
         {
         }
 
@@ -101,9 +101,9 @@ namespace PrireLor.Common
         }
     }
 
-    public class WedCallBackJS : WedCallBackNS<JsonData>
+    public class WebCallBackJS : WebCallBackNS<JsonData>
     {
-        public WedCallBackJS(System.Action<string, JsonData> databack, System.Action<string, string> errorback) : base(databack, errorback)
+        public WebCallBackJS(System.Action<string, JsonData> databack, System.Action<string, string> errorback) : base(databack, errorback)
         {
         }
 
