@@ -99,12 +99,12 @@ public class RankConnect
 
     string GetNickName()
     {
-        return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.playerPrefsManage.nowSelfName;
+        return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.playerPrefsManage.nowSelfName;
     }
 
     int GetCountryID()
     {
-        return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.playerPrefsManage.stateID;
+        return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.playerPrefsManage.stateID;
     }
 }
 

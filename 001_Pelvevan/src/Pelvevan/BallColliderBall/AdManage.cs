@@ -12,7 +12,7 @@ namespace Pelvevan.BallColliderBall
         public bool IsBannerLoaded;
         public bool isRewardedAdAppPause;
         public bool isInterstitialAdAppPause;
-        BallGameManage ballGameProcessManage { get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; } }
+        BallGameManage ballGameProcessManage { get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; } }
 
         /// <summary>
         /// 广告位：商店宝箱与碎片的激励视频，即激励视频规则

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
     public class AwardBoxMgr : MonoBehaviour
     {
         private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter
-            .Get<GameMainBall>("BallColliderBall")
+            .Get<GameMainBall>(BallConst.key)
             .ballGameManage;
 
         [SerializeField] private GameObject boxAwardBackObj;
@@ -51,7 +51,7 @@ namespace Pelvevan.BallColliderBall
 
                 //实例化 宝箱
                 SingleAwardBox singleAwardBox = ballGameManage.CreateGameObj(
-                    "Assets/Games/BallColliderBall/Prefabs/UI/SingleAwardBox.prefab",
+                    BallConst.SingleAwardBox,
                     awardBoxLocation
                 ).GetComponent<SingleAwardBox>();
 

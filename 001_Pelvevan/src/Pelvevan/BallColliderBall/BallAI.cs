@@ -56,7 +56,7 @@ namespace Pelvevan.BallColliderBall
                 SetPathSub(value);
             }
         }
-        public BallGameManage ballGameManage { get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; } }
+        public BallGameManage ballGameManage { get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; } }
 
         Dictionary<int, BallInputBase> ballInputDict { get { return ballGameManage.ballInputDict; } }
 

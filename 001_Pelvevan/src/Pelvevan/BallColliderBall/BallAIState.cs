@@ -68,7 +68,7 @@ namespace Pelvevan.BallColliderBall
     /// </summary>
     public class BallFindTargetState : FSMState
     {
-        private Dictionary<int, BallInputBase> ballInputDict => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.ballInputDict;
+        private Dictionary<int, BallInputBase> ballInputDict => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.ballInputDict;
         public override object GetStateID()
         {
             return BallAIState.FindTargetState;
@@ -106,7 +106,7 @@ namespace Pelvevan.BallColliderBall
     public class BallGoBallisticState : FSMState
     {
         private BallAI fsmBase;
-        private Dictionary<int, BallInputBase> ballInputDict => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.ballInputDict;
+        private Dictionary<int, BallInputBase> ballInputDict => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.ballInputDict;
         private BallInputBase targetBallInput;
 
         public override object GetStateID()

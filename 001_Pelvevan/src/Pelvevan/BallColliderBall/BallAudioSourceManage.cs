@@ -39,7 +39,7 @@ namespace Pelvevan.BallColliderBall
         private Dictionary<AudioTypeEnum, AudioClip> audioPool = new Dictionary<AudioTypeEnum, AudioClip>();
         private List<AudioSource> audioSources = new List<AudioSource>();
         private AudioSource bgmSources;
-        public BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        public BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         public void PlayAudio(AudioTypeEnum audioTypeEnum, bool isLoop = false, string fileSuffix = ".mp3")
         {

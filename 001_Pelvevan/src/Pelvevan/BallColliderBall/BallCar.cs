@@ -11,11 +11,11 @@ namespace Pelvevan.BallColliderBall
         public Animator carAnim;
         [SerializeField] private GameObject arrowsObj;
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         public void Init(bool isShowSrrows)
         {
-            smogTrailObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Effects/Pre-QZQ-YWTW.prefab", tailPos.gameObject);
+            smogTrailObj = ballGameManage.CreateGameObj(BallConst.EffectSmogTW, tailPos.gameObject);
             smogTrailObj.transform.localPosition = Vector3.zero;
             smogTrailObj.SetActive(false);
             arrowsObj.SetActive(isShowSrrows);

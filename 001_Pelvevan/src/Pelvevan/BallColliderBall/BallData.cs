@@ -23,7 +23,7 @@ namespace Pelvevan.BallColliderBall{
             get
             {
                 if (isLockMap) return _map;
-                BallGameManage ballGameManage = FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+                BallGameManage ballGameManage = FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
                 int mapLength;
                 switch (ballGameManage.gameModeTypeEnum)
                 {

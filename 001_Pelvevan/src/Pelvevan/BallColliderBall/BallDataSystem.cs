@@ -76,6 +76,6 @@ namespace Pelvevan.BallColliderBall
         public int skinSpeedAddition;
         public int skinStabilizationAddition;
         
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
     }
 }

@@ -8,7 +8,7 @@ namespace Pelvevan.BallColliderBall
 {
     public static class BallDotweenManage
     {
-        private static BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private static BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         /// <summary>
         /// 物体增长动画
         /// </summary>
@@ -135,7 +135,7 @@ namespace Pelvevan.BallColliderBall
 
         private static void CenterUIAddCurrencyAnim(Vector3 BornPos, GameObject targetObj, CurrencyTypeEnum currencyTypeEnum)
         {
-            GameObject effectObj = FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/UIAddCurrencyAnim.prefab", null);
+            GameObject effectObj = FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.CreateGameObj(BallConst.UIAddCurrencyAnim, null);
             effectObj.transform.position = BornPos;
             effectObj.GetComponent<UIAddCurrencyAnim>().Init(effectObj.transform, targetObj, currencyTypeEnum);
         }

@@ -6,7 +6,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class BallForceManage
     {
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         
         public float GetAngleForce(float clnAngle)
         {

@@ -16,7 +16,7 @@ namespace Pelvevan.BallColliderBall
 
             StartCoroutine(Tool.DelayFunction(time, () =>
             {
-                CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIBallFinish.prefab", true);
+                CreateUIPanel(BallConst.UIBallFinish, true);
             }));
 
             AddGold();
@@ -106,7 +106,7 @@ namespace Pelvevan.BallColliderBall
             if (playerPrefsManage.selfGoldUpgradeLevel == 0) return;
             DateTime lastTime = DateTime.Parse(playerPrefsManage.offLineAwardGoldTime);
             if ((DateTime.Now - lastTime).TotalMinutes < 5) return;
-            CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIOfflineReward.prefab", true);
+            CreateUIPanel(BallConst.UIOfflineReward, true);
         }
 
         private void Update()

@@ -106,14 +106,14 @@ namespace Pelvevan.BallColliderBall
             ? _imageGreyMaterial
             : _imageGreyMaterial =
                 gameMainBall.Assets.Load<Material>(
-                        "Assets/Games/BallColliderBall/Shader/ImageGreyShader.mat").asset as
+                        BallConst.Shader_ImageGreyShader).asset as
                     Material;
 
         private Material _streamerLightMaterial;
         public Material streamerLightMaterial => _streamerLightMaterial != null
             ? _streamerLightMaterial
             : _streamerLightMaterial = gameMainBall.Assets.Load<Material>(
-                    "Assets/Games/BallColliderBall/Shader/StreamerLight.mat")
+                    BallConst.Shader_StreamerLight)
                 .asset as Material;
 
         public void Init(GameMainBall gameMainBall)
@@ -147,18 +147,18 @@ namespace Pelvevan.BallColliderBall
         public DanGradingMgr danGradingMgr => _danGradingMgr ?? (_danGradingMgr = new DanGradingMgr());
 
         public StateData stateData => _stateData ? _stateData : _stateData = gameMainBall.Assets.Load<StateData>(
-            "Assets/Games/BallColliderBall/ScriptableObject/StateData.asset").asset as StateData;
+            BallConst.StateData).asset as StateData;
 
         public BallData ballData => _ballData
             ? _ballData
             : _ballData = gameMainBall.Assets.Load<BallData>(
-                    "Assets/Games/BallColliderBall/ScriptableObject/BallData.asset")
+                    BallConst.BallData)
                 .asset as BallData;
 
         public CurrencyData CurrencyData => _currencyData
             ? _currencyData
             : _currencyData = gameMainBall.Assets.Load<CurrencyData>(
-                    "Assets/Games/BallColliderBall/ScriptableObject/CurrencyData.asset")
+                    BallConst.CurrencyData)
                 .asset as CurrencyData;
 
         public BoxData boxData
@@ -168,7 +168,7 @@ namespace Pelvevan.BallColliderBall
                 if (!_boxData)
                 {
                     _boxData = gameMainBall.Assets
-                        .Load<BoxData>("Assets/Games/BallColliderBall/ScriptableObject/BoxData.asset").asset as BoxData;
+                        .Load<BoxData>(BallConst.BoxData).asset as BoxData;
                 }
                 return _boxData;
             }
@@ -177,14 +177,14 @@ namespace Pelvevan.BallColliderBall
         public RefitUpgradeData refitUpgradeData => _refitUpgradeData
             ? _refitUpgradeData
             : _refitUpgradeData = gameMainBall.Assets.Load<RefitUpgradeData>(
-                    "Assets/Games/BallColliderBall/ScriptableObject/RefitUpgradeData.asset")
+                    BallConst.RefitUpgradeData)
                 .asset as RefitUpgradeData;
 
         public TaskAndAchivevmentData TaskAndAchivevmentData => _taskAndAchivevmentData
             ? _taskAndAchivevmentData
             : _taskAndAchivevmentData =
                 gameMainBall.Assets.Load<TaskAndAchivevmentData>(
-                        "Assets/Games/BallColliderBall/ScriptableObject/TaskAndAchivevmentData.asset")
+                        BallConst.TaskAndAchivevmentData)
                     .asset as TaskAndAchivevmentData;
 
         public RankConnect rankConnect => _rankConnect ?? (_rankConnect = new RankConnect());
@@ -269,7 +269,7 @@ namespace Pelvevan.BallColliderBall
             get
             {
                 if (_audioSourceManage)return _audioSourceManage;
-                GameObject obj = gameMainBall.ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/AudioSourceManage.prefab", transform.gameObject);
+                GameObject obj = gameMainBall.ballGameManage.CreateGameObj(BallConst.AudioSourceManage, transform.gameObject);
                 _audioSourceManage = obj.GetComponent<BallAudioSourceManage>();
                 return _audioSourceManage;
             }

@@ -13,7 +13,7 @@ namespace Pelvevan.BallColliderBall
     public class BallGameScene : MonoBehaviour
     {
         private BallGameManage ballGameManage =>
-            FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+            FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         public GameObject[] mapOrdinaryObjs;
 
@@ -215,10 +215,10 @@ namespace Pelvevan.BallColliderBall
                 switch (currencyProportionInfo.currencyTypeEnum)
                 {
                     case CurrencyTypeEnum.Gold:
-                        currencyObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/Gold.prefab", null);
+                        currencyObj = ballGameManage.CreateGameObj(BallConst.Gold, null);
                         break;
                     default:
-                        currencyObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/Diamond.prefab", null);
+                        currencyObj = ballGameManage.CreateGameObj(BallConst.Diamond, null);
                         break;
                 }
                 currencyObj.transform.SetParent(transform);

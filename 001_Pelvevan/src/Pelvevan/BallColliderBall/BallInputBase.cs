@@ -47,7 +47,7 @@ namespace Pelvevan.BallColliderBall
 
         private bool isGoRamp;
 
-        protected BallGameManage ballGameManage => Main.FenraTra.Instance  .DataCenter  .Get<GameMainBall>("BallColliderBall")  .ballGameManage;
+        protected BallGameManage ballGameManage => Main.FenraTra.Instance  .DataCenter  .Get<GameMainBall>(BallConst.key)  .ballGameManage;
 
         UIBallGame _uIBallGame;
 
@@ -347,7 +347,7 @@ namespace Pelvevan.BallColliderBall
 
         private void OnCollisionExit(Collision collision)
         {
-            if (collision.gameObject.CompareTag("Slope"))
+            if (collision.gameObject.CompareTag(BallConst.Tag_Slope))
                 isGoRamp = false;
         }
 
@@ -358,11 +358,11 @@ namespace Pelvevan.BallColliderBall
 
             var otherGC = collision.gameObject;
 
-            if (otherGC.CompareTag("Slope"))
+            if (otherGC.CompareTag(BallConst.Tag_Slope))
             {
                 isGoRamp = true;
             }
-            else if (otherGC.CompareTag("Player"))
+            else if (otherGC.CompareTag(BallConst.Tag_Player))
             {
                 if (ballCar.carAnim != null)
                     ballCar.carAnim.Play("Hit");
@@ -413,7 +413,7 @@ namespace Pelvevan.BallColliderBall
             if (dataSystem.isDead)
                 return;
 
-            if (collision.CompareTag("Currency"))
+            if (collision.CompareTag(BallConst.Tag_Currency))
             {
                 var currency = collision.GetComponent<SingleMapCurrency>();
 
@@ -441,7 +441,7 @@ namespace Pelvevan.BallColliderBall
 
                 OnTriggerEnterCurrencyDispose(currency);
             }
-            else if (collision.CompareTag("DieCollider"))
+            else if (collision.CompareTag(BallConst.Tag_DieCollider))
             {
                 OnDie();
                 StartCoroutine(GetDieAction());

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class BallLoseOfWin
     {
-        private BallGameManage ballGameManage => Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
 

@@ -9,7 +9,7 @@ namespace Pelvevan.BallColliderBall
     {
         public bool isFirstStart=>gameStartsNumber == 0;
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         
         public void Init()
         {

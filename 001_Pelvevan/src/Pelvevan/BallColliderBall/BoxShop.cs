@@ -9,7 +9,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class BoxShop : MonoBehaviour
     {
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         private DateTime boxFreeGetTime;
         [SerializeField] private ParticleSystem giftBoxParticleSys;
         [SerializeField] private Button shopBtn;
@@ -63,7 +63,7 @@ namespace Pelvevan.BallColliderBall
 
         private void Start()
         {
-            boxStore = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/BoxStore.prefab", null);
+            boxStore = ballGameManage.CreateGameObj(BallConst.BoxStore, null);
             boxStore.transform.position = new Vector3(0.45f, 0.87f, -3.51f);
             boxStore.transform.eulerAngles = new Vector3(-5.616f, -30.73f, 4.09f);
 
@@ -86,7 +86,7 @@ namespace Pelvevan.BallColliderBall
         private void OnBoxShopBtn()
         {
             ballGameManage.iCMgr.SendEvent("boxshop_button", IcSdkEnum.All);
-            ballGameManage.gameMainBall.WinMgr.CreateUIByPath("Assets/Games/BallColliderBall/Prefabs/UI/UIBoxShop.prefab", true).GetComponent<UIBoxShop>().OnCloseCall = UpdateBoxFreeGetTime;
+            ballGameManage.gameMainBall.WinMgr.CreateUIByPath(BallConst.UIBoxShop, true).GetComponent<UIBoxShop>().OnCloseCall = UpdateBoxFreeGetTime;
         }
 
         private void OnDestroy()

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class ButtonSourceManage : MonoBehaviour
     {
-        private BallAudioSourceManage audioSourceManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.audioSourceManage;
+        private BallAudioSourceManage audioSourceManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.audioSourceManage;
 
         private void Start()
         {

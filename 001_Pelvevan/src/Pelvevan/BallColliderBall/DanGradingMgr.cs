@@ -5,7 +5,7 @@ namespace Pelvevan.BallColliderBall
     public class DanGradingMgr
     {
         private BallGameManage ballGameManage =>
-            FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+            FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         //从 本段抽取数据
         public void ReduceStar()

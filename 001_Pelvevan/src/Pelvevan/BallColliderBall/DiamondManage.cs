@@ -9,7 +9,7 @@ namespace Pelvevan.BallColliderBall
         [SerializeField]
         private Text diamondText;
         public Image diamondImage;
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         
         private void OnEnable()
         {

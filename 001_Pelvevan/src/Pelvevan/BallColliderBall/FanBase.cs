@@ -9,7 +9,7 @@ namespace Pelvevan.BallColliderBall{
 		public float wind_2;
 		public float wind_3;
 
-		public BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+		public BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
 		private BoxCollider boxCollider;
 		private float distance;
@@ -24,7 +24,7 @@ namespace Pelvevan.BallColliderBall{
 		{
 			if (ballGameManage.isPause) return;
 
-			if (other.tag != "Player") return;
+			if (other.tag != BallConst.Tag_Player) return;
 			BallInputBase ballInput = other.GetComponent<BallInputBase>();
 			float distance = Vector3.Distance(transform.position, other.transform.position);
 			

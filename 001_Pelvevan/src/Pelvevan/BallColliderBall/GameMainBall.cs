@@ -8,7 +8,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class GameMainBall : Core.GameMainC
     {
-        public override string Key => "BallColliderBall";
+        public override string Key => BallConst.key;
 
         [UnityEngine.HideInInspector]
         public Assets Assets;
@@ -37,7 +37,7 @@ namespace Pelvevan.BallColliderBall
 
             ballGameManage.playerPrefsManage.Init();
 
-            WinMgr.CreateUIByPath("Assets/Games/BallColliderBall/Prefabs/UI/UIBallHall.prefab", true);
+            WinMgr.CreateUIByPath(BallConst.UIBallHall, true);
 
             ballGameManage.adInterstitialTagTime = DateTime.Now;
         }

@@ -10,7 +10,7 @@ namespace Pelvevan.BallColliderBall
 
         public Image goldImage;
 
-        private BallGameManage ballGameManage => Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private void OnEnable()
         {

@@ -9,20 +9,20 @@ namespace Pelvevan.BallColliderBall{
     {
         private Dictionary<GameObject, GameObject> guidanceFingerDict = new Dictionary<GameObject, GameObject>();
         
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         /// <summary> 显示强制引导 </summary>
         public void ShowCompulsoryGuidanceFingerMake(GameObject obj,Button btn)
         {
             if (guidanceFingerDict.ContainsKey(obj)) return;
 
-            GameObject objTemp = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/GuidanceFinger.prefab", obj);
+            GameObject objTemp = ballGameManage.CreateGameObj(BallConst.GuidanceFinger, obj);
             objTemp.transform.localPosition = Vector3.zero;
             guidanceFingerDict.Add(obj, objTemp);
             
             StartCoroutine(Tool.DelayFunction(0,() =>
             {
-                ballGameManage.CreateUIPanel<UIGuidanceAnim>("Assets/Games/BallColliderBall/Prefabs/UI/UIGuidanceAnim.prefab", true).Init(btn);
+                ballGameManage.CreateUIPanel<UIGuidanceAnim>(BallConst.UIGuidanceAnim, true).Init(btn);
             }));
             
         }
@@ -31,7 +31,7 @@ namespace Pelvevan.BallColliderBall{
         public void ShowGuidanceFingerMake(GameObject obj,Button btn)
         {
             if (guidanceFingerDict.ContainsKey(obj)) return;
-            GameObject objTemp = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/GuidanceFinger.prefab", obj);
+            GameObject objTemp = ballGameManage.CreateGameObj(BallConst.GuidanceFinger, obj);
             objTemp.transform.localPosition = Vector3.zero;
             guidanceFingerDict.Add(obj, objTemp);
         }

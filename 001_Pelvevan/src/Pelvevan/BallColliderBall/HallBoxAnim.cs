@@ -16,7 +16,7 @@ namespace Pelvevan.BallColliderBall
         [SerializeField] private GameObject fx_BaoXiangCX;
         [SerializeField] private GameObject fx_BaoXiangTW;
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         public Sequence Play(Vector3 targetPos)
         {
             InitImage();

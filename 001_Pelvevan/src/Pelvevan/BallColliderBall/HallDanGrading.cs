@@ -10,7 +10,7 @@ namespace Pelvevan.BallColliderBall
         [SerializeField] private UIDanGrading uiDanGrading;
         [SerializeField] private Image trophyImage;
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         void Start()
         {
             
@@ -37,7 +37,7 @@ namespace Pelvevan.BallColliderBall
             }
             
             trophyImageCg.alpha = 0;
-            var uiPromotedTagAnim = ballGameManage.CreateUIPanel<UIPromotedTagAnim>("Assets/Games/BallColliderBall/Prefabs/UI/UIPromotedTagAnim.prefab",true);
+            var uiPromotedTagAnim = ballGameManage.CreateUIPanel<UIPromotedTagAnim>(BallConst.UIPromotedTagAnim,true);
             var wingRectTransform = uiPromotedTagAnim.wingRectTransform;
             var cg = uiPromotedTagAnim.canvasGroup;
             

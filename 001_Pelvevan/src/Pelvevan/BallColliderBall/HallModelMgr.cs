@@ -19,7 +19,7 @@ namespace Pelvevan.BallColliderBall{
         public ShopInfo nowCarShopInfo;                //  目前用户的商品信息
         public ShopInfo nowTailShopInfo;               //  目前用户的商品信息
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
 
         /// <summary> 更新试玩模型 </summary>
@@ -138,10 +138,10 @@ namespace Pelvevan.BallColliderBall{
         public void OnStartCreateCtr()
         {
             //  创建游戏场景
-            GameObject gameSceneObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/BallGameScene.prefab", null);
+            GameObject gameSceneObj = ballGameManage.CreateGameObj(BallConst.BallGameScenePath, null);
             gameSceneObj.GetComponent<BallGameScene>().Init();
             //  创建玩家控制器
-            CreateCtr(0,"Assets/Games/BallColliderBall/Prefabs/BallPlayerCtr.prefab",nowPersonShopInfo,nowCarShopInfo,nowTailShopInfo,gameSceneObj);
+            CreateCtr(0,BallConst.BallPlayerCtr,nowPersonShopInfo,nowCarShopInfo,nowTailShopInfo,gameSceneObj);
             //  创建AI控制器
             CreateAI(gameSceneObj);
         }
@@ -184,7 +184,7 @@ namespace Pelvevan.BallColliderBall{
                 ShopInfo randomCarItem = carShopInfos[randomCategory2Index].shopInfos[randomCategory2IndexChildren];
                 ShopInfo randomTailItem = tailShopInfos[randomCategory3Index].shopInfos[randomCategory3IndexChildren];
                 
-                CreateCtr(i,"Assets/Games/BallColliderBall/Prefabs/BallAICtr.prefab",randomPersonItem,randomCarItem,randomTailItem,gameSceneObj);
+                CreateCtr(i,BallConst.BallAICtr,randomPersonItem,randomCarItem,randomTailItem,gameSceneObj);
             }
         }
 

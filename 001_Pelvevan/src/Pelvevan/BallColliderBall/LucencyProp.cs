@@ -12,7 +12,7 @@ namespace Pelvevan.BallColliderBall{
         [SerializeField] private BoxCollider boxCollider;
         private Renderer renderer;
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private void Start()
         {

@@ -20,7 +20,7 @@ namespace Pelvevan.BallColliderBall{
         private void OnCollisionEnter(Collision collision)
         {
             //  碰撞到的是小球
-            if (collision.transform.tag != "Player") return;
+            if (collision.transform.tag != BallConst.Tag_Player) return;
             //  施加爆炸力
             float multiplyingPower = collision.gameObject.GetComponent<BallInputBase>().rigbody.velocity.magnitude * 0.5f;
             Vector3 explosionPos = collision.contacts[0].point;

@@ -14,7 +14,7 @@ namespace Pelvevan.BallColliderBall{
 		public Button signInBtn;
 		[SerializeField] private Animator animator;
 		
-		private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+		private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 		
 		private bool isOn;
 		
@@ -45,7 +45,7 @@ namespace Pelvevan.BallColliderBall{
 			//  信息记录
 			ballGameManage.iCMgr.SendEvent("setting_button", IcSdkEnum.All);
 			
-			UISetting uiSetting = ballGameManage.CreateUIPanel<UISetting>("Assets/Games/BallColliderBall/Prefabs/UI/UISettingPanel.prefab", true);
+			UISetting uiSetting = ballGameManage.CreateUIPanel<UISetting>(BallConst.UISettingPanel, true);
 			uiSetting.OnCloseCall = () =>
 			{
 				ballGameManage.uiBallHall.remindMgr.UpdateSettingBtnMark();
@@ -59,7 +59,7 @@ namespace Pelvevan.BallColliderBall{
 			//  信息记录
 			ballGameManage.iCMgr.SendEvent("achievement_button", IcSdkEnum.All);
 			
-			UITaskAndAchievements task = ballGameManage.CreateUIPanel<UITaskAndAchievements>("Assets/Games/BallColliderBall/Prefabs/UI/UITaskAndAchievements.prefab", true);
+			UITaskAndAchievements task = ballGameManage.CreateUIPanel<UITaskAndAchievements>(BallConst.UITaskAndAchievements, true);
 			task.OnCloseCall = () =>
 			{
 				ballGameManage.uiBallHall.remindMgr.UpdateTaskBtnMake();
@@ -73,7 +73,7 @@ namespace Pelvevan.BallColliderBall{
 			//  信息记录
 			ballGameManage.iCMgr.SendEvent("sign_in_button", IcSdkEnum.All);
 
-			UISign_In signIn = ballGameManage.CreateUIPanel<UISign_In>("Assets/Games/BallColliderBall/Prefabs/UI/UISign_In.prefab", true);
+			UISign_In signIn = ballGameManage.CreateUIPanel<UISign_In>(BallConst.UISign_In, true);
 			signIn.OnCloseCall = () =>
 			{
 				//  更新模型

@@ -16,7 +16,7 @@ namespace Pelvevan.BallColliderBall
         Animator animator;
 
         //------------------------------属性------------------------------
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
 

@@ -19,7 +19,7 @@ namespace Pelvevan.BallColliderBall{
         [SerializeField] private Sprite commonBackSprite;                                             //  普通背景无
 
         public UIDanGrading uiDanGrading;
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         public void SetRanking(int rangkingNum, string name, int CountryID,string machine)
         {

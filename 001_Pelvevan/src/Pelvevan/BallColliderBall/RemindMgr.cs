@@ -13,7 +13,7 @@ namespace Pelvevan.BallColliderBall
         #region 生命周期
         private MultifunctionBtnMgr multifunctionBtnMgr;
         DateTime debrisBoxGetTime;
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
         void Start()
         {
@@ -297,7 +297,7 @@ namespace Pelvevan.BallColliderBall
         
         GameObject CreateRemindMakeObj(GameObject targetObj, RemindDirectionEnum remindDirectionEnum)
         {
-            GameObject _tObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/RemindMake.prefab", targetObj);
+            GameObject _tObj = ballGameManage.CreateGameObj(BallConst.RemindMake, targetObj);
             var rt = _tObj.GetComponent<RectTransform>();
             var sizeDelta = rt.sizeDelta;
             SetInsetAndSizeFromParentEdget(rt, remindDirectionEnum);

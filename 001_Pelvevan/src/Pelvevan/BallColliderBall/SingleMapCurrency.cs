@@ -23,7 +23,7 @@ namespace Pelvevan.BallColliderBall
         {
             get
             {
-                return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+                return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
             }
         }
         private Sequence sequence;
@@ -54,7 +54,7 @@ namespace Pelvevan.BallColliderBall
 
             UpdateLocalScale();
             //捡到金币时候的拖尾
-            CreateTrail("Assets/Games/BallColliderBall/Effects/ChangJing/Fx-JBTW.prefab");
+            CreateTrail(BallConst.EffectGoldTw);
             gameObject.SetActive(true);
 
             sequence = DOTween.Sequence();
@@ -78,7 +78,7 @@ namespace Pelvevan.BallColliderBall
             if (sequence != null) sequence.Complete();
 
             //捡到金币时候的拖尾
-            CreateTrail("Assets/Games/BallColliderBall/Effects/ChangJing/Fx-JBTW-PT.prefab");
+            CreateTrail(BallConst.EffectGoldTw_PT);
             gameObject.SetActive(true);
 
             sequence = DOTween.Sequence();
@@ -107,7 +107,7 @@ namespace Pelvevan.BallColliderBall
             // either way.
             if (isCreateTrail)
             //捡到金币时候的拖尾
-            CreateTrail("Assets/Games/BallColliderBall/Effects/ChangJing/Fx-JBTW-WM.prefab"); Vector3[] path = new Vector3[3];
+            CreateTrail(BallConst.EffectGoldTw_WM); Vector3[] path = new Vector3[3];
 
             //第一个位置
             var firstPos = transform.position;

@@ -23,7 +23,7 @@ namespace Pelvevan.BallColliderBall
         public List<SkinCommodity> skinInfos = new List<SkinCommodity>();
         public SkinSelectEnum nowSkinSelectEnum;
 
-        public BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        public BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private void Start()
         {

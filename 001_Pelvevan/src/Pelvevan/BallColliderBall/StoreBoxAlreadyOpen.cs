@@ -6,7 +6,7 @@ namespace Pelvevan.BallColliderBall
         {
             base.OnEnter(fsmBase);
             var uiOpenBoxMgr = singleBox.ballGameManage.CreateUIPanel<UIOpenBoxMgr>(
-                "Assets/Games/BallColliderBall/Prefabs/UI/UIOpenBoxMgr.prefab", true);
+                BallConst.UIOpenBoxMgr, true);
             uiOpenBoxMgr.Init(singleBox.boxInitTypeEnum);
             uiOpenBoxMgr.OnCloseCall = () =>
             {

@@ -13,7 +13,7 @@ namespace Pelvevan.BallColliderBall
     /// </summary>
     public class TaskAndAchievementsInteriorBase:MonoBehaviour
     {
-        protected BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        protected BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         [SerializeField] Image iconImage;
         [SerializeField] LocalizedTextBehaviour introLText;
         [SerializeField] LocalizedTextBehaviour detailLText;

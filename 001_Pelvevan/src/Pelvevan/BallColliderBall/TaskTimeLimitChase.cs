@@ -58,7 +58,7 @@ namespace Pelvevan.BallColliderBall
 
             aimingMarkObj =
                 _ballGameManageBase.CreateGameObj(
-                    "Assets/Games/BallColliderBall/Prefabs/ChaseMark.prefab",
+                    BallConst.ChaseMark,
                     targetBall.aimingMarkObj);
             aimingMarkObj.transform.localPosition = Vector3.zero;
 

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
     public class TaskTimeLimitManage : MonoBehaviour
     {
         public BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter
-            .Get<GameMainBall>("BallColliderBall")
+            .Get<GameMainBall>(BallConst.key)
             .ballGameManage;
 
         public FSMBase fsmBase;
@@ -71,7 +71,7 @@ namespace Pelvevan.BallColliderBall
 
             uiTaskTimeLimit =
                 ballGameManage.CreateUIPanel<UITaskTimeLimit>(
-                    "Assets/Games/BallColliderBall/Prefabs/UI/UITaskTimeLimit.prefab", true);
+                    BallConst.UITaskTimeLimit, true);
             uiTaskTimeLimit.Init(finalTaskTimeLimitTypeEnum);
 
             taskTimeLimitInfo =

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
     public class TasksAndAchievementsManage : MonoBehaviour
     {
         private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter
-            .Get<GameMainBall>("BallColliderBall")
+            .Get<GameMainBall>(BallConst.key)
             .ballGameManage;
 
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
@@ -185,7 +185,7 @@ namespace Pelvevan.BallColliderBall
             }
             
             ballGameManage.CreateUIPanel<UICompleteTaskOrAchievement>(
-                    "Assets/Games/BallColliderBall/Prefabs/UI/UICompleteTaskOrAchievement.prefab", true)
+                    BallConst.UICompleteTaskOrAchievement, true)
                 .Init(achievementInfo);
 
             playerPrefsManage.SetAchievementCompleteStatus(achievementTypeEnum, true);
@@ -243,7 +243,7 @@ namespace Pelvevan.BallColliderBall
             }
             
             ballGameManage.CreateUIPanel<UICompleteTaskOrAchievement>(
-                    "Assets/Games/BallColliderBall/Prefabs/UI/UICompleteTaskOrAchievement.prefab", true)
+                    BallConst.UICompleteTaskOrAchievement, true)
                 .Init(taskDailyInfo);
 
             playerPrefsManage.SetTaskDailyCompleteStatus(taskDailyTypeEnum, true);

@@ -24,7 +24,7 @@ namespace Pelvevan.BallColliderBall
 
         private List<Animator> attributeAnimators;
         
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         void Start()
         {
             ballGameManage.adManage.Load(0);
@@ -101,7 +101,7 @@ namespace Pelvevan.BallColliderBall
 
         void OnHintBtn()
         {
-            ballGameManage.CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIAttributeHintPanel.prefab",true);
+            ballGameManage.CreateUIPanel(BallConst.UIAttributeHintPanel,true);
         }
 
         void OnAdBtn()

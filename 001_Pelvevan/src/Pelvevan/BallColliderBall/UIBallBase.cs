@@ -90,7 +90,7 @@ namespace Pelvevan.BallColliderBall
         [SerializeField] private UnityEngine.UI.Text text;             //文本介绍
         [SerializeField] private UnityEngine.UI.Image skinImage;       //皮肤图片
 
-        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         public void Init(Sprite sprite,string str,Color textColor,Sprite backSprite ,bool isSkin)
         {

@@ -52,7 +52,7 @@ namespace Pelvevan.BallColliderBall
 		{
 			get
 			{
-				return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+				return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace Pelvevan.BallColliderBall
 			{
 				if (oldDanGrading == nowDanGrading)
 				{
-					var uiDanNotAlterAnim = ballGameManage.CreateUIPanel<UIDanNotAlterAnim>("Assets/Games/BallColliderBall/Prefabs/UI/UIDanNotAlterAnim.prefab");
+					var uiDanNotAlterAnim = ballGameManage.CreateUIPanel<UIDanNotAlterAnim>(BallConst.UIDanNotAlterAnim);
 					uiDanNotAlterAnim.Init(() =>
 					{
 						ballGameManage.eventSystem.gameObject.SetActive(true);
@@ -120,7 +120,7 @@ namespace Pelvevan.BallColliderBall
 				if (nowDanGrading < oldDanGrading && danData.starNum == 0 && isOpenProtectDan)
 				{
 					ballGameManage.eventSystem.gameObject.SetActive(true);
-					var protectDanUI = ballGameManage.CreateUIPanel<UIProtectDan>("Assets/Games/BallColliderBall/Prefabs/UI/UIProtectDan.prefab");
+					var protectDanUI = ballGameManage.CreateUIPanel<UIProtectDan>(BallConst.UIProtectDan);
 					protectDanUI.OnCloseCall = () =>
 					{
 						PlayDanAnim(0.2f, false);
@@ -128,7 +128,7 @@ namespace Pelvevan.BallColliderBall
 					return;
 				}
 
-				var danAlterAnim = ballGameManage.CreateUIPanel<UIDanAlterAnim>("Assets/Games/BallColliderBall/Prefabs/UI/UIDanAlterAnim.prefab");
+				var danAlterAnim = ballGameManage.CreateUIPanel<UIDanAlterAnim>(BallConst.UIDanAlterAnim);
 				danAlterAnim.Init(() =>
 				{
 					ballGameManage.eventSystem.gameObject.SetActive(true);
@@ -278,7 +278,7 @@ namespace Pelvevan.BallColliderBall
 			Destroy(ballGameManage.gameScene.gameObject);
 			ballGameManage.gameMainBall.WinMgr.CloseAll(false);
 
-			ballGameManage.CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIBallHall.prefab");
+			ballGameManage.CreateUIPanel(BallConst.UIBallHall);
 		}
 
 		private void OnAdBtn()

@@ -28,7 +28,7 @@ namespace Pelvevan.BallColliderBall
 		{
 			get
 			{
-				return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+				return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 			}
 		}
 
@@ -59,13 +59,13 @@ namespace Pelvevan.BallColliderBall
 			switch (ballGameManage.gameModeTypeEnum)
 			{
 				case GameModeTypeEnum.Ordinary:
-					prefabPath = "Assets/Games/BallColliderBall/Prefabs/UI/UIBallGameOrdinary.prefab";
+					prefabPath = BallConst.UIBallGameOrdinary;
 					break;
 				case GameModeTypeEnum.Promotion:
-					prefabPath = "Assets/Games/BallColliderBall/Prefabs/UI/UIBallGamePromotionEvent.prefab";
+					prefabPath = BallConst.UIBallGamePromotionEvent;
 					break;
 				case GameModeTypeEnum.Award:
-					prefabPath = "Assets/Games/BallColliderBall/Prefabs/UI/UIBallGameAward.prefab";
+					prefabPath = BallConst.UIBallGameAward;
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
@@ -134,11 +134,11 @@ namespace Pelvevan.BallColliderBall
 			{
 				Destroy(ballGameManage.gameScene.gameObject);
 				ballGameManage.gameMainBall.WinMgr.CloseAll(false);
-				ballGameManage.gameMainBall.WinMgr.CreateUIByPath("Assets/Games/BallColliderBall/Prefabs/UI/UIBallHall.prefab");
+				ballGameManage.gameMainBall.WinMgr.CreateUIByPath(BallConst.UIBallHall);
 				return;
 			}
 
-			FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage.isPause = true;
+			FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.isPause = true;
 
 			FenraTra.Instance.GameCenter.SwitchGame("Hall");
 			Physics.gravity = new Vector3(0, -9.8f, 0);
@@ -151,7 +151,7 @@ namespace Pelvevan.BallColliderBall
 
 		public void SetUiNameAndDanDict(int key, string name, int danGradingReplaceNum)
 		{
-			var uiNameDanObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/UINameAndDan.prefab", uiNamesParent);
+			var uiNameDanObj = ballGameManage.CreateGameObj(BallConst.UINameAndDan, uiNamesParent);
 			uiNameDanObj.GetComponent<UINameAndDan>().Init(name, danGradingReplaceNum);
 
 			if (Screen.height > 1366)
@@ -198,7 +198,7 @@ namespace Pelvevan.BallColliderBall
 					Destroy(killScreenEffectObj);
 				}
 
-				killEffectObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Effects/UI/Pre-QZQ-UIJS.prefab", gameObject);
+				killEffectObj = ballGameManage.CreateGameObj(BallConst.Effect_UI_Kill_Level_1, gameObject);
 			}
 			else if (kill <= 6)
 			{
@@ -207,15 +207,15 @@ namespace Pelvevan.BallColliderBall
 					Destroy(killScreenEffectObj);
 				}
 
-				killEffectObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Effects/UI/Pre-QZQ-UIJS-2.prefab", gameObject);
+				killEffectObj = ballGameManage.CreateGameObj(BallConst.Effect_UI_Kill_Level_2, gameObject);
 			}
 			else
 			{
-				killEffectObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Effects/UI/Pre-QZQ-UIJS-3.prefab", gameObject);
+				killEffectObj = ballGameManage.CreateGameObj(BallConst.Effect_UI_Kill_Level_3, gameObject);
 
 				if (killScreenEffectObj == null)
 				{
-					killScreenEffectObj = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Effects/UI/Pre-QZQ-UIJS-3PM.prefab", gameObject);
+					killScreenEffectObj = ballGameManage.CreateGameObj(BallConst.Effect_UI_Kill_Level_3_Scene, gameObject);
 				}
 			}
 

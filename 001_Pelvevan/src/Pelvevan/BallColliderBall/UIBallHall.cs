@@ -40,7 +40,7 @@ namespace Pelvevan.BallColliderBall
 
         private BallGameManage ballGameManage
         {
-            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; }
         }
 
         #endregion
@@ -129,7 +129,7 @@ namespace Pelvevan.BallColliderBall
 
             if (new SignView().IsSameDay(readDateTime, DateTime.Now)) return;
 
-            ballGameManage.CreateUIPanel<UISign_In>("Assets/Games/BallColliderBall/Prefabs/UI/UISign_In.prefab", true)
+            ballGameManage.CreateUIPanel<UISign_In>(BallConst.UISign_In, true)
                 .OnCloseCall = delegate
                 {
                     hallModelMgr.UpdateModel();
@@ -168,7 +168,7 @@ namespace Pelvevan.BallColliderBall
             StartCoroutine(Tool.DelayFunction(0.1f, () =>
             {
                 var animBoxObj = ballGameManage
-                    .CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/HallBoxAnim.prefab", gameObject)
+                    .CreateGameObj(BallConst.HallBoxAnim, gameObject)
                     .GetComponent<HallBoxAnim>();
                 GameObject awardBoxLocation = awardBoxMgr.awardBoxLocations[ballGameManage.hallAwardBoxIndex];
                 Vector3 targetPos = awardBoxLocation.transform.position;
@@ -226,13 +226,13 @@ namespace Pelvevan.BallColliderBall
         private void OnShowDanDescribeBtn()
         {
             ballGameManage.iCMgr.SendEvent("divisions_button", IcSdkEnum.All);
-            ballGameManage.CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIDanDescribe.prefab", true);
+            ballGameManage.CreateUIPanel(BallConst.UIDanDescribe, true);
         }
 
         private void OnRankingBtn()
         {
             ballGameManage
-                .CreateUIPanel<UIRanking>("Assets/Games/BallColliderBall/Prefabs/UI/UIRanking.prefab", true)
+                .CreateUIPanel<UIRanking>(BallConst.UIRanking, true)
                 .OnCloseCall =
                 remindMgr.UpdateRankingBtnMark;
         }
@@ -247,7 +247,7 @@ namespace Pelvevan.BallColliderBall
             }
 
             ballGameManage
-                .CreateUIPanel<UIRefitUpgrade>("Assets/Games/BallColliderBall/Prefabs/UI/UIRefitUpgrade.prefab", true)
+                .CreateUIPanel<UIRefitUpgrade>(BallConst.UIRefitUpgrade, true)
                 .OnCloseCall = delegate
                 {
                     remindMgr.UpdateDebrisBoxGetTime();
@@ -259,7 +259,7 @@ namespace Pelvevan.BallColliderBall
         private void OnSkinBtn()
         {
             ballGameManage
-                .CreateUIPanel<UIBallSkin>("Assets/Games/BallColliderBall/Prefabs/UI/UIBallSkin.prefab", true)
+                .CreateUIPanel<UIBallSkin>(BallConst.UIBallSkin, true)
                 .OnCloseCall = delegate
                 {
                     hallModelMgr.UpdateModel();
@@ -297,15 +297,15 @@ namespace Pelvevan.BallColliderBall
 
         private void CreateAdditionUi()
         {
-            var ui = ballGameManage.CreateUIPanel<UIBallGame>("Assets/Games/BallColliderBall/Prefabs/UI/UIBallGame.prefab", true);
+            var ui = ballGameManage.CreateUIPanel<UIBallGame>(BallConst.UIBallGame, true);
             ballGameManage
                 .CreateUIPanel<UIAdditionAttribute>(
-                    "Assets/Games/BallColliderBall/Prefabs/UI/UIAdditionAttribute.prefab", true).OnCloseCall =
+                    BallConst.UIAdditionAttribute, true).OnCloseCall =
                 delegate
                 {
                     if (ui == null) return;
                     ui.OnReadyGo();
-                    ballGameManage.CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIAttributeShow.prefab", true);
+                    ballGameManage.CreateUIPanel(BallConst.UIAttributeShow, true);
                 };
         }
 

@@ -15,7 +15,7 @@ namespace Pelvevan.BallColliderBall
 
         private BallGameManage ballGameManage
         {
-            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; }
         }
 
         #endregion
@@ -40,7 +40,7 @@ namespace Pelvevan.BallColliderBall
 
         private void OnHintBtn()
         {
-            ballGameManage.CreateUIPanel("Assets/Games/BallColliderBall/Prefabs/UI/UIAttributeHintPanel.prefab", true);
+            ballGameManage.CreateUIPanel(BallConst.UIAttributeHintPanel, true);
         }
 
         private void OnCloseBtn()

@@ -15,12 +15,12 @@ namespace Pelvevan.BallColliderBall
 
         private BallGameManage ballGameManage
         {
-            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; }
         }
 
         private void CreateSingleBox(BoxData.BoxTypeEnum t)
         {
-            ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/SingleStoreBox.prefab",
+            ballGameManage.CreateGameObj(BallConst.SingleStoreBox,
                     boxMiddle.gameObject)
                 .GetComponent<SingleStoreBox>()
                 .Init(t, t == BoxData.BoxTypeEnum.Free ? BoxData.BoxCurrentStatusEnum.CountDown : BoxData.BoxCurrentStatusEnum.WaitBuy,
@@ -51,7 +51,7 @@ namespace Pelvevan.BallColliderBall
             {
                 for (int i = 0; i < 3; i++)
                     ballGameManage
-                        .CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/SingleEmptyBox.prefab",
+                        .CreateGameObj(BallConst.SingleEmptyBox,
                              boxMiddle.gameObject);
             }
 

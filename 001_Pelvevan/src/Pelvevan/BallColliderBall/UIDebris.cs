@@ -16,7 +16,7 @@ namespace Pelvevan.BallColliderBall
 
         private BallGameManage ballGameManage
         {
-            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; }
         }
 
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
@@ -109,7 +109,7 @@ namespace Pelvevan.BallColliderBall
 
             playerPrefsManage.allWatchAdNum++;
             playerPrefsManage.dailyWatchAdNumber++;
-            ballGameManage.CreateUIPanel<UIOpenBoxMgr>("Assets/Games/BallColliderBall/Prefabs/UI/UIOpenBoxMgr.prefab", true).Init(
+            ballGameManage.CreateUIPanel<UIOpenBoxMgr>(BallConst.UIOpenBoxMgr, true).Init(
                 BoxData.BoxTypeEnum.Debris);
             playerPrefsManage.UpdateDebrisBoxGetTime();
             Close();
@@ -125,7 +125,7 @@ namespace Pelvevan.BallColliderBall
             }
 
             playerPrefsManage.Diamond -= buyDiamond;
-            ballGameManage.CreateUIPanel<UIOpenBoxMgr>("Assets/Games/BallColliderBall/Prefabs/UI/UIOpenBoxMgr.prefab", true).Init(
+            ballGameManage.CreateUIPanel<UIOpenBoxMgr>(BallConst.UIOpenBoxMgr, true).Init(
                 BoxData.BoxTypeEnum.Debris);
             playerPrefsManage.UpdateDebrisBoxGetTime();
             Close();

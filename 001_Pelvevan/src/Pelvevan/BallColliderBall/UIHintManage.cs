@@ -10,7 +10,7 @@ namespace Pelvevan.BallColliderBall
     
         private BallGameManage ballGameManage
         {
-            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; }
         }
         
         /// <summary>
@@ -18,7 +18,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         public void ShowHintText(UIHintText.HintTextEnum hintTextEnum)
         {
-            ballGameManage.CreateUIPanel<UIHintText>("Assets/Games/BallColliderBall/Prefabs/UI/UIHintText.prefab", false).Init(
+            ballGameManage.CreateUIPanel<UIHintText>(BallConst.UIHintText, false).Init(
                 hintTextEnum);
         }
         
@@ -27,7 +27,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         public void ShowHintPanel(UIHintPanel.HintTextEnum hintTextEnum)
         {
-            ballGameManage.CreateUIPanel<UIHintPanel>("Assets/Games/BallColliderBall/Prefabs/UI/UIHintPanel.prefab", false).Init(
+            ballGameManage.CreateUIPanel<UIHintPanel>(BallConst.UIHintPanel, false).Init(
                 hintTextEnum);
         }
     }

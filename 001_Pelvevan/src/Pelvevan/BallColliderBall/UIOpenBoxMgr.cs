@@ -45,7 +45,7 @@ namespace Pelvevan.BallColliderBall
 
         private BallGameManage ballGameManage
         {
-            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage; }
+            get { return FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage; }
         }
 
         private BallData ballData
@@ -125,7 +125,7 @@ namespace Pelvevan.BallColliderBall
         {
             Close();
             var ui = ballGameManage.gameMainBall.WinMgr.GetUIByPath(
-                "Assets/Games/BallColliderBall/Prefabs/UI/UIBoxShop.prefab");
+                BallConst.UIBoxShop);
             if (ui == null)
             {
                 ballGameManage.uiBallHall.UpdateRefitUpgradeGuidanceAnim();

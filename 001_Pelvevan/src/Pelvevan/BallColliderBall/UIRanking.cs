@@ -6,7 +6,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class UIRanking : UIAnimatorBase
     {
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         
         [SerializeField]
         private Button[] closeBtns;//关闭按钮

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class UIRefitUpgrade : UIAnimatorBase
     {
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall")
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key)
                 .ballGameManage;
 
         [SerializeField]
@@ -80,7 +80,7 @@ namespace Pelvevan.BallColliderBall
         {
             ballGameManage.iCMgr.SendEvent("clip_button", InformationCollection.IcSdkEnum.All);
             
-            var _uidebris = ballGameManage.CreateUIPanel<UIDebris>("Assets/Games/BallColliderBall/Prefabs/UI/UIDebris.prefab", true);
+            var _uidebris = ballGameManage.CreateUIPanel<UIDebris>(BallConst.UIDebris, true);
             _uidebris.OnCloseCall = () =>
             {
                 foreach (var item in uiRefitUpgradeInteriors)

@@ -18,7 +18,7 @@ namespace Pelvevan.BallColliderBall
         private RefitTypeEnum refitTypeEnum;
 
         private BallGameManage ballGameManage =>
-                Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+                Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private BallPlayerPrefsManage playerPrefsManage => ballGameManage.playerPrefsManage;
 
@@ -228,7 +228,7 @@ namespace Pelvevan.BallColliderBall
 
         private void CreateUIDebris()
         {
-            var _uidebris = ballGameManage.CreateUIPanel<UIDebris>("Assets/Games/BallColliderBall/Prefabs/UI/UIDebris.prefab", true);
+            var _uidebris = ballGameManage.CreateUIPanel<UIDebris>(BallConst.UIDebris, true);
             _uidebris.OnCloseCall = () =>
             {
                 foreach (var item in GetComponentInParent<UIRefitUpgrade>().uiRefitUpgradeInteriors)

@@ -5,7 +5,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class UISetting : UIAnimatorBase
     {
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall")
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key)
             .ballGameManage;
         public override GameObject animValidObj => _animValidObj;
         
@@ -139,7 +139,7 @@ namespace Pelvevan.BallColliderBall
 
         private void OnAlterCountryBtn()
         {
-            var _stage = ballGameManage.CreateUIPanel<UIState>("Assets/Games/BallColliderBall/Prefabs/UI/UIState.prefab", true);
+            var _stage = ballGameManage.CreateUIPanel<UIState>(BallConst.UIState, true);
             _stage.OnCloseCall = () =>
             {
                 UpdateAlterCountryBtnImage();

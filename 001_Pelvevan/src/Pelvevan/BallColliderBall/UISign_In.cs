@@ -9,7 +9,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class UISign_In : UIAnimatorBase
     {
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall")
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key)
                 .ballGameManage;
         
         [SerializeField] 

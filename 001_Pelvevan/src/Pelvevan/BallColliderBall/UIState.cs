@@ -10,7 +10,7 @@ namespace Pelvevan.BallColliderBall
 {
     public class UIState : UIAnimatorBase
     {
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall")
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key)
                 .ballGameManage;
         
         [SerializeField]

@@ -34,7 +34,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         [NonSerialized] public List<GameObject> taskOrAchivementsInteriors = new List<GameObject>();
 
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
         private void Start()
         {
@@ -65,7 +65,7 @@ namespace Pelvevan.BallColliderBall
             foreach (TaskAndAchivevmentData.TaskDailyTypeEnum taskType in Tool.GetEnumArray<TaskAndAchivevmentData.TaskDailyTypeEnum>())
             {
                 var taskDailyInfo = ballGameManage.TaskAndAchivevmentData.GetTaskDailyInfo(taskType);
-                var personInterior = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/TaskPersonInterior.prefab", taskOrAchivementPersonObj)
+                var personInterior = ballGameManage.CreateGameObj(BallConst.TaskPersonInterior, taskOrAchivementPersonObj)
                     .GetComponent<TaskPersonInterior>();
                 personInterior.Init(taskDailyInfo);
                 // Claiming in any row can change the state of several rows, so every button is
@@ -97,7 +97,7 @@ namespace Pelvevan.BallColliderBall
             Tool.ForeachEnum<TaskAndAchivevmentData.AchievementTypeEnum>(t =>
             {
                 var achievementInfo = ballGameManage.TaskAndAchivevmentData.GetAchievementInfo(t);
-                var personInterior = ballGameManage.CreateGameObj("Assets/Games/BallColliderBall/Prefabs/UI/AchievementsPersonInterior.prefab", taskOrAchivementPersonObj)
+                var personInterior = ballGameManage.CreateGameObj(BallConst.AchievementsPersonInterior, taskOrAchivementPersonObj)
                     .GetComponent<AchievementsPersonInterior>();
                 personInterior.Init(achievementInfo);
                 personInterior.OnGatherBtnAction =  UpdateBtnSort;

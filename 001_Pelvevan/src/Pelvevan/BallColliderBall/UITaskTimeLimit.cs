@@ -45,7 +45,7 @@ namespace Pelvevan.BallColliderBall
         private int completeNum;
         private TaskTimeLimitInfo taskTimeLimitInfo;
 
-        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>("BallColliderBall").ballGameManage;
+        private BallGameManage ballGameManage => Pelvevan.Main.FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         
         public void Init(TaskAndAchivevmentData.TaskTimeLimitTypeEnum taskTimeLimitTypeEnum)
         {
