@@ -12,6 +12,7 @@ using Random = UnityEngine.Random;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
+using PrireLor.AD;
 
 namespace Pelvevan.BallColliderBall
 {
@@ -132,8 +133,8 @@ namespace Pelvevan.BallColliderBall
                 audioSourceManage.PlayBgm(BallAudioSourceManage.AudioBgmEnum.hall);
             }
 
-            adManage.Load(0);
-            adManage.Load(1);
+            adManage.Load((int)ADCenter.enAdType.Rewarded);
+            adManage.Load((int)ADCenter.enAdType.Interstitial);
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GameToolkit.Localization;
 using UnityEngine;
 using UnityEngine.Events;
+using PrireLor.AD;
 
 namespace Pelvevan.BallColliderBall
 {
@@ -178,7 +179,7 @@ namespace Pelvevan.BallColliderBall
         public override void OnEnter(FSMBase fsmBase)
         {
             base.OnEnter(fsmBase);
-            adManage.Load(0);
+            adManage.Load((int)ADCenter.enAdType.Rewarded);
         }
 
         protected override BoxData.BoxCurrentStatusEnum boxCurrentStatusEnum => BoxData.BoxCurrentStatusEnum.AllowedOpen;
@@ -199,7 +200,7 @@ namespace Pelvevan.BallColliderBall
             {
                 
                 adManage.RewardedResult = RewardedResult;
-                adManage.Play(0);
+                adManage.Play((int)ADCenter.enAdType.Rewarded);
             }
             else
             {

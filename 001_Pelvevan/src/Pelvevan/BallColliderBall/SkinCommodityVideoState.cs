@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using PrireLor;
+using PrireLor.AD;
 
 namespace Pelvevan.BallColliderBall
 {
@@ -33,7 +34,7 @@ namespace Pelvevan.BallColliderBall
             skinCommodity.shadowObj.SetActive(true);
 
             UpdateVideoNumber();
-            _ballGameManage.adManage.Load(0);
+            _ballGameManage.adManage.Load((int)ADCenter.enAdType.Rewarded);
         }
 
         private bool GetIsSwitchState()
@@ -109,7 +110,7 @@ namespace Pelvevan.BallColliderBall
             {
                 //广告已加载完成
                 _ballGameManage.adManage.RewardedResult = RewardedResult;
-                _ballGameManage.adManage.Play(0);
+                _ballGameManage.adManage.Play((int)ADCenter.enAdType.Rewarded);
             }
             else
             {

@@ -4,6 +4,7 @@ using Pelvevan.Main;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
+using PrireLor.AD;
 
 namespace Pelvevan.BallColliderBall
 {
@@ -27,7 +28,7 @@ namespace Pelvevan.BallColliderBall
         private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
         void Start()
         {
-            ballGameManage.adManage.Load(0);
+            ballGameManage.adManage.Load((int)ADCenter.enAdType.Rewarded);
             InitBtn();
             InitRandomAttribute();
         }
@@ -112,7 +113,7 @@ namespace Pelvevan.BallColliderBall
             if (b)
             {
                 adManage.RewardedResult = RewardedResult;
-                adManage.Play(0);
+                adManage.Play((int)ADCenter.enAdType.Rewarded);
             }
             else
             {

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using PrireLor.UI;
 using Pelvevan.Main;
 using DG.Tweening;
+using PrireLor.AD;
 
 namespace Pelvevan.BallColliderBall
 {
@@ -79,7 +80,7 @@ namespace Pelvevan.BallColliderBall
 				if (gameStarts > 2 && gameStarts % 2 == 1)
 				{
 					ballGameManage.adManage.InterstitialResult = InterstitialResult_2times;
-					ballGameManage.adManage.Play(1);
+					ballGameManage.adManage.Play((int)ADCenter.enAdType.Interstitial);
 				}
 			}
 		}
@@ -259,8 +260,8 @@ namespace Pelvevan.BallColliderBall
 			continueCanvasGroup.alpha = 0;
 			DOTween.To(() => continueCanvasGroup.alpha, x => continueCanvasGroup.alpha = x, 1, 1).SetDelay(2);
 
-			ballGameManage.adManage.Load(0);
-			ballGameManage.adManage.Load(1);
+			ballGameManage.adManage.Load((int)ADCenter.enAdType.Rewarded);
+			ballGameManage.adManage.Load((int)ADCenter.enAdType.Interstitial);
 		}
 
 		private void OnHintShowBtn()
@@ -293,7 +294,7 @@ namespace Pelvevan.BallColliderBall
 			}
 
 			adManage.RewardedResult = RewardedResult;
-			adManage.Play(0);
+			adManage.Play((int)ADCenter.enAdType.Rewarded);
 		}
 
 		private void InterstitialResult_2minutes(bool b)
