@@ -39,11 +39,11 @@ namespace Pelvevan.BallColliderBall
         {
             singleAwardBoxs = new List<SingleAwardBox>();
 
-            BallPlayerPrefsManage temp = ballGameManage.playerPrefsManage;
+            BallPlayerPrefsManage playerPrefsManage = ballGameManage.playerPrefsManage;
 
 
             //获取玩家拥有的默认宝箱索引
-            foreach (var awardBoxIndex in temp.GetOwnAwardBoxIndexs())
+            foreach (var awardBoxIndex in playerPrefsManage.GetOwnAwardBoxIndexs())
             {
                 GameObject awardBoxLocation = awardBoxLocations[awardBoxIndex];
 
@@ -55,7 +55,7 @@ namespace Pelvevan.BallColliderBall
                     awardBoxLocation
                 ).GetComponent<SingleAwardBox>();
 
-                BoxData.BoxTypeEnum boxTypeEnum = temp.GetAwardBoxType(awardBoxIndex).Value;
+                BoxData.BoxTypeEnum boxTypeEnum = playerPrefsManage.GetAwardBoxType(awardBoxIndex).Value;
 
                 BoxData.BoxCurrentStatusEnum boxCurrentStatusEnum = BoxData.BoxCurrentStatusEnum.UnLocked;
 
@@ -63,21 +63,21 @@ namespace Pelvevan.BallColliderBall
                 switch (boxTypeEnum)
                 {
                     case BoxData.BoxTypeEnum.Silver:
-                        if (temp.GetSilverBoxIsCountDown(awardBoxIndex))
+                        if (playerPrefsManage.GetSilverBoxIsCountDown(awardBoxIndex))
                         {
                             boxCurrentStatusEnum = BoxData.BoxCurrentStatusEnum.CountDown;
                         }
 
                         break;
                     case BoxData.BoxTypeEnum.Gold:
-                        if (temp.GetGoldBoxIsCountDown(awardBoxIndex))
+                        if (playerPrefsManage.GetGoldBoxIsCountDown(awardBoxIndex))
                         {
                             boxCurrentStatusEnum = BoxData.BoxCurrentStatusEnum.CountDown;
                         }
 
                         break;
                     case BoxData.BoxTypeEnum.Diamond:
-                        if (temp.GetDiamondBoxIsCountDown(awardBoxIndex))
+                        if (playerPrefsManage.GetDiamondBoxIsCountDown(awardBoxIndex))
                         {
                             boxCurrentStatusEnum = BoxData.BoxCurrentStatusEnum.CountDown;
                         }
@@ -134,7 +134,7 @@ namespace Pelvevan.BallColliderBall
             }
 
 
-            int temp = 0;
+            int unlockedCount = 0;
 
             foreach (var singleAwardBox in singleAwardBoxs)
             {
@@ -149,11 +149,11 @@ namespace Pelvevan.BallColliderBall
 
                 if (boxCurrentStatusEnum == BoxData.BoxCurrentStatusEnum.UnLocked)
                 {
-                    temp++;
+                    unlockedCount++;
                 }
             }
 
-            if (temp == singleAwardBoxs.Count)
+            if (unlockedCount == singleAwardBoxs.Count)
             {
                 nowGuidanceAwardBox = singleAwardBoxs[0];
             }

@@ -263,8 +263,8 @@ namespace Pelvevan.BallColliderBall
                     continue;
                 }
 
-                var v3 = Vector3.Distance(this.selfBallInput.transform.position, tBall.transform.position);
-                if (v3 > distance)
+                var ballDistance = Vector3.Distance(this.selfBallInput.transform.position, tBall.transform.position);
+                if (ballDistance > distance)
                 {
                     continue;
                 }

@@ -105,7 +105,7 @@ namespace Pelvevan.BallColliderBall
     /// </summary>
     public class BallGoBallisticState : FSMState
     {
-        private BallAI fsmBase;
+        private BallAI ballAI;
         private Dictionary<int, BallInputBase> ballInputDict => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage.ballInputDict;
         private BallInputBase targetBallInput;
 
@@ -117,9 +117,9 @@ namespace Pelvevan.BallColliderBall
         public override void OnEnter(FSMBase fsmBase)
         {
             base.OnEnter(fsmBase);
-            this.fsmBase = fsmBase.userData as BallAI;
-            this.fsmBase.funnelModifier.enabled = true;
-            this.fsmBase.isTestiness = true;
+            ballAI = fsmBase.userData as BallAI;
+            ballAI.funnelModifier.enabled = true;
+            ballAI.isTestiness = true;
             SearchTarget();
             if (targetBallInput != null) UpdatePath();
         }
@@ -128,11 +128,11 @@ namespace Pelvevan.BallColliderBall
         {
             List<BallInputBase> ballInputs = new List<BallInputBase>();
 
-            BallInputBase ballPlayerInput = fsmBase.ballGameManage.ballPlayerInput;
+            BallInputBase ballPlayerInput = ballAI.ballGameManage.ballPlayerInput;
             foreach (var dict in ballInputDict)
             {
                 var ballInput = dict.Value;
-                if (ballInput != fsmBase.selfBallInput && ballInput.dataSystem.isDead == false)
+                if (ballInput != ballAI.selfBallInput && ballInput.dataSystem.isDead == false)
                 {
                     int seatIndex = 0;
                     if (ballInputs.Count > 0)
@@ -142,7 +142,7 @@ namespace Pelvevan.BallColliderBall
             }
             if (ballInputs.Count == 0)
             {
-                this.fsmBase.FsmBase.SwitchState(BallAIState.HangOutState);
+                ballAI.FsmBase.SwitchState(BallAIState.HangOutState);
                 return;
             }
             targetBallInput = ballInputs[Random.Range(0, ballInputs.Count)];
@@ -155,42 +155,42 @@ namespace Pelvevan.BallColliderBall
                 SearchTarget();
                 return;
             }
-            if (this.fsmBase.vectorPath == null || this.fsmBase.vectorPath.Count == 0)
+            if (ballAI.vectorPath == null || ballAI.vectorPath.Count == 0)
             {
                 return;
             }
-            var p1 = this.fsmBase.vectorPath[this.fsmBase.pathIndex];
-            var p2 = this.fsmBase.transform.position;
+            var p1 = ballAI.vectorPath[ballAI.pathIndex];
+            var p2 = ballAI.transform.position;
             p2.y = p1.y;
             if (Vector3.Distance(p2, p1) < 1.5f)
             {
-                if (this.fsmBase.vectorPath.Count - this.fsmBase.pathIndex <= 1)
+                if (ballAI.vectorPath.Count - ballAI.pathIndex <= 1)
                 {
                     UpdatePath();
-                    this.fsmBase.pathIndex = 0;
+                    ballAI.pathIndex = 0;
                 }
-                this.fsmBase.pathIndex++;
+                ballAI.pathIndex++;
             }
-            this.fsmBase.SetJoystickDir();
+            ballAI.SetJoystickDir();
         }
 
         private void UpdatePath()
         {
-            this.fsmBase.seeker.StartPath(this.fsmBase.transform.position, targetBallInput.transform.position, (path) =>
+            ballAI.seeker.StartPath(ballAI.transform.position, targetBallInput.transform.position, (path) =>
             {
                 if (path.error)
                 {
-                    this.fsmBase.FsmBase.SwitchState(BallAIState.Suicide);
+                    ballAI.FsmBase.SwitchState(BallAIState.Suicide);
                     return;
                 }
-                this.fsmBase.vectorPath = path.vectorPath;
+                ballAI.vectorPath = path.vectorPath;
             });
         }
 
         public override void OnExit(FSMBase fsmBase)
         {
             base.OnExit(fsmBase);
-            this.fsmBase.funnelModifier.enabled = false;
+            ballAI.funnelModifier.enabled = false;
         }
     }
 }

@@ -54,9 +54,9 @@ namespace Pelvevan.BallColliderBall
         {
             var sq = DOTween.Sequence();
             RectTransform rectTransform = transform.GetComponent<RectTransform>();
-            var startPosY = rectTransform.anchoredPosition;
-            startPosY.y += 50;
-            rectTransform.anchoredPosition = startPosY;
+            var startPos = rectTransform.anchoredPosition;
+            startPos.y += 50;
+            rectTransform.anchoredPosition = startPos;
             var targetY = rectTransform.anchoredPosition.y + 100;
             sq.Append(rectTransform.DOAnchorPosY(targetY, time));
             transform.GetComponent<Text>().DOFade(0, time);
@@ -80,20 +80,20 @@ namespace Pelvevan.BallColliderBall
             for (int i = 0; i < Animators.Length; i++)
             {
                 var aTransform = Animators[i].transform;
-                var largeScale1 = UnityEngine.Random.Range(0.1f, 0.7f);
+                var flyDuration = UnityEngine.Random.Range(0.1f, 0.7f);
                 var tweener = aTransform.DOScale(0, 0.2f);
-                tweener.SetDelay(0.35f + largeScale1);
+                tweener.SetDelay(0.35f + flyDuration);
 
                 Sequence sequence = DOTween.Sequence();
                 sequence.Append(aTransform.DOMove(targetPoss[i], 0.4f));
-                sequence.Append(aTransform.DOMove(aTargetPosition, largeScale1));
+                sequence.Append(aTransform.DOMove(aTargetPosition, flyDuration));
                 sequence.OnComplete(() =>
                 {
                     PlayUICurrencyScaleAnim(targetTran, currencyTypeEnum);
                 });
-                if (largeScale1 > maxTime)
+                if (flyDuration > maxTime)
                 {
-                    maxTime = largeScale1;
+                    maxTime = flyDuration;
                     resSq = sequence;
                 }
             }

@@ -44,32 +44,32 @@ namespace Pelvevan.BallColliderBall
 
         private void SendMessage()
         {
-            int s = (int)totalSeconds;
+            int seconds = (int)totalSeconds;
             iCMgr.SendEvent("gameOver", new Dictionary<string, string>
             {
                 {"kill", ballPlayerInput.dataSystem.killNum.ToString()},
                 {"map",(gameScene.mapSub+1).ToString()},
                 {"force",playerPrefsManage.playerAdditionalForce.ToString()},
                 {"rank",ballPlayerInput.dataSystem.ranking.ToString()},
-                {"duration",s.ToString()},
+                {"duration",seconds.ToString()},
                 {"Dan",playerPrefsManage.danGradingReplaceNum.ToString()},
                 {"Score",ballPlayerInput.dataSystem.addGoldNum.ToString()}
             }, InformationCollection.IcSdkEnum.WGR);
             
             string eventType;
-            if (s < 60)
+            if (seconds < 60)
             {
                 eventType = "time1";
             }
-            else if(s < 120)
+            else if(seconds < 120)
             {
                 eventType = "time2";
             }
-            else if(s < 180)
+            else if(seconds < 180)
             {
                 eventType = "time3";
             }
-            else if(s < 240)
+            else if(seconds < 240)
             {
                 eventType = "time4";
             }

@@ -71,10 +71,10 @@ namespace Pelvevan.BallColliderBall
                 if (_names == null)
                 {
                     _names = new List<string>();
-                    string[] everyLineXEntities = (Resources.Load("names") as TextAsset)?.text.Split(',');
-                    foreach (var TextLine in everyLineXEntities)
+                    string[] nameEntries = (Resources.Load("names") as TextAsset)?.text.Split(',');
+                    foreach (var entry in nameEntries)
                     {
-                        _names.Insert(Random.Range(0, _names.Count), TextLine);
+                        _names.Insert(Random.Range(0, _names.Count), entry);
                     }
                 }
                 return _names;
@@ -127,7 +127,7 @@ namespace Pelvevan.BallColliderBall
             this.gameMainBall = gameMainBall;
             tasksAndAchievementsManage.Init();
             taskTimeLimitManage.Init();
-            danGradingMgr.UpdateGameManageDanGragingData();
+            danGradingMgr.UpdateGameManageDanGradingData();
             if (playerPrefsManage.isOnBgm)
             {
                 audioSourceManage.PlayBgm(BallAudioSourceManage.AudioBgmEnum.hall);
@@ -244,8 +244,8 @@ namespace Pelvevan.BallColliderBall
             get
             {
                 if (_tasksAndAchievementsManage != null) return _tasksAndAchievementsManage;
-                GameObject gameObject = new GameObject("TasksAndAchievementsManage");
-                _tasksAndAchievementsManage = gameObject.AddComponent<TasksAndAchievementsManage>();
+                GameObject go = new GameObject("TasksAndAchievementsManage");
+                _tasksAndAchievementsManage = go.AddComponent<TasksAndAchievementsManage>();
                 _tasksAndAchievementsManage.transform.SetParent(transform);
                 return _tasksAndAchievementsManage;
             }

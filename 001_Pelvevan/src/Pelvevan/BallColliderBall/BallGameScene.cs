@@ -193,8 +193,8 @@ namespace Pelvevan.BallColliderBall
                 }
                 else
                 {
-                    int index = currencyPercentage[currencyPercentage.Count - 1];
-                    currencyPercentage.Add(currencyProportionInfo.appearProportion + index);
+                    int previousTotal = currencyPercentage[currencyPercentage.Count - 1];
+                    currencyPercentage.Add(currencyProportionInfo.appearProportion + previousTotal);
                 }
             }
         }
@@ -236,17 +236,13 @@ namespace Pelvevan.BallColliderBall
         public Vector3 GetBornPos(int bornSubscript)
         {
             bornSubscript %= bornPosList.Count;
-            Vector3 tempPos;
-            tempPos = bornPosList[bornSubscript];
-            return tempPos;
+            return bornPosList[bornSubscript];
         }
 
         public Vector3 GetRandomBornPos()
         {
             int index = Random.Range(0, bornPosList.Count);
-            Vector3 tempPos;
-            tempPos = bornPosList[index];
-            return tempPos;
+            return bornPosList[index];
         }
 
         private void OnDestroy()

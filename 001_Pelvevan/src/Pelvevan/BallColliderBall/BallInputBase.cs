@@ -356,24 +356,23 @@ namespace Pelvevan.BallColliderBall
             if (ballGameManage.isPause)
                 return;
 
-            var otherGC = collision.gameObject;
+            var otherObj = collision.gameObject;
 
-            if (otherGC.CompareTag(BallConst.Tag_Slope))
+            if (otherObj.CompareTag(BallConst.Tag_Slope))
             {
                 isGoRamp = true;
             }
-            else if (otherGC.CompareTag(BallConst.Tag_Player))
+            else if (otherObj.CompareTag(BallConst.Tag_Player))
             {
                 if (ballCar.carAnim != null)
                     ballCar.carAnim.Play("Hit");
 
-                var otherBallInput = otherGC.GetComponent<BallInputBase>();
+                var otherBallInput = otherObj.GetComponent<BallInputBase>();
                 dieCollideAction = otherBallInput.KillEnemy;
 
                 otherBallInput.dataSystem.murdererInput = this;
 
-                var clsPoint = collision.contacts[0];
-                var clsPos = clsPoint.point;
+                var clsPos = collision.contacts[0].point;
 
                 ballGameManage.animatorManage.PlayHitAnim(personAnimator, clsPos, GetAngle(otherBallInput, clsPos));
 
@@ -391,7 +390,7 @@ namespace Pelvevan.BallColliderBall
                 OnCollisionCarEnterDispose();
             }
 
-            if (otherGC.layer == 8)
+            if (otherObj.layer == 8)
             {
                 if (isFly == false) return;
                 isFly = false;
@@ -506,13 +505,11 @@ namespace Pelvevan.BallColliderBall
         {
             var playerInput = ballGameManage.ballPlayerInput;
 
-            var a_Ranking = playerInput.dataSystem.ranking;
+            var playerRanking = playerInput.dataSystem.ranking;
 
             if (gameObject == playerInput.gameObject)
             {
-                var a_isWin = a_Ranking <= 3;
-
-                playerInput.GameOver(a_isWin);
+                playerInput.GameOver(playerRanking <= 3);
 
                 return;
             }
@@ -530,7 +527,7 @@ namespace Pelvevan.BallColliderBall
             if (deadBallNum != values.Count - 1)
                 return;
 
-            var isWin = a_Ranking <= 3;
+            var isWin = playerRanking <= 3;
 
             playerInput.GameOver(isWin);
         }

@@ -61,7 +61,7 @@ namespace Pelvevan.BallColliderBall
                 return;
             }
 
-            var chairID = ballGameManage.ballPlayerInput.dataSystem.ranking;
+            var ranking = ballGameManage.ballPlayerInput.dataSystem.ranking;
 
             var randomNum = UnityEngine.Random.Range(0, 100);
 
@@ -69,7 +69,7 @@ namespace Pelvevan.BallColliderBall
             {
                 var boxType = BoxData.BoxTypeEnum.Silver;
 
-                if (chairID == 1)
+                if (ranking == 1)
                 {
                     if (randomNum <= 20)
                         boxType = BoxData.BoxTypeEnum.Gold;

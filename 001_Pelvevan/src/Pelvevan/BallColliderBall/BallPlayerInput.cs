@@ -110,14 +110,14 @@ namespace Pelvevan.BallColliderBall
 
             JoystickParent.onPressing = (v, o) =>
             {
-                var v_3 = new Vector3(v.x, 0, v.y);
+                var dir = new Vector3(v.x, 0, v.y);
 
-                v_3 = v_3.normalized;
+                dir = dir.normalized;
 
-                if (v_3 == Vector3.zero)
+                if (dir == Vector3.zero)
                     return;
 
-                joystickDir = v_3;
+                joystickDir = dir;
             };
         }
 
@@ -167,8 +167,7 @@ namespace Pelvevan.BallColliderBall
         {
             base.OnDie();
 
-            var foodEnum = BallAudioSourceManage.AudioTypeEnum.Water;
-            ballGameManage.audioSourceManage.PlayAudio(foodEnum, false, ".mp3");
+            ballGameManage.audioSourceManage.PlayAudio(BallAudioSourceManage.AudioTypeEnum.Water, false, ".mp3");
 
         }
 

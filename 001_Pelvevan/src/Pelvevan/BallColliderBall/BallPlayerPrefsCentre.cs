@@ -707,7 +707,7 @@ namespace Pelvevan.BallColliderBall
                 }
             }
         }
-        protected virtual void GoldChange(int changeGold, int lastGold)  { }
+        protected virtual void GoldChange(int newGold, int lastGold)  { }
 
         public event Action<int> GoldChangeAction;
 
@@ -730,7 +730,7 @@ namespace Pelvevan.BallColliderBall
                 }
             }
         }
-        protected virtual void DiamondChange(int changeDiamond, int lastDiamond)  { }
+        protected virtual void DiamondChange(int newDiamond, int lastDiamond)  { }
         public event Action<int> DiamondChangeAction;
         /// <summary>
         /// 是否播放过碎片商城强制要求的引导

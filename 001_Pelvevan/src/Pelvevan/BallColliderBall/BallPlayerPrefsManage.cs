@@ -83,8 +83,8 @@ namespace Pelvevan.BallColliderBall
         protected override void PlayerAdditionalForce(ref int value)
         {
             base.PlayerAdditionalForce(ref value);
-            int n = ballGameManage.refitUpgradeData.engineUpgradeDatas[selfForceUpgradeLevel].realProperty;
-            value += n;
+            int engineForce = ballGameManage.refitUpgradeData.engineUpgradeDatas[selfForceUpgradeLevel].realProperty;
+            value += engineForce;
 
             switch (ballGameManage.danGradingNum)
             {
@@ -102,7 +102,7 @@ namespace Pelvevan.BallColliderBall
                     break;
             }
             
-            value -= n;
+            value -= engineForce;
         }
         
         protected override void ContinuousWinForceChanges(int value)
@@ -129,20 +129,20 @@ namespace Pelvevan.BallColliderBall
             freeBoxGetTime = DateTime.Now.AddMinutes(ballGameManage.boxData.singleFreeBoxAttributes.boxCDTime);
         }
         
-        protected override void GoldChange(int changeGold, int lastGold)
+        protected override void GoldChange(int newGold, int lastGold)
         {
-            base.GoldChange(changeGold,lastGold);
-            int addNumber = changeGold - Gold;
+            base.GoldChange(newGold,lastGold);
+            int addNumber = newGold - Gold;
             if(addNumber<=0) return;
             ballGameManage.iCMgr.SendEvent("Coin", addNumber.ToString(), InformationCollection.IcSdkEnum.WGR);
             allAddGoldNumber += addNumber;
             dailyAddGoldNumber += addNumber;
         }
 
-        protected override void DiamondChange(int changeDiamond, int lastDiamond)
+        protected override void DiamondChange(int newDiamond, int lastDiamond)
         {
-            base.DiamondChange(changeDiamond, lastDiamond);
-            int addNumber = changeDiamond - Diamond;
+            base.DiamondChange(newDiamond, lastDiamond);
+            int addNumber = newDiamond - Diamond;
             if(addNumber<=0) return;
             ballGameManage.iCMgr.SendEvent("Diamonds", addNumber.ToString(), InformationCollection.IcSdkEnum.WGR);
         }
@@ -413,13 +413,13 @@ namespace Pelvevan.BallColliderBall
                     shopInfoLevels = ballGameManage.ballData.TailShopInfos;
                     break;
             }
-            foreach (string t in names)
+            foreach (string ownName in names)
             {
                 foreach (ShopInfoLevel infoLevel in shopInfoLevels)
                 {
                     foreach (ShopInfo info in infoLevel.shopInfos)
                     {
-                        if (info.sprite.name==t && info.level >= supremeLevel)
+                        if (info.sprite.name==ownName && info.level >= supremeLevel)
                         {
                             supremeLevel = info.level;
                         }
@@ -432,8 +432,7 @@ namespace Pelvevan.BallColliderBall
         
         private void SaveRankingData(GameRankList gameRankList)
         {
-            string json = JsonConvert.SerializeObject(gameRankList);
-            rankingData=json;
+            rankingData=JsonConvert.SerializeObject(gameRankList);
         }
 
         public RankData rankData;
@@ -450,8 +449,7 @@ namespace Pelvevan.BallColliderBall
         public void UpdateRankingData()
         {
             if(rankingData.Length==0) return;
-            string json = rankingData;
-            rankData=JsonConvert.DeserializeObject<RankData>(json);
+            rankData=JsonConvert.DeserializeObject<RankData>(rankingData);
         }
     }
 }

@@ -35,27 +35,25 @@ namespace Pelvevan.BallColliderBall
         #endregion
 
         
-        private bool _isUpdateBoxFreeGetTime;
+        private bool _isBoxFreeTimeOver;
         private bool isBoxFreeTimeOver {
             set
             {
                 if (value)
                 {
-                    if (_isUpdateBoxFreeGetTime)
+                    if (_isBoxFreeTimeOver)
                         return;
                     animator.Play("ON");
                     boxShopTimeText.text = "00:00";
                 }
                 else
                 {
-                    var o = boxFreeGetTime - DateTime.Now;
-                    var t = o.ToString();
-                    boxShopTimeText.text = Tool.GetMinuteTimeFormat(t);
-                    if (!_isUpdateBoxFreeGetTime)
+                    boxShopTimeText.text = Tool.GetMinuteTimeFormat((boxFreeGetTime - DateTime.Now).ToString());
+                    if (!_isBoxFreeTimeOver)
                         return;
                     animator.Play("OFF");
                 }
-                _isUpdateBoxFreeGetTime = value;
+                _isBoxFreeTimeOver = value;
             }
         }
 

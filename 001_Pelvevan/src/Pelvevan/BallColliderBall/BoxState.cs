@@ -105,34 +105,34 @@ namespace Pelvevan.BallColliderBall
             singleBox = fsmBase.userData as SingleBox;
 
             var boxData = singleBox.ballGameManage.boxData;
-            var diamondText = singleBox.diamondBuyObj.GetComponentInChildren<UnityEngine.UI.Text>(true);
+            var priceText = singleBox.diamondBuyObj.GetComponentInChildren<UnityEngine.UI.Text>(true);
             switch (singleBox.boxInitTypeEnum)
             {
                 case BoxData.BoxTypeEnum.Silver:
                     silverBoxBuyGold = boxData.singleSilverBoxAttributes.boxBuyGold;
 
-                    diamondText = singleBox.goldBuyObj.GetComponentInChildren<UnityEngine.UI.Text>(true);
-                    diamondText.text = silverBoxBuyGold.ToString();
+                    priceText = singleBox.goldBuyObj.GetComponentInChildren<UnityEngine.UI.Text>(true);
+                    priceText.text = silverBoxBuyGold.ToString();
                     singleBox.goldBuyObj.SetActive(true);
                     break;
                 case BoxData.BoxTypeEnum.Gold:
                     goldBoxBuyDiamond = boxData.singleGoldBoxAttributes.boxBuyDiamond;
-                    diamondText.text = goldBoxBuyDiamond.ToString();
+                    priceText.text = goldBoxBuyDiamond.ToString();
                     singleBox.diamondBuyObj.SetActive(true);
                     break;
                 case BoxData.BoxTypeEnum.Diamond:
                     diamondBoxBuyDiamond = boxData.singleDiamondBoxAttributes.boxBuyDiamond;
-                    diamondText.text = diamondBoxBuyDiamond.ToString();
+                    priceText.text = diamondBoxBuyDiamond.ToString();
                     singleBox.diamondBuyObj.SetActive(true);
                     break;
                 case BoxData.BoxTypeEnum.Rare:
                     rareBoxBuyDiamond = boxData.singleRareBoxAttributes.boxBuyDiamond;
-                    diamondText.text = rareBoxBuyDiamond.ToString();
+                    priceText.text = rareBoxBuyDiamond.ToString();
                     singleBox.diamondBuyObj.SetActive(true);
                     break;
                 case BoxData.BoxTypeEnum.Ordinary:
                     ordinaryBoxBuyDiamond = boxData.singleOrdinaryBoxAttributes.boxBuyDiamond;
-                    diamondText.text = ordinaryBoxBuyDiamond.ToString();
+                    priceText.text = ordinaryBoxBuyDiamond.ToString();
                     singleBox.diamondBuyObj.SetActive(true);
                     break;
                 case BoxData.BoxTypeEnum.Free:

@@ -37,9 +37,9 @@ namespace Pelvevan.BallColliderBall
             audioSourceManage.PlayAudio(BallAudioSourceManage.AudioTypeEnum.Button, false,".wav");
         }
 
-        private void PlayToggleAudio(bool inOn)
+        private void PlayToggleAudio(bool isOn)
         {
-            if (inOn)
+            if (isOn)
             {
                 audioSourceManage.PlayAudio(BallAudioSourceManage.AudioTypeEnum.Button, false,".wav");
             }

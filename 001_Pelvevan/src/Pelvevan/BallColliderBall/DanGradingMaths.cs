@@ -14,10 +14,7 @@ namespace Pelvevan.BallColliderBall
             danGradingNum = Mathf.Clamp(danGradingNum, 1, 7);
             starNum = Mathf.Clamp(starNum, 0, 999);
             levelNum = Mathf.Clamp(levelNum, 1, 7);
-            var DanGradingNum = starNum;
-            var LevelNum = levelNum * 1000;
-            var DanGradingNum1 = danGradingNum * 1000000;
-            danGradingReplaceNum = DanGradingNum + LevelNum + DanGradingNum1;
+            danGradingReplaceNum = starNum + levelNum * 1000 + danGradingNum * 1000000;
         }
 
         private void GetDanGradingData(int danGradingReplaceNum)

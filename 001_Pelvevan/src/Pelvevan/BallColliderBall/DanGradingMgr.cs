@@ -45,10 +45,10 @@ namespace Pelvevan.BallColliderBall
         private void SaveData(int DanGradingReplaceNum)
         {
             ballGameManage.playerPrefsManage.danGradingReplaceNum = DanGradingReplaceNum;
-            UpdateGameManageDanGragingData();
+            UpdateGameManageDanGradingData();
         }
 
-        public void UpdateGameManageDanGragingData()
+        public void UpdateGameManageDanGradingData()
         {
             var danGradingData = Tool.GetDanGradingData(ballGameManage.playerPrefsManage.danGradingReplaceNum);
             ballGameManage.danGradingNum = danGradingData.danGradingNum;

@@ -13,18 +13,18 @@ namespace Pelvevan.BallColliderBall
         
         private void OnEnable()
         {
-            UndataDiamondText(ballGameManage.playerPrefsManage.Diamond);
-            ballGameManage.playerPrefsManage.DiamondChangeAction += UndataDiamondText;
+            UpdateDiamondText(ballGameManage.playerPrefsManage.Diamond);
+            ballGameManage.playerPrefsManage.DiamondChangeAction += UpdateDiamondText;
         }
         private void OnDisable()
         {
-            ballGameManage.playerPrefsManage.DiamondChangeAction -= UndataDiamondText;
+            ballGameManage.playerPrefsManage.DiamondChangeAction -= UpdateDiamondText;
         }
 
-        private void UndataDiamondText(int goldNum)
+        private void UpdateDiamondText(int diamondNum)
         {
             if(diamondText==null)return;
-            diamondText.text = goldNum.ToString();
+            diamondText.text = diamondNum.ToString();
         }
     }
 }

@@ -14,17 +14,17 @@ namespace Pelvevan.BallColliderBall
 
         private void OnEnable()
         {
-            UndataGoldText(ballGameManage.playerPrefsManage.Gold);
+            UpdateGoldText(ballGameManage.playerPrefsManage.Gold);
 
-            ballGameManage.playerPrefsManage.GoldChangeAction += UndataGoldText;
+            ballGameManage.playerPrefsManage.GoldChangeAction += UpdateGoldText;
         }
 
         private void OnDisable()
         {
-            ballGameManage.playerPrefsManage.GoldChangeAction -= UndataGoldText;
+            ballGameManage.playerPrefsManage.GoldChangeAction -= UpdateGoldText;
         }
 
-        private void UndataGoldText(int goldNum)
+        private void UpdateGoldText(int goldNum)
         {
             if (goldText == null)
                 return;

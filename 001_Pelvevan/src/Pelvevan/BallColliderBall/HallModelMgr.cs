@@ -25,11 +25,11 @@ namespace Pelvevan.BallColliderBall{
         /// <summary> 更新试玩模型 </summary>
         public void UpdateModel()
         {
-            foreach (GameObject t in showModel)
+            foreach (GameObject model in showModel)
             {
-                if (t != null)
+                if (model != null)
                 {
-                    Destroy(t);
+                    Destroy(model);
                 }
             }
             showModel.Clear();
@@ -55,9 +55,9 @@ namespace Pelvevan.BallColliderBall{
         //  为了让四等车完整显示
         private void ChangeShowModelScale(string carName)
         {
-            string[] temp = new []{"CarLevel_2_4","CarLevel_3_2","CarLevel_3_3"};                //  特定的车名字
+            string[] shrunkCarNames = new []{"CarLevel_2_4","CarLevel_3_2","CarLevel_3_3"};                //  特定的车名字
             
-            if (temp.Any((tempCarName => tempCarName == carName)))
+            if (shrunkCarNames.Any((tempCarName => tempCarName == carName)))
             {
                 showModelObj.transform.position = new Vector3(0, 0.26f, 0);
                 showModelObj.transform.localScale = Vector3.one * 0.7f;
@@ -127,10 +127,10 @@ namespace Pelvevan.BallColliderBall{
         private void PrepareShadow(GameObject obj)
         {
             int layer = LayerMask.NameToLayer("Player");
-            Transform[] trans = obj.GetComponentsInChildren<Transform>(true);
-            foreach (var i in trans)
+            Transform[] transforms = obj.GetComponentsInChildren<Transform>(true);
+            foreach (var child in transforms)
             {
-                i.gameObject.layer = layer;
+                child.gameObject.layer = layer;
             }
         }
 

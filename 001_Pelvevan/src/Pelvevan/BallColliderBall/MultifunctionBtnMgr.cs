@@ -62,7 +62,7 @@ namespace Pelvevan.BallColliderBall{
 			UITaskAndAchievements task = ballGameManage.CreateUIPanel<UITaskAndAchievements>(BallConst.UITaskAndAchievements, true);
 			task.OnCloseCall = () =>
 			{
-				ballGameManage.uiBallHall.remindMgr.UpdateTaskBtnMake();
+				ballGameManage.uiBallHall.remindMgr.UpdateTaskBtnMark();
 			};
 			OnMultifunctionBtn();
 		}
@@ -79,7 +79,7 @@ namespace Pelvevan.BallColliderBall{
 				//  更新模型
 				ballGameManage.uiBallHall.hallModelMgr.UpdateModel();
 				//  提醒
-				ballGameManage.uiBallHall.remindMgr.UpdateSignInBtnMake();
+				ballGameManage.uiBallHall.remindMgr.UpdateSignInBtnMark();
 			};
 			OnMultifunctionBtn();
 		}

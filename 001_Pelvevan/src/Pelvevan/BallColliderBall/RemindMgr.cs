@@ -20,10 +20,10 @@ namespace Pelvevan.BallColliderBall
             multifunctionBtnMgr = ballGameManage.uiBallHall.GetComponentInChildren<MultifunctionBtnMgr>();
             if (playerPrefsManage.gameStartsNumber == 0) return;
             UpdateSkinBtnMark();
-            UpdateSignInBtnMake();
+            UpdateSignInBtnMark();
             UpdateRankingBtnMark();
             UpdateSettingBtnMark();
-            UpdateTaskBtnMake();
+            UpdateTaskBtnMark();
             UpdateDebrisBoxGetTime();
         }
         void Update()
@@ -147,18 +147,18 @@ namespace Pelvevan.BallColliderBall
         {
             var targetObj = ballGameManage.uiBallHall.skinBtn.gameObject;
             var noObjs = playerPrefsManage.GetNoObjs();
-            bool isTrue = false;
+            bool hasReceivableDanSkin = false;
             var cur = Tool.GetDanGradingData(playerPrefsManage.highestDanGradingReplaceNum);
             foreach (var e in noObjs)
             {
                 if (e.buyEnum == ShopInfo.BuyEnum.DanGet && cur.danGradingNum >= ((int) e.danGradingEnum))
                 {
-                    isTrue = true;
+                    hasReceivableDanSkin = true;
                     break;
                 }
             }
 
-            if (isTrue)
+            if (hasReceivableDanSkin)
             {
                 ShowRemindMake(targetObj, RemindDirectionEnum.TopLeft, null, RemindDirectionEnum.TopRight);
             }
@@ -171,7 +171,7 @@ namespace Pelvevan.BallColliderBall
         /// <summary>
         /// 更新签到按钮的标记
         /// </summary>
-        public void UpdateSignInBtnMake()
+        public void UpdateSignInBtnMark()
         {
             string SIGN = "SignData";
             var signData = DateTime.Parse(PlayerPrefs.GetString(SIGN, DateTime.MinValue.ToString()));
@@ -192,7 +192,7 @@ namespace Pelvevan.BallColliderBall
         /// <summary>
         /// 更新任务按钮的标记
         /// </summary>
-        public void UpdateTaskBtnMake()
+        public void UpdateTaskBtnMark()
         {
             var targetObj = multifunctionBtnMgr.taskBtn.gameObject;
             var subjoin = multifunctionBtnMgr.multifunctionBtn.gameObject;
@@ -297,13 +297,13 @@ namespace Pelvevan.BallColliderBall
         
         GameObject CreateRemindMakeObj(GameObject targetObj, RemindDirectionEnum remindDirectionEnum)
         {
-            GameObject _tObj = ballGameManage.CreateGameObj(BallConst.RemindMake, targetObj);
-            var rt = _tObj.GetComponent<RectTransform>();
+            GameObject remindMakeObj = ballGameManage.CreateGameObj(BallConst.RemindMake, targetObj);
+            var rt = remindMakeObj.GetComponent<RectTransform>();
             var sizeDelta = rt.sizeDelta;
             SetInsetAndSizeFromParentEdget(rt, remindDirectionEnum);
             rt.sizeDelta = sizeDelta;
             
-            return _tObj;
+            return remindMakeObj;
         }
         void SetInsetAndSizeFromParentEdget(RectTransform rectTransform, RemindDirectionEnum remindDirectionEnum)
         {

@@ -100,9 +100,9 @@ namespace Pelvevan.BallColliderBall
         {
             base.OnEnter(fsmBase);
 
-            var umkb = singleBox.ballGameManage.CreateUIPanel<UIOpenBoxMgr>(BallConst.UIOpenBoxMgr, true);
-            umkb.Init(singleBox.boxInitTypeEnum);
-            umkb.OnCloseCall = () =>
+            var uiOpenBoxMgr = singleBox.ballGameManage.CreateUIPanel<UIOpenBoxMgr>(BallConst.UIOpenBoxMgr, true);
+            uiOpenBoxMgr.Init(singleBox.boxInitTypeEnum);
+            uiOpenBoxMgr.OnCloseCall = () =>
             {
                 fsmBase.SwitchState(singleBox.boxInitCurrentStatusEnum);
                 UnityEngine.Object.Destroy(singleBox.gameObject);
@@ -209,9 +209,9 @@ namespace Pelvevan.BallColliderBall
 
         }
 
-        private void RewardedResult(bool b)
+        private void RewardedResult(bool isNoError)
         {
-            if (!b)
+            if (!isNoError)
                 return;
 
             if (singleBox.boxInitTypeEnum == BoxData.BoxTypeEnum.Free)

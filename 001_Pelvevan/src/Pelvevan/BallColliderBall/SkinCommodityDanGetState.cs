@@ -38,16 +38,16 @@ namespace Pelvevan.BallColliderBall
         private bool GetIsSwitchState()
         {
             string commodityName = skinCommodity.commodityImage.sprite.name;
-            BallPlayerPrefsManage PlayerPrefs = skinCommodity.playerPrefsManage;
+            BallPlayerPrefsManage playerPrefsManage = skinCommodity.playerPrefsManage;
 
-            if (PlayerPrefs.IsOwn(commodityName))
+            if (playerPrefsManage.IsOwn(commodityName))
             {
                 //已拥有
                 skinCommodity.fsmBase.SwitchState(SkinCommodityTypeEnum.WaitingUse);
                 return true;
             }
 
-            DanGradingData danGradingData = Tool.GetDanGradingData(PlayerPrefs.highestDanGradingReplaceNum);
+            DanGradingData danGradingData = Tool.GetDanGradingData(playerPrefsManage.highestDanGradingReplaceNum);
             if (danGradingData.danGradingNum >= (int)skinCommodity.shopInfo.danGradingEnum)
             {
                 skinCommodity.fsmBase.SwitchState(SkinCommodityTypeEnum.WaitingReceive);

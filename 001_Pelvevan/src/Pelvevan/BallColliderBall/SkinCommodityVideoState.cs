@@ -77,9 +77,9 @@ namespace Pelvevan.BallColliderBall
             videoNumberText.text = $"{allWatchAdNum}/{commodityVideoNumber}";
         }
 
-        private void RewardedResult(bool b)
+        private void RewardedResult(bool isNoError)
         {
-            if (!b)
+            if (!isNoError)
             {
                 return;
             }

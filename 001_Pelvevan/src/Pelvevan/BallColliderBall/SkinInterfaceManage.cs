@@ -29,19 +29,19 @@ namespace Pelvevan.BallColliderBall
         {
             ChangeSkinSelect(true, SkinSelectEnum.Person);
 
-            personToggle.onValueChanged.AddListener(inOn =>
+            personToggle.onValueChanged.AddListener(isOn =>
             {
-                ChangeSkinSelect(inOn, SkinSelectEnum.Person);
+                ChangeSkinSelect(isOn, SkinSelectEnum.Person);
             });
 
-            carToggle.onValueChanged.AddListener(inOn =>
+            carToggle.onValueChanged.AddListener(isOn =>
             {
-                ChangeSkinSelect(inOn, SkinSelectEnum.Car);
+                ChangeSkinSelect(isOn, SkinSelectEnum.Car);
             });
 
-            tailToggle.onValueChanged.AddListener(inOn =>
+            tailToggle.onValueChanged.AddListener(isOn =>
             {
-                ChangeSkinSelect(inOn, SkinSelectEnum.Tail);
+                ChangeSkinSelect(isOn, SkinSelectEnum.Tail);
             });
         }
 

@@ -34,9 +34,9 @@ namespace Pelvevan.BallColliderBall
         }
 
 
-        private void RewardedResult(bool b) 
+        private void RewardedResult(bool isNoError) 
         {
-            if (!b) return;
+            if (!isNoError) return;
             singleBox.fsmBase.SwitchState(BoxData.BoxCurrentStatusEnum.AlreadyOpen);
             singleBox.playerPrefsManage.allWatchAdNum++;
             singleBox.playerPrefsManage.dailyWatchAdNumber++;

@@ -133,7 +133,7 @@ namespace Pelvevan.BallColliderBall
                 .OnCloseCall = delegate
                 {
                     hallModelMgr.UpdateModel();
-                    remindMgr.UpdateSignInBtnMake();
+                    remindMgr.UpdateSignInBtnMark();
                 };
         }
 
