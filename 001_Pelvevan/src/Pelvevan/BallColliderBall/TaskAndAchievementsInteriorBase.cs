@@ -57,10 +57,10 @@ namespace Pelvevan.BallColliderBall
 
             isAccomplish = completeNum >= targetNum;
             
-            var imags = gatherBtn.GetComponentsInChildren<Image>();
+            var images = gatherBtn.GetComponentsInChildren<Image>();
             if (isAccomplish)
             {
-                foreach (var image in imags)
+                foreach (var image in images)
                 {
                     image.material = null;
                 }
@@ -68,7 +68,7 @@ namespace Pelvevan.BallColliderBall
             }
             else
             {
-                foreach (var image in imags)
+                foreach (var image in images)
                 {
                     image.material = ballGameManage.imageGreyMaterial;
                 }

@@ -200,11 +200,11 @@ namespace Pelvevan.BallColliderBall
             taskDailyInfos = new List<TaskDailyInfo>();
             Tool.ForeachEnum<TaskDailyTypeEnum>(t =>
             {
-                var taskTimeLimitInfo = new TaskDailyInfo()
+                var taskDailyInfo = new TaskDailyInfo()
                 {
                     taskDailyTypeEnum = t
                 };
-                taskDailyInfos.Add(taskTimeLimitInfo);
+                taskDailyInfos.Add(taskDailyInfo);
             });
         }
 
@@ -217,11 +217,11 @@ namespace Pelvevan.BallColliderBall
             achievementInfos = new List<AchievementInfo>();
             Tool.ForeachEnum<AchievementTypeEnum>(t =>
             {
-                var taskTimeLimitInfo = new AchievementInfo()
+                var achievementInfo = new AchievementInfo()
                 {
                     achievementTypeEnum = t
                 };
-                achievementInfos.Add(taskTimeLimitInfo);
+                achievementInfos.Add(achievementInfo);
             });
         }
 

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
     {
         private TaskTimeLimitManage taskTimeLimitManage;
 
-        private BallGameManage _ballGameManageBase;
+        private BallGameManage _ballGameManage;
 
         private BallInputBase targetBall; //追
 
@@ -30,17 +30,17 @@ namespace Pelvevan.BallColliderBall
             taskTimeLimitManage.uiTaskTimeLimit.SetSliderActive(true);
             taskTimeLimitManage.uiTaskTimeLimit.UpdateSlider(0, 1);
 
-            _ballGameManageBase = taskTimeLimitManage.ballGameManage;
+            _ballGameManage = taskTimeLimitManage.ballGameManage;
 
             #region 随机选取一个非玩家的生物
 
-            Dictionary<int, BallInputBase> ballInputBases = _ballGameManageBase.ballInputDict;
+            Dictionary<int, BallInputBase> ballInputBases = _ballGameManage.ballInputDict;
 
             List<BallInputBase> canDieBalls = new List<BallInputBase>();
 
             foreach (var item in ballInputBases)
             {
-                if (item.Value != _ballGameManageBase.ballPlayerInput)
+                if (item.Value != _ballGameManage.ballPlayerInput)
                 {
                     canDieBalls.Add(item.Value);
                 }
@@ -57,7 +57,7 @@ namespace Pelvevan.BallColliderBall
             #region 追踪标记
 
             aimingMarkObj =
-                _ballGameManageBase.CreateGameObj(
+                _ballGameManage.CreateGameObj(
                     BallConst.ChaseMark,
                     targetBall.aimingMarkObj);
             aimingMarkObj.transform.localPosition = Vector3.zero;
@@ -71,7 +71,7 @@ namespace Pelvevan.BallColliderBall
         private void TargetDie(BallDataSystem dataSystem)
         {
             taskTimeLimitManage.uiTaskTimeLimit.UpdateSlider(1, 1);
-            taskTimeLimitManage.isComplete = dataSystem.murdererInput == _ballGameManageBase.ballPlayerInput;
+            taskTimeLimitManage.isComplete = dataSystem.murdererInput == _ballGameManage.ballPlayerInput;
 
             taskTimeLimitManage.fsmBase.SwitchState(TaskAndAchivevmentData.TaskTimeLimitTypeEnum.End);
         }

@@ -7,7 +7,7 @@ namespace Pelvevan.BallColliderBall
     {
         private TaskTimeLimitManage taskTimeLimitManage;
 
-        private BallGameManage _ballGameManageBase;
+        private BallGameManage _ballGameManage;
         
         private TaskTimeLimitInfo taskTimeLimitInfo;
         private System.DateTime targetDateTime;
@@ -24,9 +24,9 @@ namespace Pelvevan.BallColliderBall
 
             taskTimeLimitManage = fsmBase.userData as TaskTimeLimitManage;
             
-            _ballGameManageBase = taskTimeLimitManage.ballGameManage;
+            _ballGameManage = taskTimeLimitManage.ballGameManage;
             
-            taskTimeLimitInfo = _ballGameManageBase.TaskAndAchivevmentData
+            taskTimeLimitInfo = _ballGameManage.TaskAndAchivevmentData
                 .GetTaskTimeLimitInfo((TaskAndAchivevmentData.TaskTimeLimitTypeEnum)GetStateID());
 
             targetDateTime = System.DateTime.Now.AddMinutes(taskTimeLimitInfo.targetNum);
@@ -46,11 +46,9 @@ namespace Pelvevan.BallColliderBall
                 return;
             }
 
-            TimeSpan temp = targetDateTime- System.DateTime.Now;
+            TimeSpan remaining = targetDateTime- System.DateTime.Now;
 
-            string str = Tool.GetMinuteTimeFormat(temp.ToString());
-            
-            taskTimeLimitManage.uiTaskTimeLimit.UpdateRateText(str);
+            taskTimeLimitManage.uiTaskTimeLimit.UpdateRateText(Tool.GetMinuteTimeFormat(remaining.ToString()));
 
         }
         

@@ -18,10 +18,10 @@ namespace Pelvevan.BallColliderBall
 
         public static void ForeachEnum<T>(Action<T> action)
         {
-            var types = Enum.GetValues(typeof(T));
-            foreach (T type in types)
+            var values = Enum.GetValues(typeof(T));
+            foreach (T value in values)
             {
-                action.Invoke(type);
+                action.Invoke(value);
             }
         }
 
@@ -81,8 +81,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         public static string GetHourTimeFormat(string timeStr)
         {
-            timeStr = timeStr.Substring(0, 8);
-            return timeStr;
+            return timeStr.Substring(0, 8);
         }
 
         /// <summary>
@@ -90,8 +89,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         public static string GetMinuteTimeFormat(string timeStr)
         {
-            timeStr = timeStr.Substring(3, 5);
-            return timeStr;
+            return timeStr.Substring(3, 5);
         }
         
         #endregion
@@ -174,9 +172,8 @@ namespace Pelvevan.BallColliderBall
         /// <returns></returns>
         public static int FindNum(int num, int n)
         {
-            int temp = (int)Math.Pow(10, n);
-            int result = (num - num / temp * temp) * 10 / temp;
-            return result;
+            int powerOfTen = (int)Math.Pow(10, n);
+            return (num - num / powerOfTen * powerOfTen) * 10 / powerOfTen;
         }
 
         #endregion

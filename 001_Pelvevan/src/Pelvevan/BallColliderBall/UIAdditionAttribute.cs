@@ -39,7 +39,7 @@ namespace Pelvevan.BallColliderBall
         {
             //随机三个或者四个，默认不可用
             //3个属性的概率是50%
-            int randomInt = UnityEngine.Random.Range(0, 100) < 50?3:4;
+            int attributeCount = UnityEngine.Random.Range(0, 100) < 50?3:4;
             attributeAnimators = new List<Animator>()
             {
                 goldAdditionAnim,
@@ -47,10 +47,10 @@ namespace Pelvevan.BallColliderBall
                 speedAdditionAnim,
                 stabilizationAdditionAnim
             };
-            while(attributeAnimators.Count != randomInt)
+            while(attributeAnimators.Count != attributeCount)
             {
-                var r = UnityEngine.Random.Range(0, attributeAnimators.Count);
-                attributeAnimators.RemoveAt(r);
+                var removeIndex = UnityEngine.Random.Range(0, attributeAnimators.Count);
+                attributeAnimators.RemoveAt(removeIndex);
             }
 
             foreach (var e in attributeAnimators)
@@ -60,7 +60,7 @@ namespace Pelvevan.BallColliderBall
             }
         }
 
-        void AddAttrobute()
+        void AddAttribute()
         {
             foreach (var e in attributeAnimators)
             {
@@ -91,11 +91,11 @@ namespace Pelvevan.BallColliderBall
             abBtn.onClick.AddListener(OnAdBtn);
         }
         
-        void RewardedResult(bool b)
+        void RewardedResult(bool isNoError)
         {
-            if (!b) return;
+            if (!isNoError) return;
             ballGameManage.iCMgr.SendEvent("ad_booster", InformationCollection.IcSdkEnum.All);
-            AddAttrobute();
+            AddAttribute();
             ballGameManage.playerPrefsManage.allWatchAdNum += 1;
             ballGameManage.playerPrefsManage.dailyWatchAdNumber += 1;
         }
@@ -109,8 +109,7 @@ namespace Pelvevan.BallColliderBall
         {
             ballGameManage.iCMgr.SendEvent("vedioExtra", InformationCollection.IcSdkEnum.All);
             var adManage = ballGameManage.adManage;
-            var b = adManage.IsRewardedLoaded;
-            if (b)
+            if (adManage.IsRewardedLoaded)
             {
                 adManage.RewardedResult = RewardedResult;
                 adManage.Play((int)ADCenter.enAdType.Rewarded);

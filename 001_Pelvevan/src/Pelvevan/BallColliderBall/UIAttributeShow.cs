@@ -32,30 +32,30 @@ namespace Pelvevan.BallColliderBall
         private void Start()
         {
             var dataSystem = ballGameManage.ballPlayerInput.dataSystem;
-            var nowNum = 0;
+            var slotIndex = 0;
 
             if (dataSystem.skinGoldAddition != 0)
             {
-                SetImage(nowNum, goldSprite, $"+{dataSystem.skinGoldAddition}%");
-                nowNum++;
+                SetImage(slotIndex, goldSprite, $"+{dataSystem.skinGoldAddition}%");
+                slotIndex++;
             }
             if (dataSystem.skinForceAddition != 0)
             {
-                SetImage(nowNum, forceSprite, $"+{dataSystem.skinForceAddition}");
-                nowNum++;
+                SetImage(slotIndex, forceSprite, $"+{dataSystem.skinForceAddition}");
+                slotIndex++;
             }
             if (dataSystem.skinSpeedAddition != 0)
             {
-                SetImage(nowNum, speedSprite, $"+{dataSystem.skinSpeedAddition}");
-                nowNum++;
+                SetImage(slotIndex, speedSprite, $"+{dataSystem.skinSpeedAddition}");
+                slotIndex++;
             }
             if (dataSystem.skinStabilizationAddition != 0)
             {
-                SetImage(nowNum, stabilizatSprite, $"+{dataSystem.skinStabilizationAddition}");
+                SetImage(slotIndex, stabilizatSprite, $"+{dataSystem.skinStabilizationAddition}");
             }
         }
 
-        private void SetImage(int index, Sprite sprite, string addditionAttribute)
+        private void SetImage(int index, Sprite sprite, string additionText)
         {
             var go = images[index].gameObject;
 
@@ -63,7 +63,7 @@ namespace Pelvevan.BallColliderBall
             var text = go.GetComponentInChildren<Text>(true);
 
             image.sprite = sprite;
-            text.text = addditionAttribute;
+            text.text = additionText;
 
             go.SetActive(true);
         }

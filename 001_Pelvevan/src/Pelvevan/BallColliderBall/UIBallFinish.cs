@@ -151,23 +151,23 @@ namespace Pelvevan.BallColliderBall
 
 		private void InitAuraImage()
 		{
-			Sprite trophySprite;
+			Sprite auraSprite;
 
 			if (isWin)
 			{
-				trophySprite = auraSprites[0];
+				auraSprite = auraSprites[0];
 			}
 			else
 			{
-				trophySprite = isPromotedLevel ? auraSprites[1] : null;
+				auraSprite = isPromotedLevel ? auraSprites[1] : null;
 			}
 
-			if (trophySprite == null)
+			if (auraSprite == null)
 			{
 				return;
 			}
 
-			auraImage.sprite = trophySprite;
+			auraImage.sprite = auraSprite;
 			auraImage.gameObject.SetActive(true);
 		}
 
@@ -175,23 +175,23 @@ namespace Pelvevan.BallColliderBall
 		{
 			if (isWin && ballDataSystem.ranking <= 3)
 			{
-				Sprite trophySpriteSprite = null;
+				Sprite trophySprite = null;
 				switch (ballDataSystem.ranking)
 				{
 					case 1:
-						trophySpriteSprite = trophySprites[0];
+						trophySprite = trophySprites[0];
 						break;
 					case 2:
-						trophySpriteSprite = trophySprites[1];
+						trophySprite = trophySprites[1];
 						break;
 					case 3:
-						trophySpriteSprite = trophySprites[2];
+						trophySprite = trophySprites[2];
 						break;
 					default:
 						break;
 				}
 
-				rankingImage.sprite = trophySpriteSprite;
+				rankingImage.sprite = trophySprite;
 				rankingImage.gameObject.SetActive(true);
 			}
 			else

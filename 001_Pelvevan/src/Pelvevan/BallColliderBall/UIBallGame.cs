@@ -71,10 +71,10 @@ namespace Pelvevan.BallColliderBall
 					throw new ArgumentOutOfRangeException();
 			}
 
-			var go = ballGameManage.CreateUIPanel<Transform>(prefabPath);
+			var modeTransform = ballGameManage.CreateUIPanel<Transform>(prefabPath);
 
-			go.SetSiblingIndex(this.transform.GetSiblingIndex());
-			iuiBallGameMode = go.GetComponent<IuiBallGameMode>();
+			modeTransform.SetSiblingIndex(this.transform.GetSiblingIndex());
+			iuiBallGameMode = modeTransform.GetComponent<IuiBallGameMode>();
 			iuiBallGameMode.Init();
 		}
 
@@ -219,12 +219,12 @@ namespace Pelvevan.BallColliderBall
 				}
 			}
 
-			var needDoubleKill = kill >= 10;
+			var isTwoDigitKill = kill >= 10;
 			var killImage = killEffectObj.transform.Find("killImage_1").GetComponent<Image>();
 
 			var killImage2 = killEffectObj.transform.Find("killImage_2").GetComponent<Image>();
 
-			if (!needDoubleKill)
+			if (!isTwoDigitKill)
 			{
 				killImage.sprite = killSprites[kill];
 				killImage2.gameObject.SetActive(false);

@@ -46,9 +46,7 @@ namespace Pelvevan.BallColliderBall
 			if (awardCountDownTime > DateTime.Now)
 			{
 				var timeSpan = (awardCountDownTime - DateTime.Now);
-				var text = timeSpan.ToString();
-				text = text.Substring(3, 5);
-				countDownText.text = text;
+				countDownText.text = timeSpan.ToString().Substring(3, 5);
 				return;
 			}
 

@@ -50,9 +50,7 @@ namespace Pelvevan.BallColliderBall
 			if (promotedCountDownTime > DateTime.Now)
 			{
 				var timeSpan = (promotedCountDownTime - DateTime.Now);
-				var text = timeSpan.ToString();
-				text = text.Substring(3, 5);
-				countDownText.text = text;
+				countDownText.text = timeSpan.ToString().Substring(3, 5);
 				return;
 			}
 
@@ -76,7 +74,7 @@ namespace Pelvevan.BallColliderBall
 				isSuccessfulPromotion = true;
 				achieveImageObj.gameObject.SetActive(true);
 				successfullyImageObj.gameObject.SetActive(true);
-				Invoke("HindSuccessfullyImage", 2f);
+				Invoke("HideSuccessfullyImage", 2f);
 			}
 
 			currentKillText.text = $"{killNum}/<color=white>{ballGameManage.ballData.promotedKillNum}</color>";
@@ -97,14 +95,14 @@ namespace Pelvevan.BallColliderBall
 			promotedRankingText.text = rankingNum.ToString();
 		}
 
-		private void HindSuccessfullyImage()
+		private void HideSuccessfullyImage()
 		{
 			successfullyImageObj.GetComponent<Animator>().Play("PlayBackwards");
 		}
 
 		private void OnDestroy()
 		{
-			CancelInvoke("HindSuccessfullyImage");
+			CancelInvoke("HideSuccessfullyImage");
 		}
 	}
 }

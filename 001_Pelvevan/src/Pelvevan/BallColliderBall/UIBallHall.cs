@@ -53,7 +53,7 @@ namespace Pelvevan.BallColliderBall
             InitBtn();
             Init3DRotation();
             InitHallModelMgr();
-            PlayAddGodAnim();
+            PlayAddGoldAnim();
             ballGameManage.oldDanGradingReplaceNum = ballGameManage.playerPrefsManage.danGradingReplaceNum;
             UpdateDailyTask();
             InitUIUnlockedCompetition();
@@ -184,7 +184,7 @@ namespace Pelvevan.BallColliderBall
             }));
         }
 
-        private void PlayAddGodAnim()
+        private void PlayAddGoldAnim()
         {
             if (!ballGameManage.isBureauAddGold) return;
             BallDotweenManage.PlayHallAddGoldAnim(Vector3.zero);

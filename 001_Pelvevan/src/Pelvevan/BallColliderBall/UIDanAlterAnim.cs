@@ -27,14 +27,14 @@ namespace Pelvevan.BallColliderBall
         public void Init(System.Action completeAction)
         {
             this.completeAction = completeAction;
-            int oldDanGradingNum = ballGameManage.oldDanGradingReplaceNum;
-            int newDanGradingNum = ballGameManage.playerPrefsManage.danGradingReplaceNum;
-            oldDanGradingData = Tool.GetDanGradingData(oldDanGradingNum);
-            newDanGradingData = Tool.GetDanGradingData(newDanGradingNum);
+            int oldDanGradingReplaceNum = ballGameManage.oldDanGradingReplaceNum;
+            int newDanGradingReplaceNum = ballGameManage.playerPrefsManage.danGradingReplaceNum;
+            oldDanGradingData = Tool.GetDanGradingData(oldDanGradingReplaceNum);
+            newDanGradingData = Tool.GetDanGradingData(newDanGradingReplaceNum);
            
 
-            oldUiDanGrading.Init(oldDanGradingNum);
-            newUiDanGrading.Init(newDanGradingNum);
+            oldUiDanGrading.Init(oldDanGradingReplaceNum);
+            newUiDanGrading.Init(newDanGradingReplaceNum);
 
             if (oldDanGradingData.levelNum != newDanGradingData.levelNum ||
                 oldDanGradingData.danGradingNum != newDanGradingData.danGradingNum)

@@ -50,10 +50,10 @@ namespace Pelvevan.BallColliderBall
             InitBtn();
             InitAd();
             InitGold();
-            InifOfflineTimeText();
+            InitOfflineTimeText();
         }
 
-        private void InifOfflineTimeText()
+        private void InitOfflineTimeText()
         {
             DateTime exitDateTime = DateTime.Parse(playerPrefsManage.offLineAwardGoldTime);
             TimeSpan timeSpan = DateTime.Now.Subtract(exitDateTime);
@@ -99,7 +99,7 @@ namespace Pelvevan.BallColliderBall
             }
         }
 
-        private void PlayAddGodAnim()
+        private void PlayAddGoldAnim()
         {
             BallDotweenManage.PlayHallAddGoldAnim(Vector3.zero);
         }
@@ -110,9 +110,9 @@ namespace Pelvevan.BallColliderBall
             OnClose();
         }
 
-        private void RewardedRecive(bool b)
+        private void RewardedRecive(bool isNoError)
         {
-            if (!b) return;
+            if (!isNoError) return;
             ballGameManage.iCMgr.SendEvent("ad_offline", InformationCollection.IcSdkEnum.All);
             playerPrefsManage.Gold += AddGoldNum*2;
             playerPrefsManage.allWatchAdNum++;
@@ -122,7 +122,7 @@ namespace Pelvevan.BallColliderBall
 
         private void OnClose()
         {
-            PlayAddGodAnim();
+            PlayAddGoldAnim();
             Close();
         }
     }

@@ -413,15 +413,15 @@ namespace Pelvevan.BallColliderBall
                     if (ownIndexs.Count != 0)
                     {
                         //down
-                        Sequence sequence2 = null;
+                        Sequence sinkSequence = null;
                         foreach (var ownIndex in ownIndexs)
                         {
                             GameObject panelSon = awardPanelInteriorInfos[ownIndex].obj;
                             Transform parentTran = awardPanelSonObjs[ownIndex].transform;
-                            sequence2 = PlaySinkAnim(panelSon, parentTran, 2);
+                            sinkSequence = PlaySinkAnim(panelSon, parentTran, 2);
                         }
 
-                        sequence2.OnComplete(() => GetComponent<Animator>().enabled = true); //动画播放完毕
+                        sinkSequence.OnComplete(() => GetComponent<Animator>().enabled = true); //动画播放完毕
                     }
                     else
                     {

@@ -18,9 +18,9 @@ namespace Pelvevan.BallColliderBall
         {
             scaleDatas = new List<ScaleData>();
 
-            var trans = transform.GetComponentsInChildren<ParticleSystem>(true);
+            var particleSystems = transform.GetComponentsInChildren<ParticleSystem>(true);
 
-            foreach (var item in trans)
+            foreach (var item in particleSystems)
             {
                 ScaleData scaleData = new ScaleData();
                 scaleData.transform = item.transform;

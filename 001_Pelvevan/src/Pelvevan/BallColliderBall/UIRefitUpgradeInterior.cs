@@ -145,7 +145,7 @@ namespace Pelvevan.BallColliderBall
 
         public void UpdateText()
         {
-            void InteriorFunction(string _goldStr, float _nowProperty, float _upgradeProperty, int _selfDebris, int _targetDebris, int _selfUpgradeLevel)
+            void ShowUpgradeInfo(string _goldStr, float _nowProperty, float _upgradeProperty, int _selfDebris, int _targetDebris, int _selfUpgradeLevel)
             {
                 sliderText.text = $"{_selfDebris}/{_targetDebris}";
                 slider.value = _targetDebris == 0 ? 1 : (float) _selfDebris / _targetDebris;
@@ -200,7 +200,7 @@ namespace Pelvevan.BallColliderBall
             if (selfUpgradeLevel + 1 >= typeUpgradeDatas.Count)
             {
                 goldImage.gameObject.SetActive(false);
-                InteriorFunction(maxStr, typeUpgradeDatas[typeUpgradeDatas.Count - 1].showProperty, -1f, selfDebris, 0, selfUpgradeLevel);
+                ShowUpgradeInfo(maxStr, typeUpgradeDatas[typeUpgradeDatas.Count - 1].showProperty, -1f, selfDebris, 0, selfUpgradeLevel);
                 return;
             }
 
@@ -210,7 +210,7 @@ namespace Pelvevan.BallColliderBall
             var _nowProperty = _upgradeData.showProperty;
             var _upgradeProperty = typeUpgradeDatas[selfUpgradeLevel + 1].showProperty;
             
-            InteriorFunction(_goldStr, _nowProperty, _upgradeProperty, selfDebris, _targetDebris, selfUpgradeLevel);
+            ShowUpgradeInfo(_goldStr, _nowProperty, _upgradeProperty, selfDebris, _targetDebris, selfUpgradeLevel);
             
         }
 

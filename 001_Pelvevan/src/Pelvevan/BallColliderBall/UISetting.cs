@@ -63,9 +63,9 @@ namespace Pelvevan.BallColliderBall
 
         private void UpdateSetting()
         {
-            var _shoch = ballGameManage.playerPrefsManage.isOnShake;
-            shockToggle.isOn = _shoch;
-            OnShockToggle(_shoch);
+            var isOnShake = ballGameManage.playerPrefsManage.isOnShake;
+            shockToggle.isOn = isOnShake;
+            OnShockToggle(isOnShake);
             
             var _sound = ballGameManage.playerPrefsManage.isOnSound;
             soundToggle.isOn = _sound;
@@ -139,8 +139,8 @@ namespace Pelvevan.BallColliderBall
 
         private void OnAlterCountryBtn()
         {
-            var _stage = ballGameManage.CreateUIPanel<UIState>(BallConst.UIState, true);
-            _stage.OnCloseCall = () =>
+            var uiState = ballGameManage.CreateUIPanel<UIState>(BallConst.UIState, true);
+            uiState.OnCloseCall = () =>
             {
                 UpdateAlterCountryBtnImage();
             };
