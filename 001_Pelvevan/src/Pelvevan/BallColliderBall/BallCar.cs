@@ -13,12 +13,12 @@ namespace Pelvevan.BallColliderBall
 
         private BallGameManage ballGameManage => FenraTra.Instance.DataCenter.Get<GameMainBall>(BallConst.key).ballGameManage;
 
-        public void Init(bool isShowSrrows)
+        public void Init(bool isShowArrows)
         {
             smogTrailObj = ballGameManage.CreateGameObj(BallConst.EffectSmogTW, tailPos.gameObject);
             smogTrailObj.transform.localPosition = Vector3.zero;
             smogTrailObj.SetActive(false);
-            arrowsObj.SetActive(isShowSrrows);
+            arrowsObj.SetActive(isShowArrows);
         }
 
         /// <summary>

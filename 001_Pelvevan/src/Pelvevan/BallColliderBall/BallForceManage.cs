@@ -59,7 +59,7 @@ namespace Pelvevan.BallColliderBall
             if (Mathf.Abs(dir.x) <= 0.3f && Mathf.Abs(dir.z) <= 0.3f)
             {
                 dir.x = dir.x >= 0 ? localScaleY : -localScaleY;
-                dir.z = dir.z = dir.z >= 0 ? localScaleY : -localScaleY;
+                dir.z = dir.z >= 0 ? localScaleY : -localScaleY;
             }
             
             clnPos += dir* localScaleY;

@@ -34,7 +34,7 @@ namespace Pelvevan.BallColliderBall
             if (starNum == 0)
             {
                 ReduceLevel();
-                starNum = danGradingNum == 1 ? 3 : 5;
+                starNum = danGradingNum == (int)DanGradingEnum.Bronze ? 3 : 5;
             }
             else
             {
@@ -51,7 +51,7 @@ namespace Pelvevan.BallColliderBall
             if (levelNum == 1)
             {
                 ReduceDanGrading();
-                levelNum = danGradingNum == 1 ? 3 : 5;
+                levelNum = danGradingNum == (int)DanGradingEnum.Bronze ? 3 : 5;
             }
             else
             {
@@ -70,9 +70,9 @@ namespace Pelvevan.BallColliderBall
             GetDanGradingData(danGradingReplaceNum);
             starNum++;
             //不为最大段位时候，需要算能否升级
-            if (danGradingNum != 7)
+            if (danGradingNum != (int)DanGradingEnum.Challenger)
             {
-                if (danGradingNum == 1)
+                if (danGradingNum == (int)DanGradingEnum.Bronze)
                 {
                     if (starNum > 3)
                     {
@@ -94,7 +94,7 @@ namespace Pelvevan.BallColliderBall
         private void AddLevel()
         {
             levelNum++;
-            if (danGradingNum == 1)
+            if (danGradingNum == (int)DanGradingEnum.Bronze)
             {
                 if (levelNum > 3)
                 {

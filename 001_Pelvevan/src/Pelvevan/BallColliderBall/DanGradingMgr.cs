@@ -31,11 +31,11 @@ namespace Pelvevan.BallColliderBall
             var danGradingData = Tool.GetDanGradingData(ballGameManage.playerPrefsManage.danGradingReplaceNum);
             switch (danGradingData.danGradingNum)
             {
-                case 1:
+                case (int)DanGradingEnum.Bronze:
                     return false;
-                case 2:
+                case (int)DanGradingEnum.Silver:
                     return false;
-                case 7:
+                case (int)DanGradingEnum.Challenger:
                     return false;
                 default:
                     return danGradingData.starNum >= 5;

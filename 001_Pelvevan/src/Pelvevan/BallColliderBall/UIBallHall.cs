@@ -87,7 +87,7 @@ namespace Pelvevan.BallColliderBall
         private void InitUIUnlockedCompetition()
         {
             BallPlayerPrefsManage playerPrefsManage = ballGameManage.playerPrefsManage;
-            if (Tool.GetDanGradingData(playerPrefsManage.highestDanGradingReplaceNum).danGradingNum >= 3 &&
+            if (Tool.GetDanGradingData(playerPrefsManage.highestDanGradingReplaceNum).danGradingNum >= (int)DanGradingEnum.Gold &&
                 playerPrefsManage.isShowedUnlockedCompetition == false)
             {
                 ballGameManage.uiHintManage.ShowHintPanel(UIHintPanel.HintTextEnum.YourLevelIsUpToGold);
@@ -316,15 +316,15 @@ namespace Pelvevan.BallColliderBall
                 return;
             switch (ballGameManage.danGradingNum)
             {
-                case 3:
+                case (int)DanGradingEnum.Gold:
                     ballGameManage.iCMgr.SendEvent("GoldChallenge", IcSdkEnum.All);
                     break;
-                case 4:
+                case (int)DanGradingEnum.Platnum:
                     ballGameManage.iCMgr.SendEvent("PlatinumChallenge", IcSdkEnum.All);
                     break;
-                case 5:
-                case 6:
-                case 7:
+                case (int)DanGradingEnum.Diamond:
+                case (int)DanGradingEnum.Master:
+                case (int)DanGradingEnum.Challenger:
                     ballGameManage.iCMgr.SendEvent("DiamondChallenge", IcSdkEnum.All);
                     break;
             }

@@ -42,7 +42,7 @@ namespace Pelvevan.BallColliderBall
             else //段位相同
             {
                 //挑战者
-                if (oldDanGradingData.danGradingNum == 7)
+                if (oldDanGradingData.danGradingNum == (int)DanGradingEnum.Challenger)
                 {
                     AlterChallengerStar(oldDanGradingData.starNum < newDanGradingData.starNum);
                 }

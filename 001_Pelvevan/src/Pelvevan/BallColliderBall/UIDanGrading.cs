@@ -39,7 +39,7 @@ namespace Pelvevan.BallColliderBall
 
         private void InitLevelImage(int level, int dan)
         {
-            if (dan == 7)
+            if (dan == (int)DanGradingEnum.Challenger)
             {
                 levelImage.gameObject.SetActive(false);
                 return;
@@ -47,21 +47,21 @@ namespace Pelvevan.BallColliderBall
 
             level--;
 
-            List<Sprite> spriteList = dan == 1 ? level3Sprites : level5Sprites;
+            List<Sprite> spriteList = dan == (int)DanGradingEnum.Bronze ? level3Sprites : level5Sprites;
             levelImage.sprite = spriteList[level];
             levelImage.gameObject.SetActive(true);
         }
 
         private void InitStarImage(int star, int dan)
         {
-            if (dan == 7)
+            if (dan == (int)DanGradingEnum.Challenger)
             {
                 challengerObj.gameObject.SetActive(true);
                 challengerObj.GetComponentInChildren<Text>().text = star.ToString();
                 return;
             }
 
-            GameObject starParentObj = dan == 1 ? star3 : star5;
+            GameObject starParentObj = dan == (int)DanGradingEnum.Bronze ? star3 : star5;
             starParentObj.SetActive(true);
             Image[] starImages = starParentObj.GetComponentsInChildren<Image>();
             for (int i = 0; i < star; i++)
