@@ -45,11 +45,7 @@ namespace Pelvevan.BallColliderBall
 
         public void PlayCurrencyMoveBornPosAnim(float duration, bool isPlaySceneGoldMoveUpAnim, float moveDuration = 0)
         {
-            // Completing instead of killing leaves the object at the previous animation's end
-            // position before the new tween starts from there; a rise that the completion chains
-            // is completed too, so that no rise is left running beside the new sequence.
-            if (sequence != null) sequence.Complete();
-            if (sequence != null) sequence.Complete();
+            CompletePreviousSequence();
 
 
             UpdateLocalScale();
@@ -74,8 +70,7 @@ namespace Pelvevan.BallColliderBall
         //直线移动，然后消失
         public void PlayCurrencyMoveLocalZeroAnim(float duration, bool isPlaySceneGoldMoveUpAnim, float moveDuration = 0)
         {
-            if (sequence != null) sequence.Complete();
-            if (sequence != null) sequence.Complete();
+            CompletePreviousSequence();
 
             //捡到金币时候的拖尾
             CreateTrail(BallConst.EffectGoldTw_PT);
@@ -98,8 +93,7 @@ namespace Pelvevan.BallColliderBall
         /// </summary>
         public void PlayGameOverCurrencyAnim(Vector3 targetPos, float duration, bool isPlaySceneGoldMoveUpAnim, float moveDuration = 0, bool isCreateTrail = true)
         {
-            if (sequence != null) sequence.Complete();
-            if (sequence != null) sequence.Complete();
+            CompletePreviousSequence();
 
             gameObject.SetActive(true);
 
@@ -146,6 +140,17 @@ namespace Pelvevan.BallColliderBall
                 var ret = dir * (dis * percent) + start;
                 return ret;
             }
+        }
+
+        /// <summary>
+        /// Completing instead of killing leaves the object at the previous animation's end
+        /// position before the new tween starts from there; a rise that the completion chains is
+        /// completed too, so that no rise is left running beside the new sequence.
+        /// </summary>
+        private void CompletePreviousSequence()
+        {
+            if (sequence != null) sequence.Complete();
+            if (sequence != null) sequence.Complete();
         }
 
         /// <summary>
